@@ -1,0 +1,26 @@
+using System;
+using System.Runtime.InteropServices;
+
+namespace RalreRio.Win32.Struct
+{
+    /// <summary>
+    /// Sequential layout keeps the native field order for marshaling the notification header.
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential)]
+    internal struct NMHDR
+    {
+        internal IntPtr hwndFrom;
+        internal Int32 idFrom;
+        internal Int32 code;
+
+        /// <summary>
+        /// Produces an all-zero header.
+        /// </summary>
+        internal NMHDR(int flag)
+        {
+            this.hwndFrom = new IntPtr();
+            this.idFrom = 0;
+            this.code = 0;
+        }
+    }
+}
