@@ -401,11 +401,11 @@ namespace BralaRa
                 {
                     return;
                 }
-                if (e.Data == ErrorCode.noerror)
+                if (e.Data == ErrorCode.Success)
                 {
                     this.BeginUploadAllAttachment(e.AppData);
                 }
-                else if (e.Data == ErrorCode.FileSizeOver)
+                else if (e.Data == ErrorCode.OverLimit)
                 {
                     // On FileSizeOver the first element of Param holds a JSON error body. It is
                     // parsed here, but the result does not change what happens next: the mail is
@@ -677,7 +677,7 @@ namespace BralaRa
                     // A failed upload is retried only while the task is not cancelled and the
                     // cached file still exists. If the file is gone, execution falls through to
                     // the completion check, where the failure counted by UploadOneFail stands.
-                    if (e.Data != ErrorCode.noerror)
+                    if (e.Data != ErrorCode.Success)
                     {
                         param = (object[])e.Param;
                         filePath = param[0] as String;

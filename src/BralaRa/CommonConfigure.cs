@@ -364,17 +364,17 @@ namespace BralaRa
             else
             {
                 string oldvalue = shareMark.ShareMarkOne;
-                string oldvalue2 = shareMark.ShareMarkOne2;
+                string oldvalueOne2 = shareMark.ShareMarkOne2;
                 if (HTMLBody.Contains(oldvalue))
                 {
                     int m2 = HTMLBody.IndexOf(oldvalue);
                     m2 = HTMLBody.IndexOf(TR, m2 + oldvalue.Length);
                     HTMLBody = HTMLBody.Insert(m2 + TR.Length, sharelink);
                 }
-                else if (HTMLBody.Contains(oldvalue2))
+                else if (HTMLBody.Contains(oldvalueOne2))
                 {
-                    int m2 = HTMLBody.IndexOf(oldvalue2);
-                    m2 = HTMLBody.IndexOf(TR, m2 + oldvalue2.Length);
+                    int m2 = HTMLBody.IndexOf(oldvalueOne2);
+                    m2 = HTMLBody.IndexOf(TR, m2 + oldvalueOne2.Length);
                     HTMLBody = HTMLBody.Insert(m2 + TR.Length, sharelink);
                 }
                 else
@@ -401,10 +401,10 @@ namespace BralaRa
                         m2 = HTMLBody.IndexOf(TR, m2 + oldvalue.Length);
                         HTMLBody = HTMLBody.Insert(m2 + TR.Length, sharelink);
                     }
-                    else if (HTMLBody.Contains(oldvalue2))
+                    else if (HTMLBody.Contains(oldvalueOne2))
                     {
-                        int m2 = HTMLBody.IndexOf(oldvalue2);
-                        m2 = HTMLBody.IndexOf(TR, m2 + oldvalue2.Length);
+                        int m2 = HTMLBody.IndexOf(oldvalueOne2);
+                        m2 = HTMLBody.IndexOf(TR, m2 + oldvalueOne2.Length);
                         HTMLBody = HTMLBody.Insert(m2 + TR.Length, sharelink);
                     }
                     else

@@ -915,7 +915,7 @@ namespace BralaRa
                 }
 
 
-                if (e.Data == ErrorCode.Sucess)
+                if (e.Data == ErrorCode.Success)
                 {
                     Logger.DebugsUpload(String.Concat("MailItem : ", currentEvritraMailItem.OutlookMailItem.GetHashCode().ToString(), "返回验证空间大小 ：时间 : ",
                                                       DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss.fff")));
@@ -924,7 +924,7 @@ namespace BralaRa
                 }
                 else
                 {
-                    if (e.Data == ErrorCode.Prohibite)
+                    if (e.Data == ErrorCode.OverLimit)
                     {
                         object[] objs = e.Param as object[];
 
@@ -1219,12 +1219,12 @@ namespace BralaRa
 
                 Microsoft.Office.Interop.Outlook._MailItem item = objs[0] as Microsoft.Office.Interop.Outlook._MailItem;
 
-                if (e.Data != ErrorCode.Sucess)
+                if (e.Data != ErrorCode.Success)
                 {
                     #region 报错提醒
 
                     string mes = "";
-                    if (e.Data == ErrorCode.Prohibite)
+                    if (e.Data == ErrorCode.OverLimit)
                     {
                         string sa = objs[1].ToString();
 
@@ -1468,12 +1468,12 @@ namespace BralaRa
                 Logger.DebugsUpload(String.Concat("MailItem : ", currentEvritraMailItem.OutlookMailItem.GetHashCode().ToString(), "上传附件结束 ：时间 : ",
                     DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss.fff")));
 
-                if (e.Data != ErrorCode.Sucess)
+                if (e.Data != ErrorCode.Success)
                 {
                     #region 报错提醒
 
                     string mes = "";
-                    if (e.Data == ErrorCode.Prohibite)
+                    if (e.Data == ErrorCode.OverLimit)
                     {
                         string sa = objs[1].ToString();
 

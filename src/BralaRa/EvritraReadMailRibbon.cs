@@ -977,14 +977,14 @@ namespace BralaRa
                     return;
                 }
 
-                if (ErrorCode.Sucess == e.Data)
+                if (ErrorCode.Success == e.Data)
                 {
                     BeginUploadAllAttachment(e.AppData);//上传一次性全部附件
                 }
                 else
                 {
                     // 网盘空间不足，其他问题提供不同的提示信息！
-                    if (ServerHelper.Enum.ErrorCode.ExceedSingle == e.Data)
+                    if (ServerHelper.Enum.ErrorCode.OverLimit == e.Data)
                     {
                         // On ExceedSingle, the first parameter holds a JSON error body. Its
                         // Message is shown to the user. An empty body shows nothing.
@@ -1312,11 +1312,11 @@ namespace BralaRa
 
                     Outlook._MailItem mail = appData[0] as Outlook._MailItem;
 
-                    if (ErrorCode.Sucess != e.Data)
+                    if (ErrorCode.Success != e.Data)
                     {
                         String errorText = "";
 
-                        if (ServerHelper.Enum.ErrorCode.ExceedSingle == e.Data)
+                        if (ServerHelper.Enum.ErrorCode.OverLimit == e.Data)
                         {
                             // For ExceedSingle, the second app-data entry holds a JSON error body
                             // whose Message becomes the reason shown. Other errors use the

@@ -4,6 +4,21 @@ namespace BralaRa
 {
     [Microsoft.VisualStudio.Tools.Applications.Runtime.StartupObjectAttribute(0), System.Security.Permissions.PermissionSet(System.Security.Permissions.SecurityAction.Demand, Name="FullTrust")]
     public sealed partial class ThisAddIn : Microsoft.Office.Tools.Outlook.OutlookAddInBase {
+
+        internal Microsoft.Office.Tools.CustomTaskPaneCollection CustomTaskPanes;
+
+        private global::System.Object missing = global::System.Type.Missing;
+
+        internal Microsoft.Office.Interop.Outlook.Application Application;
+
+        [System.Diagnostics.DebuggerNonUserCode()]
+        [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Tools.Office.ProgrammingModel.dll", "10.0.0.0")]
+        public ThisAddIn(global::Microsoft.Office.Tools.Outlook.Factory factory, global::System.IServiceProvider serviceProvider) :
+                base(factory, serviceProvider, "AddIn", "ThisAddIn")
+        {
+            Globals.Factory = factory;
+        }
+
         /// <summary>
         /// Required method for Designer support - do not modify
         /// the contents of this method with the code editor.
@@ -155,6 +170,35 @@ namespace BralaRa
         {
             ((System.IDisposable)(this.CustomTaskPanes)).Dispose();
             base.OnShutdown();
+        }
+    }
+
+    internal sealed partial class Globals
+    {
+        private static global::BralaRa.ThisAddIn _ThisAddIn;
+
+        private static global::Microsoft.Office.Tools.Outlook.Factory _factory;
+
+        private static global::BralaRa.ThisRibbonCollection _ThisRibbonCollection;
+
+        private static global::BralaRa.ThisFormRegionCollection _ThisFormRegionCollection;
+    }
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Tools.Office.ProgrammingModel.dll", "10.0.0.0")]
+    internal sealed partial class ThisRibbonCollection : Microsoft.Office.Tools.Ribbon.RibbonCollectionBase
+    {
+        internal ThisRibbonCollection(global::Microsoft.Office.Tools.Ribbon.RibbonFactory factory) :
+                base(factory)
+        {
+        }
+    }
+
+    [System.CodeDom.Compiler.GeneratedCodeAttribute("Microsoft.VisualStudio.Tools.Office.ProgrammingModel.dll", "10.0.0.0")]
+    internal sealed partial class ThisFormRegionCollection : Microsoft.Office.Tools.Outlook.FormRegionCollectionBase
+    {
+        internal ThisFormRegionCollection(System.Collections.Generic.IList<Microsoft.Office.Tools.Outlook.IFormRegion> list) :
+                base(list)
+        {
         }
     }
 }

@@ -43,6 +43,27 @@ namespace BralaRa
         private UserControl taskPaneControl;
         private SQLiteHelper sqlHelper;
         private ILDServerApi serverApi;
+        private CommonHelper.Def.ILogger logger;
+        /// <summary>
+        /// The settings dialog while UserSetButton_Click shows it, otherwise null.
+        /// </summary>
+        private EvritraConfigureForm ConfigureForm;
+        private System.Timers.Timer SessionTimer;
+        /// <summary>
+        /// The mail of the window that opened last; mailitem_Open works on it.
+        /// </summary>
+        private Outlook.MailItem currentitem;
+        /// <summary>
+        /// Set when an open mail is answered or forwarded, and consumed by mailitem_Open of the
+        /// response that opens next.
+        /// </summary>
+        private bool IsReply;
+        private bool IsReplyAll;
+        private bool IsForward;
+        private AttachmentListForm attachmentListForm;
+        private bool cancleTask;
+        private delegate void DisplayFormDelegate(EvritraConfigureForm form);
+        private delegate void SetFormDelegate(object obj);
         public static List<Form> AllForm = new List<Form>();
         public static ThisAddIn CommonThisAddIn = null;
         public static Object lockobject = new Object();
@@ -811,6 +832,58 @@ namespace BralaRa
         #region Application相关事件
 
         /// <summary>
+        /// Wires the Outlook events. Quit goes through ApplicationEvents_11_Event, because
+        /// _Application has a Quit method of the same name.
+        /// </summary>
+        private void AddEvent()
+        {
+            try
+            {
+                Logger.Debugs("AddEvent Begin...");
+                Application.ItemSend += new Outlook.ApplicationEvents_11_ItemSendEventHandler(Application_ItemSend);
+                Application.NewMailEx += new Outlook.ApplicationEvents_11_NewMailExEventHandler(Application_NewMailEx);
+                Application.MAPILogonComplete += new Outlook.ApplicationEvents_11_MAPILogonCompleteEventHandler(Application_MAPILogonComplete);
+                ((Outlook.ApplicationEvents_11_Event)Application).Quit += new Outlook.ApplicationEvents_11_QuitEventHandler(applicaitonevent_Quit);
+                Application.Inspectors.NewInspector += new Outlook.InspectorsEvents_NewInspectorEventHandler(Inspectors_NewInspector);
+                Logger.Debugs("AddEvent End...");
+            }
+            catch (Exception ex)
+            {
+                Logger.Debugs("AddEvent Ex...");
+                Logger.Debugs(ex);
+            }
+        }
+
+        /// <summary>
+        /// A mail window is opening. Its mail becomes currentitem before its Open event, and its
+        /// Reply, ReplyAll and Forward events mark the response mail.
+        /// </summary>
+        private void Inspectors_NewInspector(Outlook.Inspector Inspector)
+        {
+            try
+            {
+                Logger.Debugs("Inspectors_NewInspector Begin...");
+                Outlook.MailItem mailitem = Inspector.CurrentItem as Outlook.MailItem;
+                if (mailitem != null)
+                {
+                    currentitem = mailitem;
+                    mailitem.Open += new Outlook.ItemEvents_10_OpenEventHandler(mailitem_Open);
+                    // _MailItem has Reply, ReplyAll and Forward methods too, so the events are
+                    // reached through ItemEvents_10_Event.
+                    ((Outlook.ItemEvents_10_Event)mailitem).Reply += new Outlook.ItemEvents_10_ReplyEventHandler(mailitem_Reply);
+                    ((Outlook.ItemEvents_10_Event)mailitem).ReplyAll += new Outlook.ItemEvents_10_ReplyAllEventHandler(mailitem_ReplyAll);
+                    ((Outlook.ItemEvents_10_Event)mailitem).Forward += new Outlook.ItemEvents_10_ForwardEventHandler(mailitem_Forward);
+                }
+                Logger.Debugs("Inspectors_NewInspector End...");
+            }
+            catch (Exception ex)
+            {
+                Logger.Debugs("Inspectors_NewInspector Ex...");
+                Logger.Debugs(ex);
+            }
+        }
+
+        /// <summary>
         /// Runs once the MAPI logon has finished and the mail stores can be read.
         /// </summary>
         private void Application_MAPILogonComplete()
@@ -987,6 +1060,51 @@ namespace BralaRa
         }
         void mailitem_Read()
         {
+        }
+
+        void mailitem_Reply(object Response, ref bool Cancel)
+        {
+            try
+            {
+                Logger.Debugs("mailitem_Reply Begin...");
+                IsReply = true;
+                Logger.Debugs("mailitem_Reply End...");
+            }
+            catch (Exception ex)
+            {
+                Logger.Debugs("mailitem_Reply Ex...");
+                Logger.Debugs(ex);
+            }
+        }
+
+        void mailitem_ReplyAll(object Response, ref bool Cancel)
+        {
+            try
+            {
+                Logger.Debugs("mailitem_ReplyAll Begin...");
+                IsReplyAll = true;
+                Logger.Debugs("mailitem_ReplyAll End...");
+            }
+            catch (Exception ex)
+            {
+                Logger.Debugs("mailitem_ReplyAll Ex...");
+                Logger.Debugs(ex);
+            }
+        }
+
+        void mailitem_Forward(object Forward, ref bool Cancel)
+        {
+            try
+            {
+                Logger.Debugs("mailitem_Forward Begin...");
+                IsForward = true;
+                Logger.Debugs("mailitem_Forward End...");
+            }
+            catch (Exception ex)
+            {
+                Logger.Debugs("mailitem_Forward Ex...");
+                Logger.Debugs(ex);
+            }
         }
 
         /// <summary>
@@ -2738,13 +2856,13 @@ namespace BralaRa
         {
             switch (CurrentAdvancedSettingsModel.ProxyMethod)
             {
-                case AdvancedSettingModel.ProxyMethodType.NoneProxy:
+                case AdvancedSettingModel.ProxyMethodType.NoUseProxy:
                     ServerHelper.WinHttpWrapper.SetProxyType(ServerHelper.ProxyType.NoProxy);
                     break;
-                case AdvancedSettingModel.ProxyMethodType.SystemProxy:
+                case AdvancedSettingModel.ProxyMethodType.AutoProxy:
                     ServerHelper.WinHttpWrapper.SetProxyType(ServerHelper.ProxyType.Default);
                     break;
-                case AdvancedSettingModel.ProxyMethodType.UserProxy:
+                case AdvancedSettingModel.ProxyMethodType.ManualProxy:
                     ServerHelper.WinHttpWrapper.SetProxyType(ServerHelper.ProxyType.UserProxy);
                     string website = "http://";
                     if (CurrentAdvancedSettingsModel.ProxyAddress.Contains("http://"))

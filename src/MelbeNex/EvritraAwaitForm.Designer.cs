@@ -37,9 +37,9 @@ namespace MelbeNex
             this.dataGridViewTextBoxColumn2 = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.dataGridViewTextBoxColumn3 = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.dataGridViewProgressBarColumn1 = new DataGridViewProgressBarColumn();
-            this.listViewEx1 = new MelbeNex_2010.NetControls.Contols.ListViewEx();
+            this.listViewEx1 = new BralaRa.NetControls.Contols.ListViewEx();
             this.ProgressLb = new System.Windows.Forms.Label();
-            this.MainProgressBar = new MelbeNex_2010.NetControls.Contols.ProgressBarEx();
+            this.MainProgressBar = new BralaRa.NetControls.Contols.ProgressBarEx();
             this.panel1 = new System.Windows.Forms.Panel();
             this.panel2 = new System.Windows.Forms.Panel();
             this.dgv = new System.Windows.Forms.DataGridView();
@@ -50,13 +50,13 @@ namespace MelbeNex
             this.dataGridViewTextBoxColumn4 = new System.Windows.Forms.DataGridViewTextBoxColumn();
             this.dataGridViewProgressBarColumn2 = new DataGridViewProgressBarColumn();
             this.dataGridViewTextBoxColumn5 = new System.Windows.Forms.DataGridViewTextBoxColumn();
-            this.CancleOneTaskButton = new MelbeNex_2010.NetControls.Contols.ButtonEx();
-            this.CancleTaskButton = new MelbeNex_2010.NetControls.Contols.ButtonEx();
-            this.OpenButton = new MelbeNex_2010.NetControls.Contols.ButtonEx();
-            this.CloseButton = new MelbeNex_2010.NetControls.Contols.ButtonEx();
+            this.CancleOneTaskButton = new BralaRa.NetControls.Contols.ButtonEx();
+            this.CancleTaskButton = new BralaRa.NetControls.Contols.ButtonEx();
+            this.OpenButton = new BralaRa.NetControls.Contols.ButtonEx();
+            this.CloseButton = new BralaRa.NetControls.Contols.ButtonEx();
             this.panel3 = new System.Windows.Forms.Panel();
             this.label1 = new System.Windows.Forms.Label();
-            this.FormCloseButton = new MelbeNex_2010.NetControls.Contols.ButtonEx();
+            this.FormCloseButton = new BralaRa.NetControls.Contols.ButtonEx();
             this.panel2.SuspendLayout();
             ((System.ComponentModel.ISupportInitialize)(this.dgv)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.dataGridView1)).BeginInit();
@@ -236,7 +236,7 @@ namespace MelbeNex
             // CancleOneTaskButton
             // 
             this.CancleOneTaskButton.BackColor = System.Drawing.Color.Transparent;
-            this.CancleOneTaskButton.BackgroundImage = MelbeNex_2010.Properties.Resources.BtnBg76_27_Normal;
+            this.CancleOneTaskButton.BackgroundImage = BralaRa.Properties.Resources.BtnBg76_27_Normal;
             resources.ApplyResources(this.CancleOneTaskButton, "CancleOneTaskButton");
             this.CancleOneTaskButton.FlatAppearance.BorderSize = 0;
             this.CancleOneTaskButton.Name = "CancleOneTaskButton";
@@ -252,7 +252,7 @@ namespace MelbeNex
             // CancleTaskButton
             // 
             this.CancleTaskButton.BackColor = System.Drawing.Color.Transparent;
-            this.CancleTaskButton.BackgroundImage = MelbeNex_2010.Properties.Resources.BtnBg76_27_Normal;
+            this.CancleTaskButton.BackgroundImage = BralaRa.Properties.Resources.BtnBg76_27_Normal;
             resources.ApplyResources(this.CancleTaskButton, "CancleTaskButton");
             this.CancleTaskButton.FlatAppearance.BorderSize = 0;
             this.CancleTaskButton.Name = "CancleTaskButton";
@@ -268,7 +268,7 @@ namespace MelbeNex
             // OpenButton
             // 
             this.OpenButton.BackColor = System.Drawing.Color.Transparent;
-            this.OpenButton.BackgroundImage = MelbeNex_2010.Properties.Resources.BtnBg120_20_Normal;
+            this.OpenButton.BackgroundImage = BralaRa.Properties.Resources.BtnBg120_20_Normal;
             resources.ApplyResources(this.OpenButton, "OpenButton");
             this.OpenButton.FlatAppearance.BorderSize = 0;
             this.OpenButton.Name = "OpenButton";
@@ -284,7 +284,7 @@ namespace MelbeNex
             // CloseButton
             // 
             this.CloseButton.BackColor = System.Drawing.Color.White;
-            this.CloseButton.BackgroundImage = MelbeNex_2010.Properties.Resources.BtnBg120_20_Normal;
+            this.CloseButton.BackgroundImage = BralaRa.Properties.Resources.BtnBg120_20_Normal;
             resources.ApplyResources(this.CloseButton, "CloseButton");
             this.CloseButton.FlatAppearance.BorderSize = 0;
             this.CloseButton.Name = "CloseButton";
@@ -300,7 +300,7 @@ namespace MelbeNex
             // panel3
             // 
             this.panel3.BackColor = System.Drawing.Color.Transparent;
-            this.panel3.BackgroundImage = MelbeNex_2010.Properties.Resources.LocalFolderProgressBg;
+            this.panel3.BackgroundImage = BralaRa.Properties.Resources.LocalFolderProgressBg;
             resources.ApplyResources(this.panel3, "panel3");
             this.panel3.Controls.Add(this.label1);
             this.panel3.Controls.Add(this.FormCloseButton);
@@ -365,10 +365,10 @@ namespace MelbeNex
         private System.Windows.Forms.DataGridViewTextBoxColumn dataGridViewTextBoxColumn2;
         private System.Windows.Forms.DataGridViewTextBoxColumn dataGridViewTextBoxColumn3;
         private DataGridViewProgressBarColumn dataGridViewProgressBarColumn1;
-        private MelbeNex_2010.NetControls.Contols.ListViewEx listViewEx1;
+        private BralaRa.NetControls.Contols.ListViewEx listViewEx1;
         private System.Windows.Forms.Panel panel3;
         private System.Windows.Forms.Label ProgressLb;
-        private MelbeNex_2010.NetControls.Contols.ProgressBarEx MainProgressBar;
+        private BralaRa.NetControls.Contols.ProgressBarEx MainProgressBar;
         private System.Windows.Forms.Panel panel1;
         private System.Windows.Forms.Panel panel2;
         private System.Windows.Forms.DataGridView dgv;
@@ -380,10 +380,10 @@ namespace MelbeNex
         private DataGridViewProgressBarColumn dataGridViewProgressBarColumn2;
         private System.Windows.Forms.DataGridViewTextBoxColumn dataGridViewTextBoxColumn5;
         private System.Windows.Forms.Label label1;
-        private MelbeNex_2010.NetControls.Contols.ButtonEx CloseButton;
-        private MelbeNex_2010.NetControls.Contols.ButtonEx OpenButton;
-        private MelbeNex_2010.NetControls.Contols.ButtonEx CancleTaskButton;
-        private MelbeNex_2010.NetControls.Contols.ButtonEx CancleOneTaskButton;
-        private MelbeNex_2010.NetControls.Contols.ButtonEx FormCloseButton;
+        private BralaRa.NetControls.Contols.ButtonEx CloseButton;
+        private BralaRa.NetControls.Contols.ButtonEx OpenButton;
+        private BralaRa.NetControls.Contols.ButtonEx CancleTaskButton;
+        private BralaRa.NetControls.Contols.ButtonEx CancleOneTaskButton;
+        private BralaRa.NetControls.Contols.ButtonEx FormCloseButton;
     }
 }

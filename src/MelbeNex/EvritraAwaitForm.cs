@@ -7,11 +7,11 @@ using System.Windows.Forms;
 using CommonHelper.Def;
 using CommonHelper.Enum;
 using CommonHelper.Language;
-using MelbeNex_2010;
-using MelbeNex_2010.NetControls;
-using MelbeNex_2010.NetControls.Contols;
-using MelbeNex_2010.Forms;
-using MelbeNex_2010.Properties;
+using BralaRa;
+using BralaRa.NetControls;
+using BralaRa.NetControls.Contols;
+using BralaRa.Forms;
+using BralaRa.Properties;
 
 namespace MelbeNex
 {

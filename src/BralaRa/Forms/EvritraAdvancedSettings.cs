@@ -10,7 +10,7 @@ using DBHelper;
 using RalreRio;
 using RalreRio.Win32.Const;
 using RalreRio.Win32.Enums;
-using RalreRio.Win32.Struc;
+using RalreRio.Win32.Struct;
 using RalreRio.Win32.Message;
 using RalreRio.Win32;
 using CommonHelper;

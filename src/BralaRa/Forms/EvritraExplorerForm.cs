@@ -653,7 +653,7 @@ namespace BralaRa.Forms
                 // CreateFolderButton_Click add it again for each new request.
                 LDServer.BeginGetTreeInfoCompleteEvent -= LDServer_BeginGetTreeInfoCompleteEvent;
 
-                if (e.Data == ErrorCode.Ok)
+                if (e.Data == ErrorCode.Success)
                 {
                     object[] arry = e.AppData as object[];
                     // AppData holds the reply JSON at [0] and the node that requested it at [1].
@@ -951,7 +951,7 @@ namespace BralaRa.Forms
                 // permission text checked below for 'p'.
                 object[] pra = e.AppData as object[];
                 TreeNodeJson node = pra[2] as TreeNodeJson;
-                if (e.Data == ErrorCode.Ok)
+                if (e.Data == ErrorCode.Success)
                 {
                     try
                     {

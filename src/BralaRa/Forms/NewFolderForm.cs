@@ -173,7 +173,7 @@ namespace BralaRa.Forms
                 }
                 else return;
 
-                if (e.Data == ErrorCode.SUCCESS)
+                if (e.Data == ErrorCode.Success)
                 {
                     object[] param = e.Param;
                     stringResponse=param[0].ToString();
