@@ -2902,7 +2902,8 @@ namespace BralaRa
 
                 ServerHelper.LDServerApi.HOST = CurrentAdvancedSettingsModel.ServerAddress;
                 // First built from the in-memory UpdataREPath. If VersionUrl.xml loads, both
-                // values are replaced from its child 1. A missing or unreadable file is ignored.
+                // values are replaced from its child 1. A missing file is read from the one shipped
+                // beside the add-in and saved in its place; an unreadable file is ignored.
                 CommonConfigure.UpdateDownURL = LDServerApi.HOST.
                         Remove(LDServerApi.HOST.Count() - 1) +
                         CommonConfigure.UpdataREPath;
@@ -2913,6 +2914,10 @@ namespace BralaRa
                         "Evritra" + "\\" + "EvritraData") + "\\" + "VersionUrl.xml";
                     path = path.Replace("\\\\", "\\");
 
+                    if (!File.Exists(path))
+                    {
+                        path = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "VersionUrl.xml");
+                    }
                     xd.Load(path);
                     XmlNode xn1 = xd.SelectSingleNode("VersionUrl");
                     string url = ServerHelper.LDServerApi.HOST.
