@@ -82,7 +82,7 @@ namespace BralaRa
         private static readonly object lockobj = new object();
 
 
-        public EvritraMailItem currentEvritraMailItem;
+        public EvritraMailItem currentEvritraMailItem = new EvritraMailItem();
 
         private Microsoft.Office.Interop.Outlook._MailItem currentmailitem;
 
@@ -94,7 +94,7 @@ namespace BralaRa
 
         private bool isAnimation;
 
-        private Dictionary<object,Thread> threadDic;
+        private Dictionary<object,Thread> threadDic = new Dictionary<object, Thread>();
 
         public bool cancleTask;//立即停止线程标志
 
