@@ -160,7 +160,7 @@ namespace BralaRa.Tests
                         Pump(drive.GetStream(), client.GetStream(), 0);
                     }
                 }
-                catch (SocketException)
+                catch (Exception)
                 {
                     // the relay was stopped
                 }
