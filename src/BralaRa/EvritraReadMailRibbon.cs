@@ -47,7 +47,7 @@ namespace BralaRa
         /// </summary>
         private EvritraAwaitForm lenovoawaitform = null;
 
-        private EvritraMailItem currentEvritraMailItem = null;
+        private EvritraMailItem currentEvritraMailItem = new EvritraMailItem();
 
         /// <summary>
         /// 保存线程的列表

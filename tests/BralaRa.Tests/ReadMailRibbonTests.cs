@@ -1,0 +1,78 @@
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using BralaRa.Forms;
+using Microsoft.Office.Interop.Outlook;
+using Xunit;
+
+namespace BralaRa.Tests
+{
+    [Collection("AddIn")]
+    public class ReadMailRibbonTests
+    {
+        private readonly AddInFixture fixture;
+
+        public ReadMailRibbonTests(AddInFixture fixture)
+        {
+            this.fixture = fixture;
+        }
+
+        [Fact]
+        public void SavesTheAttachmentsOfAReceivedMailIntoTheChosenDriveFolder()
+        {
+            string folder = Path.Combine(fixture.Root, "drive", "users", AddInFixture.UserName, "Received");
+            Directory.CreateDirectory(folder);
+            string plan = fixture.MakeFile("plan.txt", 3000), photo = fixture.MakeFile("photo.bin", 70000);
+            MailItem mail = fixture.Outlook.DeliverMail("Two files", "bob@localhost", "See attached.", plan, photo);
+            mail.Display(false);
+            EvritraReadMailRibbon ribbon = Globals.Ribbons.EvritraReadMailRibbon;
+
+            ChooseDriveFolder("/Received");
+            Click(ribbon.SaveToSkyDrive);
+            AddInFixture.WaitFor(() => !ribbon.AwaitButton.Visible);
+
+            Assert.Equal(File.ReadAllBytes(plan), File.ReadAllBytes(Path.Combine(folder, "plan.txt")));
+            Assert.Equal(File.ReadAllBytes(photo), File.ReadAllBytes(Path.Combine(folder, "photo.bin")));
+            Assert.DoesNotContain(System.Windows.Forms.Application.OpenForms.Cast<Form>(), f => f is MelbeNex.EvritraAwaitForm);
+            mail.GetInspector.Close(OlInspectorClose.olDiscard);
+        }
+
+        /// <summary>Raises the button's Click as the stand-in's ribbon bar does.</summary>
+        internal static void Click(Microsoft.Office.Tools.Ribbon.RibbonButton button)
+        {
+            button.GetType().GetMethod("PerformClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(button, null);
+        }
+
+        /// <summary>When the drive folder dialog opens: opens the personal space, selects the folder and presses OK.</summary>
+        internal static void ChooseDriveFolder(string path)
+        {
+            Timer timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                EvritraExplorerForm form = System.Windows.Forms.Application.OpenForms.OfType<EvritraExplorerForm>().FirstOrDefault();
+                if (form == null)
+                {
+                    return;
+                }
+                TreeView tree = (TreeView)Field(form, "ExplorerTreeView");
+                TreeNode node = tree.Nodes.Find(path, true).FirstOrDefault();
+                if (node == null)
+                {
+                    tree.Nodes[0].Nodes.Cast<TreeNode>().Last().Expand();
+                    return;
+                }
+                timer.Dispose();
+                tree.SelectedNode = node;
+                // The button is not selectable, so PerformClick does nothing: raise its Click as a mouse click does.
+                typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Field(form, "OKButton"), new object[] { System.EventArgs.Empty });
+            };
+            timer.Start();
+        }
+
+        private static object Field(object owner, string name)
+        {
+            return owner.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(owner);
+        }
+    }
+}
