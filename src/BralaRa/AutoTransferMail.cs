@@ -692,7 +692,7 @@ namespace BralaRa
                         string shareFolderId = param[9].ToString();
                         PageCode pagecode = (PageCode)param[10];
                         DateTime validTime = (DateTime)param[11];
-                        if (!cancleTask && File.Exists(filePath))
+                        if (!cancleTask && File.Exists(Path.Combine(LDServerApi.CachePath, filePath)))
                         {
                             //启动单独上传附件该任务线程
                             failItem = currentEvritraMailItem.FindEvritraAttachmentItemByName(attachmentDisplayName);
