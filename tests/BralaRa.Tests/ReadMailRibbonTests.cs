@@ -39,13 +39,13 @@ namespace BralaRa.Tests
         }
 
         /// <summary>Raises the button's Click as the stand-in's ribbon bar does.</summary>
-        internal static void Click(Microsoft.Office.Tools.Ribbon.RibbonButton button)
+        private static void Click(Microsoft.Office.Tools.Ribbon.RibbonButton button)
         {
             button.GetType().GetMethod("PerformClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(button, null);
         }
 
         /// <summary>When the drive folder dialog opens: opens the personal space, selects the folder and presses OK.</summary>
-        internal static void ChooseDriveFolder(string path)
+        private static void ChooseDriveFolder(string path)
         {
             Timer timer = new Timer { Interval = 100 };
             timer.Tick += (s, e) =>
