@@ -1,6 +1,4 @@
 using System;
-using System.Threading;
-using System.Web.Script.Serialization;
 using System.Windows.Forms;
 using BralaRa.Forms;
 using BralaRa.Model;
@@ -17,7 +15,8 @@ namespace BralaRa
 {
     /// <summary>
     /// Sign-in and upload-rules dialog. Sign-in stores the user at once; the rules are stored on OK.
-    /// Server replies arrive on worker threads and are passed to the form's thread.
+    /// Server replies arrive on worker threads and are passed to the form's thread; ThisAddIn's
+    /// callbacks fill the form through the AsyncInit* members while it is ThisAddIn's ConfigureForm.
     /// </summary>
     public partial class EvritraConfigureForm : Form
     {
@@ -25,8 +24,7 @@ namespace BralaRa
         private ILogger logger;
         private ILDServerApi serverApi;
         private string linkValidDate = ThisAddIn.LinkValidDate;
-        private string loginUserName = "";
-        private string loginPassWord = "";
+        private UserModel previousUserModel;
 
         /// <summary>
         /// Texts of the validity choices by ValidTimeInt, the index CommonConfigure.ToValidDateTime reads.
@@ -198,62 +196,50 @@ namespace BralaRa
             }
         }
 
+        /// <summary>
+        /// The user shown, with the rules shown, becomes ThisAddIn.CurrentUserModel while the
+        /// request runs, because ThisAddIn's login callback stores that user on success.
+        /// </summary>
         private void Login()
         {
-            loginUserName = UserNameTB.Text.Trim();
-            loginPassWord = PassWordTB.Text;
-            if (loginUserName == "" || loginPassWord == "")
+            if (UserNameTB.Text.Trim() == "" || PassWordTB.Text == "")
             {
                 LoginStateLB.Text = "Enter the user name and the password.";
                 return;
             }
+            UserModel user = new UserModel();
+            user.UserName = UserNameTB.Text.Trim();
+            user.PassWord = PassWordTB.Text;
+            ReadRulesFromUI(user);
+            previousUserModel = ThisAddIn.CurrentUserModel;
+            ThisAddIn.CurrentUserModel = user;
             LoginButton.Enabled = false;
             LoginStateLB.Text = "Signing in...";
             ServerApi.BeginGetLoginCompleteEvent += new EventHandler<AsyncEventWithDataArgs<ErrorCode>>(ServerApi_BeginGetLoginCompleteEvent);
-            ServerApi.SendLogin(loginUserName, loginPassWord, PageCode.MainPage, GetMacAddr());
+            ServerApi.SendLogin(user.UserName, user.PassWord, PageCode.MainPage, ThisAddIn.CommonThisAddIn.GetMacAddr());
         }
 
         /// <summary>
-        /// Same source as ThisAddIn's own login request (private there): the mac_addr value of
-        /// HKLM\SOFTWARE\Lenovocfg, or "" when it is missing.
+        /// Hands the reply to ThisAddIn's login callback (user stored, IsLogin, ribbons, account,
+        /// user, link and server requests, whose callbacks fill this form). A refused sign-in puts
+        /// the previous user back, so OK does not store a user who never signed in.
         /// </summary>
-        private string GetMacAddr()
-        {
-            Microsoft.Win32.RegistryKey rsg = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\Lenovocfg", false);
-            return rsg == null ? "" : rsg.GetValue("mac_addr", "") as string;
-        }
-
-        /// <summary>
-        /// Takes a MainPage reply once, as ThisAddIn's handlers do, so a reply another handler
-        /// took (or one for another page) is left alone.
-        /// </summary>
-        private static bool TakeReply(AsyncEventWithDataArgs<ErrorCode> e)
-        {
-            if (e.Handle || (PageCode)e.UserState != PageCode.MainPage)
-            {
-                return false;
-            }
-            CommonConfigure.BefortLoginDateTime = DateTime.Now;
-            e.Handle = true;
-            return true;
-        }
-
-        private static T FromJson<T>(AsyncEventWithDataArgs<ErrorCode> e) where T : class
-        {
-            return e.Data == ErrorCode.Success ? new JavaScriptSerializer().Deserialize<T>(e.AppData as string) : null;
-        }
-
         private void ServerApi_BeginGetLoginCompleteEvent(object sender, AsyncEventWithDataArgs<ErrorCode> e)
         {
             try
             {
                 Logger.Debugs("ServerApi_BeginGetLoginCompleteEvent Begin...");
-                if (!TakeReply(e))
+                if (e.Handle || (PageCode)e.UserState != PageCode.MainPage)
                 {
                     return;
                 }
                 ServerApi.BeginGetLoginCompleteEvent -= new EventHandler<AsyncEventWithDataArgs<ErrorCode>>(ServerApi_BeginGetLoginCompleteEvent);
+                ThisAddIn.CommonThisAddIn.ServerApi_BeginGetLoginCompleteEvent(sender, e);
                 ErrorCode code = e.Data;
+                if (code != ErrorCode.Success)
+                {
+                    ThisAddIn.CurrentUserModel = previousUserModel;
+                }
                 InvokeOnForm(() => LoginComplete(code));
                 Logger.Debugs("ServerApi_BeginGetLoginCompleteEvent End...");
             }
@@ -264,12 +250,6 @@ namespace BralaRa
             }
         }
 
-        /// <summary>
-        /// On success: the user (the current one when the name matches, else a new one with the
-        /// rules shown) is stored and made current, the ribbons are enabled and the account, user,
-        /// link and server data are asked for, as ThisAddIn's login callback does. A refused
-        /// sign-in leaves the current session as it is.
-        /// </summary>
         private void LoginComplete(ErrorCode code)
         {
             try
@@ -278,155 +258,20 @@ namespace BralaRa
                 LoginButton.Enabled = true;
                 if (code != ErrorCode.Success)
                 {
-                    LoginStateLB.Text = "Sign-in failed (" + code + ").";
+                    LoginStateLB.Text = code == ErrorCode.LoginFailed ? "Sign-in refused: wrong user name or password." : "Sign-in failed (" + code + ").";
                     if (code == ErrorCode.PasswordExpired)
                     {
                         using (PasswordExpiredForm passwordExpiredForm = new PasswordExpiredForm())
                         {
-                            passwordExpiredForm.ShowDialog();
+                            passwordExpiredForm.ShowDialog(this);
                         }
                     }
-                    return;
                 }
-                UserModel user = ThisAddIn.CurrentUserModel;
-                if (user == null || user.UserName != loginUserName)
-                {
-                    user = new UserModel();
-                    user.UserName = loginUserName;
-                    ReadRulesFromUI(user);
-                }
-                user.PassWord = loginPassWord;
-                user.IsLastLoginStatus = true;
-                user.LastLoginTime = DateTime.Now;
-                SQLiteHelper.Instance.Updata(user);
-                ThisAddIn.CurrentUserModel = user;
-                ThisAddIn.IsLogin = true;
-                LDServerApi.ShareFolder = user.ShareFile == null || user.ShareFile.Trim() == "" ? CommonConfigure.ShareFolder : user.ShareFile;
-                ThisAddIn.SetRibbonEnabled(true);
-                InitConfigureForm(user);
-
-                ServerApi.BeginGetAccountInfoCompleteEvent += new EventHandler<AsyncEventWithDataArgs<ErrorCode>>(ServerApi_BeginGetAccountInfoCompleteEvent);
-                ServerApi.BeginGetUserInfoCompleteEvent += new EventHandler<AsyncEventWithDataArgs<ErrorCode>>(ServerApi_BeginGetUserInfoCompleteEvent);
-                ServerApi.BeginGetLinkInfoCompleteEvent += new EventHandler<AsyncEventWithDataArgs<ErrorCode>>(ServerApi_BeginGetLinkInfoCompleteEvent);
-                ServerApi.BeginGetServerFunsCompleteEvent += new EventHandler<AsyncEventWithDataArgs<ErrorCode>>(ServerApi_BeginGetServerFunsCompleteEvent);
-                ServerApi.SendGetAccountInfo(PageCode.MainPage);
-                ServerApi.SendGetUserInfo(PageCode.MainPage);
-                ServerApi.SendGetLinkInfo(PageCode.MainPage);
-                ServerApi.SendGetServerFuns(PageCode.MainPage);
-                // Inbox backup after login, as ThisAddIn starts it.
-                new Thread(new ThreadStart(ThisAddIn.AutoUploadAttachment)).Start();
                 Logger.Debugs("LoginComplete End...");
             }
             catch (Exception ex)
             {
                 Logger.Debugs("LoginComplete Ex...");
-                Logger.Debugs(ex);
-            }
-        }
-
-        private void ServerApi_BeginGetAccountInfoCompleteEvent(object sender, AsyncEventWithDataArgs<ErrorCode> e)
-        {
-            try
-            {
-                Logger.Debugs("ServerApi_BeginGetAccountInfoCompleteEvent Begin...");
-                if (!TakeReply(e))
-                {
-                    return;
-                }
-                ServerApi.BeginGetAccountInfoCompleteEvent -= new EventHandler<AsyncEventWithDataArgs<ErrorCode>>(ServerApi_BeginGetAccountInfoCompleteEvent);
-                ThisAddIn.CurrentAccountJson = FromJson<AccountJson>(e);
-                if (ThisAddIn.CurrentAccountJson != null)
-                {
-                    AsyncInitAccountGroup(ThisAddIn.CurrentAccountJson);
-                }
-                Logger.Debugs("ServerApi_BeginGetAccountInfoCompleteEvent End...");
-            }
-            catch (Exception ex)
-            {
-                Logger.Debugs("ServerApi_BeginGetAccountInfoCompleteEvent Ex...");
-                Logger.Debugs(ex);
-            }
-        }
-
-        private void ServerApi_BeginGetUserInfoCompleteEvent(object sender, AsyncEventWithDataArgs<ErrorCode> e)
-        {
-            try
-            {
-                Logger.Debugs("ServerApi_BeginGetUserInfoCompleteEvent Begin...");
-                if (!TakeReply(e))
-                {
-                    return;
-                }
-                ServerApi.BeginGetUserInfoCompleteEvent -= new EventHandler<AsyncEventWithDataArgs<ErrorCode>>(ServerApi_BeginGetUserInfoCompleteEvent);
-                ThisAddIn.CurrentUserJson = FromJson<UserJson>(e);
-                if (ThisAddIn.CurrentUserJson != null)
-                {
-                    AsyncInitUserGroup(ThisAddIn.CurrentUserJson);
-                }
-                Logger.Debugs("ServerApi_BeginGetUserInfoCompleteEvent End...");
-            }
-            catch (Exception ex)
-            {
-                Logger.Debugs("ServerApi_BeginGetUserInfoCompleteEvent Ex...");
-                Logger.Debugs(ex);
-            }
-        }
-
-        /// <summary>
-        /// The first value of delivery_max_valid becomes ThisAddIn.LinkValidDate and bounds the
-        /// validity choices; a failed request keeps the previous bound.
-        /// </summary>
-        private void ServerApi_BeginGetLinkInfoCompleteEvent(object sender, AsyncEventWithDataArgs<ErrorCode> e)
-        {
-            try
-            {
-                Logger.Debugs("ServerApi_BeginGetLinkInfoCompleteEvent Begin...");
-                if (!TakeReply(e))
-                {
-                    return;
-                }
-                ServerApi.BeginGetLinkInfoCompleteEvent -= new EventHandler<AsyncEventWithDataArgs<ErrorCode>>(ServerApi_BeginGetLinkInfoCompleteEvent);
-                ThisAddIn.CurrentLinkJson = FromJson<JsonModel.ConfigJson>(e);
-                if (ThisAddIn.CurrentLinkJson != null && ThisAddIn.CurrentLinkJson.Content != null)
-                {
-                    foreach (JsonModel.ServerInfoJson jsonModel in ThisAddIn.CurrentLinkJson.Content)
-                    {
-                        if (jsonModel.Name == "delivery_max_valid")
-                        {
-                            ThisAddIn.LinkValidDate = jsonModel.Values[0];
-                        }
-                    }
-                }
-                LinkValidDate = ThisAddIn.LinkValidDate;
-                Logger.Debugs("ServerApi_BeginGetLinkInfoCompleteEvent End...");
-            }
-            catch (Exception ex)
-            {
-                Logger.Debugs("ServerApi_BeginGetLinkInfoCompleteEvent Ex...");
-                Logger.Debugs(ex);
-            }
-        }
-
-        private void ServerApi_BeginGetServerFunsCompleteEvent(object sender, AsyncEventWithDataArgs<ErrorCode> e)
-        {
-            try
-            {
-                Logger.Debugs("ServerApi_BeginGetServerFunsCompleteEvent Begin...");
-                if (!TakeReply(e))
-                {
-                    return;
-                }
-                ServerApi.BeginGetServerFunsCompleteEvent -= new EventHandler<AsyncEventWithDataArgs<ErrorCode>>(ServerApi_BeginGetServerFunsCompleteEvent);
-                ThisAddIn.CurrentServerFunsJson = FromJson<ServerHelper.JsonModel.ServerFunsJson>(e);
-                if (ThisAddIn.CurrentServerFunsJson != null)
-                {
-                    AsyncInitServerFuns();
-                }
-                Logger.Debugs("ServerApi_BeginGetServerFunsCompleteEvent End...");
-            }
-            catch (Exception ex)
-            {
-                Logger.Debugs("ServerApi_BeginGetServerFunsCompleteEvent Ex...");
                 Logger.Debugs(ex);
             }
         }

@@ -45,7 +45,7 @@ namespace BralaRa
         private ILDServerApi serverApi;
         private CommonHelper.Def.ILogger logger;
         /// <summary>
-        /// The settings dialog while UserSetButton_Click shows it, otherwise null.
+        /// The settings dialog while UserSetButton_Click or DisplayForm shows it, otherwise null.
         /// </summary>
         private EvritraConfigureForm ConfigureForm;
         private System.Timers.Timer SessionTimer;
@@ -403,7 +403,7 @@ namespace BralaRa
          * 获取物理MAC硬件地址
          * 
          */
-        private string GetMacAddr()
+        internal string GetMacAddr()
         {
             // Returns an empty string when the registry key or its mac_addr value is missing; a
             // non-string value gives null. The result is only passed along with the login request.
@@ -459,7 +459,7 @@ namespace BralaRa
 
 
         #region Ser事件回调
-        private void ServerApi_BeginGetLoginCompleteEvent(object sender, AsyncEventWithDataArgs<ErrorCode> e)
+        internal void ServerApi_BeginGetLoginCompleteEvent(object sender, AsyncEventWithDataArgs<ErrorCode> e)
         {
             try
             {
@@ -820,13 +820,16 @@ namespace BralaRa
         #endregion
 
         /// <summary>
-        /// Waits 1.2 s, then shows the settings dialog modally on the calling thread.
+        /// Waits 1.2 s, then shows the settings dialog modally on the calling thread, as ConfigureForm
+        /// while it is open.
         /// </summary>
         private void DisplayForm(EvritraConfigureForm form)
         {
             Thread.Sleep(1200);
+            ConfigureForm = form;
             form.InitConfigureForm(CurrentUserModel);
             form.ShowDialog();
+            ConfigureForm = null;
         }
 
         #region Application相关事件
