@@ -1327,7 +1327,7 @@ namespace BralaRa
                         // tip picture) are not uploaded again. The four layout images are skipped
                         // only when both the name and the exact byte size match. A user file that
                         // merely shares one of these names is still uploaded.
-                        if (att.DisplayName == internalName || att.DisplayName == tipPictureName
+                        if (att.DisplayName.ToLower() == internalName || att.DisplayName == tipPictureName
                             || (att.DisplayName == "title.jpg" && att.Size == 13248)
                             || (att.DisplayName == "bottom.jpg" && att.Size == 12456)
                             || (att.DisplayName == "left.jpg" && att.Size == 4607)
@@ -2684,7 +2684,7 @@ namespace BralaRa
                         string shareHtml = string.Format(
                               CommonConfigure.OutlookSendNewShareTable,
                               CurrentAccountJson.Account_auth_status ? sucessparam.DownLoadLink : previlink,
-                              CommonConfigure.AddPicture(CommonConfigure.CenterPic + @"\" + center, mailitem),                           
+                              CommonConfigure.AddPicture(Path.Combine(CommonConfigure.CenterPic, center), mailitem),                           
                               CommonConfigure.GetSpitChinessString(sucessparam.AttachmentDisplayName, 30),
                               filseSize,
                               CommonConfigure.AddPicture(CommonConfigure.LeftPic, mailitem),
