@@ -2309,7 +2309,7 @@ namespace BralaRa
                         // the completion count below stays right. cancleTask blocks retries.
                         if (dresult == DialogResult.OK && !cancleTask)
                         {
-                            EvritraAttachmentItem attitem = evritraMail.FindEvritraAttachmentItemByName(filename);
+                            EvritraAttachmentItem attitem = EvritraAttachments.Instance.FindAttachmentItem(mailitem.GetHashCode(), item);
                             evritraMail.PastUploadAttachmentAllLength -= attitem.PastUploadAttachmentLength;
                             if(attitem != null)
                             {
