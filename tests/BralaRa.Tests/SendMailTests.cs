@@ -1,3 +1,5 @@
+using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -28,7 +30,7 @@ namespace BralaRa.Tests
             mail.To = "bob@localhost";
             foreach (string file in files)
             {
-                mail.Attachments.Add(file, System.Type.Missing, System.Type.Missing, System.Type.Missing);
+                mail.Attachments.Add(file, Type.Missing, Type.Missing, Type.Missing);
             }
             return mail;
         }
@@ -49,7 +51,7 @@ namespace BralaRa.Tests
             string a = fixture.MakeFile("plan.xlsx", 70000), b = fixture.MakeFile("notes.txt", 1200);
             MailItem mail = Compose("Two files", a, b);
             // Runs after the add-in's handler, so it sees the add-in's answer on each pass.
-            System.Collections.Generic.List<bool> cancels = new System.Collections.Generic.List<bool>();
+            List<bool> cancels = new List<bool>();
             ApplicationEvents_11_ItemSendEventHandler seen = (object item, ref bool cancel) => cancels.Add(cancel);
             fixture.Outlook.ItemSend += seen;
             try
