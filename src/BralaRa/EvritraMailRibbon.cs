@@ -82,7 +82,7 @@ namespace BralaRa
         private static readonly object lockobj = new object();
 
 
-        public EvritraMailItem currentEvritraMailItem;
+        public EvritraMailItem currentEvritraMailItem = new EvritraMailItem();
 
         private Microsoft.Office.Interop.Outlook._MailItem currentmailitem;
 

@@ -1,0 +1,150 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using System.Windows.Forms;
+using BralaRa.Forms;
+using CommonHelper.Language;
+using Microsoft.Office.Interop.Outlook;
+using Microsoft.Office.Tools.Ribbon;
+using Xunit;
+using Application = System.Windows.Forms.Application;
+using Timer = System.Windows.Forms.Timer;
+
+namespace BralaRa.Tests
+{
+    /// <summary>
+    /// Compose ribbon "insert from drive" (NetButton_Click → EvritraExplorerForm, modal) and the explorer's folder
+    /// actions, against the fixture's drive. Modal dialogs are driven from a timer on the UI loop they run.
+    /// </summary>
+    [Collection("AddIn")]
+    public class ExplorerTests
+    {
+        private readonly AddInFixture fixture;
+
+        public ExplorerTests(AddInFixture fixture)
+        {
+            this.fixture = fixture;
+        }
+
+        private string Space(string path)
+        {
+            return Path.Combine(fixture.Root, "drive", "users", AddInFixture.UserName, path);
+        }
+
+        /// <summary>Clicks, and drives the modal dialog the click opens until it closes (closed on failure).</summary>
+        private static void WhileModal(Action click, Action drive)
+        {
+            Exception failure = null;
+            Timer timer = new Timer { Interval = 100 };
+            timer.Tick += (s, e) =>
+            {
+                timer.Stop();
+                try
+                {
+                    drive();
+                    AddInFixture.WaitFor(() => !Application.OpenForms.OfType<Form>().Any(f => f.Modal));
+                }
+                catch (Exception ex)
+                {
+                    failure = ex;
+                    foreach (Form form in Application.OpenForms.OfType<Form>().Where(f => f.Modal).ToList()) form.Close();
+                }
+            };
+            timer.Start();
+            click();
+            timer.Dispose();
+            if (failure != null) throw new Exception("while the dialog was open", failure);
+        }
+
+        private static T Open<T>() where T : Form
+        {
+            AddInFixture.WaitFor(() => Application.OpenForms.OfType<T>().Any());
+            return Application.OpenForms.OfType<T>().Last();
+        }
+
+        private static TreeNode Expand(TreeNode node, string child)
+        {
+            AddInFixture.WaitFor(() => node.Nodes.Cast<TreeNode>().Any(n => n.Text == child));
+            TreeNode found = node.Nodes.Cast<TreeNode>().First(n => n.Text == child);
+            found.Expand();
+            return found;
+        }
+
+        [Fact]
+        public void InsertFromDrivePutsTheChosenFilesDownloadLinkInTheBody()
+        {
+            Directory.CreateDirectory(Space("Reports"));
+            byte[] bytes = File.ReadAllBytes(fixture.MakeFile("q1.bin", 3000));
+            File.WriteAllBytes(Space("Reports/q1.bin"), bytes);
+            MailItem mail = (MailItem)fixture.Outlook.CreateItem(OlItemType.olMailItem);
+            mail.Display(false);
+            WhileModal(() => RibbonButton("NetButton").PerformClick(), () =>
+            {
+                EvritraExplorerForm form = Open<EvritraExplorerForm>();
+                TreeView tree = (TreeView)form.Controls["MultiExplorerTreeView"];
+                TreeNode reports = Expand(Expand(tree.Nodes[0], LanguageManager.GetString(LD_STRING_TABLE.IDS_PRIVATE_SPACE)), "Reports");
+                AddInFixture.WaitFor(() => reports.Nodes.Cast<TreeNode>().Any(n => n.Text == "q1.bin"));
+                tree.SelectedNode = reports.Nodes.Cast<TreeNode>().First(n => n.Text == "q1.bin");
+                Assert.True(form.Controls["OKButton"].Enabled);
+                Click(form.Controls["OKButton"]);
+            });
+
+            string link = Regex.Match(mail.HTMLBody, "http://[^\"']*/s/[0-9a-f]+/download").Value;
+            Assert.Equal(bytes, new WebClient().DownloadData(link));
+            mail.GetInspector.Close(OlInspectorClose.olDiscard);
+        }
+
+        /// <summary>The explorer as the read ribbon opens it (folders only), where New folder and rename are offered.</summary>
+        [Fact]
+        public void NewFolderAndRenameInTheExplorerShowOnTheDrive()
+        {
+            EvritraExplorerForm.FileType = "dir";
+            EvritraExplorerForm form = new EvritraExplorerForm { IsMultSelected = false, IsOpen = false };
+            form.Show();
+            TreeView tree = (TreeView)form.Controls["ExplorerTreeView"];
+            TreeNode self = Expand(tree.Nodes[0], LanguageManager.GetString(LD_STRING_TABLE.IDS_PRIVATE_SPACE));
+            AddInFixture.WaitFor(() => self.Nodes.Count == 0 || self.Nodes[0].Tag != null);
+            tree.SelectedNode = self;
+
+            WhileModal(() => Click(form.Controls["CreateFolderButton"]), () =>
+            {
+                NewFolderForm dialog = Open<NewFolderForm>();
+                dialog.NewFolderNameTB.Text = "Plans";
+                Click(dialog.Controls["NewFolderButton"]);
+            });
+            Assert.True(Directory.Exists(Space("Plans")));
+            AddInFixture.WaitFor(() => tree.SelectedNode != null && tree.SelectedNode.Text == "Plans");
+
+            TreeNode plans = tree.SelectedNode;
+            plans.BeginEdit();
+            Controls(tree).OfType<TextBox>().First().Text = "Plans 2026";
+            plans.EndEdit(false);
+            AddInFixture.WaitFor(() => Directory.Exists(Space("Plans 2026")));
+            Assert.False(Directory.Exists(Space("Plans")));
+            form.Close();
+            EvritraExplorerForm.FileType = "";
+        }
+
+        /// <summary>The button the compose window shows for the compose ribbon's control of that name.</summary>
+        private static Button RibbonButton(string name)
+        {
+            string label = ((RibbonButton)Globals.Ribbons.EvritraMailRibbon.Tabs.SelectMany(t => t.Groups).SelectMany(g => g.Items).First(i => i.Name == name)).Label;
+            Form window = Application.OpenForms.Cast<Form>().Last(f => f.Text.EndsWith(" - Message"));
+            return Controls(window).OfType<Button>().First(b => b.Text == label);
+        }
+
+        private static System.Collections.Generic.IEnumerable<Control> Controls(Control parent)
+        {
+            return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Controls(c)));
+        }
+
+        /// <summary>A click on a button that cannot take the focus (ButtonEx), which PerformClick skips.</summary>
+        private static void Click(Control button)
+        {
+            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(button, new object[] { EventArgs.Empty });
+        }
+    }
+}
