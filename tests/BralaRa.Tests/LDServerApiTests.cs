@@ -18,7 +18,7 @@ namespace BralaRa.Tests
 {
     /// <summary>
     /// LDServerApi against a DriveServer started on a free loopback port, as the add-in reaches it. LDServerApi's
-    /// settings are static, so every test class that talks to a server joins this collection (no parallel runs).
+    /// settings are static: the server and session it had before are put back.
     /// </summary>
     [Collection("LDServerApi")]
     public class LDServerApiTests : IDisposable
@@ -28,6 +28,7 @@ namespace BralaRa.Tests
         private readonly DriveServer.Server server;
         private readonly ILDServerApi api = LDServerApi.Instance;
         private readonly JavaScriptSerializer json = new JavaScriptSerializer();
+        private readonly string hostBefore = LDServerApi.HOST;
 
         public LDServerApiTests()
         {
@@ -46,6 +47,12 @@ namespace BralaRa.Tests
             server.Stop();
             Directory.Delete(dir, true);
             File.Delete(Path.Combine(LDServerApi.CachePath, "hugebin"));
+            // The add-in's tests share LDServerApi: its server and session come back.
+            LDServerApi.HOST = hostBefore;
+            if (hostBefore != "")
+            {
+                Login(AddInFixture.UserName, AddInFixture.PassWord);
+            }
         }
 
         /// <summary>
