@@ -2836,7 +2836,7 @@ namespace BralaRa
                     string login_v2_url = "";
                     if (LDServerApi.HOST != null && LDServerApi.HOST != "")
                     {
-                        login_v2_url = LDServerApi.HOST + "user/login";
+                        login_v2_url = "https://" + LDServerApi.HOST.Split(new string[] {"//"}, StringSplitOptions.RemoveEmptyEntries)[1] + "user/login";
                     }else{
                         login_v2_url = "https://console.cloud-attachment.example/user/login";
                     }
