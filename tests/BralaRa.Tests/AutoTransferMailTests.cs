@@ -30,10 +30,11 @@ namespace BralaRa.Tests
             WithAutoTransfer(() =>
             {
                 MailItem mail = fixture.Outlook.DeliverMail("Backup me", "carol@localhost", "Two files.", report, data);
-                AddInFixture.WaitFor(() => ThisAddIn.CurrentRecordMailModel.UploadLastMailTime == mail.ReceivedTime);
+                // The record is written to SQLite right after it is set in memory.
+                AddInFixture.WaitFor(() => SQLiteHelper.Instance.LastRecordMail().UploadLastMailTime == mail.ReceivedTime);
+                Assert.Equal(mail.ReceivedTime, ThisAddIn.CurrentRecordMailModel.UploadLastMailTime);
                 Assert.Equal(File.ReadAllBytes(report), File.ReadAllBytes(Path.Combine(backup, "report.pdf")));
                 Assert.Equal(File.ReadAllBytes(data), File.ReadAllBytes(Path.Combine(backup, "data.csv")));
-                Assert.Equal(mail.ReceivedTime, SQLiteHelper.Instance.LastRecordMail().UploadLastMailTime);
 
                 foreach (string file in Directory.GetFiles(backup))
                 {
