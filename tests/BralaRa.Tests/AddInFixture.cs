@@ -68,6 +68,12 @@ namespace BralaRa.Tests
             }
         }
 
+        /// <summary>A mouse click on a button; PerformClick skips buttons that cannot take the focus, as the add-in's ButtonEx.</summary>
+        public static void Click(System.Windows.Forms.Control button)
+        {
+            typeof(System.Windows.Forms.Control).GetMethod("OnClick", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(button, new object[] { EventArgs.Empty });
+        }
+
         /// <summary>Writes a file of the given size with varied bytes into the fixture's folder.</summary>
         public string MakeFile(string name, int size)
         {

@@ -68,7 +68,7 @@ namespace BralaRa.Tests
                 ClickUpload(mail, big1, small);
                 EvritraAwaitForm progress = Application.OpenForms.OfType<EvritraAwaitForm>().Single();
                 AddInFixture.WaitFor(() => Receiving(new string[0]));
-                Click(Find(Row(progress, "big1.bin"), "\u00d7"));
+                AddInFixture.Click(Find(Row(progress, "big1.bin"), "\u00d7"));
                 AddInFixture.WaitFor(() => progress.IsDisposed);
                 AddInFixture.WaitFor(Stopped);
                 Assert.Single(Links(mail));
@@ -78,7 +78,7 @@ namespace BralaRa.Tests
                 progress = Application.OpenForms.OfType<EvritraAwaitForm>().Single();
                 AddInFixture.WaitFor(() => Receiving(parts));
                 Answer(null);
-                Click(Find(progress, "Cancel all"));
+                AddInFixture.Click(Find(progress, "Cancel all"));
                 AddInFixture.WaitFor(() => progress.IsDisposed);
                 AddInFixture.WaitFor(Stopped);
 
@@ -114,13 +114,7 @@ namespace BralaRa.Tests
         {
             Form window = Application.OpenForms.Cast<Form>().Last(f => f.Text.StartsWith(mail.Subject));
             Answer(string.Join(" ", paths.Select(p => "\"" + p + "\"")));
-            Click(Find(window, "Upload Local Files"));
-        }
-
-        /// <summary>A mouse click (PerformClick ignores buttons that cannot take the focus, as the add-in's ButtonEx).</summary>
-        private static void Click(Button button)
-        {
-            typeof(Button).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(button, new object[] { EventArgs.Empty });
+            AddInFixture.Click(Find(window, "Upload Local Files"));
         }
 
         /// <summary>The next modal dialog gets the text in its focused box (unless null) and is closed with its default button.</summary>

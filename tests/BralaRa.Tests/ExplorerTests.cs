@@ -89,7 +89,7 @@ namespace BralaRa.Tests
                 AddInFixture.WaitFor(() => reports.Nodes.Cast<TreeNode>().Any(n => n.Text == "q1.bin"));
                 tree.SelectedNode = reports.Nodes.Cast<TreeNode>().First(n => n.Text == "q1.bin");
                 Assert.True(form.Controls["OKButton"].Enabled);
-                Click(form.Controls["OKButton"]);
+                AddInFixture.Click(form.Controls["OKButton"]);
             });
 
             string link = Regex.Match(mail.HTMLBody, "http://[^\"']*/s/[0-9a-f]+/download").Value;
@@ -109,11 +109,11 @@ namespace BralaRa.Tests
             AddInFixture.WaitFor(() => self.Nodes.Count == 0 || self.Nodes[0].Tag != null);
             tree.SelectedNode = self;
 
-            WhileModal(() => Click(form.Controls["CreateFolderButton"]), () =>
+            WhileModal(() => AddInFixture.Click(form.Controls["CreateFolderButton"]), () =>
             {
                 NewFolderForm dialog = Open<NewFolderForm>();
                 dialog.NewFolderNameTB.Text = "Plans";
-                Click(dialog.Controls["NewFolderButton"]);
+                AddInFixture.Click(dialog.Controls["NewFolderButton"]);
             });
             Assert.True(Directory.Exists(Space("Plans")));
             AddInFixture.WaitFor(() => tree.SelectedNode != null && tree.SelectedNode.Text == "Plans");
@@ -139,12 +139,6 @@ namespace BralaRa.Tests
         private static System.Collections.Generic.IEnumerable<Control> Controls(Control parent)
         {
             return parent.Controls.Cast<Control>().SelectMany(c => new[] { c }.Concat(Controls(c)));
-        }
-
-        /// <summary>A click on a button that cannot take the focus (ButtonEx), which PerformClick skips.</summary>
-        private static void Click(Control button)
-        {
-            typeof(Control).GetMethod("OnClick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(button, new object[] { EventArgs.Empty });
         }
     }
 }

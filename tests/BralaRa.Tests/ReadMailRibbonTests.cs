@@ -64,8 +64,7 @@ namespace BralaRa.Tests
                 }
                 timer.Dispose();
                 tree.SelectedNode = node;
-                // The button is not selectable, so PerformClick does nothing: raise its Click as a mouse click does.
-                typeof(Control).GetMethod("OnClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Field(form, "OKButton"), new object[] { System.EventArgs.Empty });
+                AddInFixture.Click((Control)Field(form, "OKButton"));
             };
             timer.Start();
         }
