@@ -735,8 +735,8 @@ namespace BralaRa
                             // being reprocessed after a restart.
                             ThisAddIn.CurrentRecordMailModel.UploadLastMailTime = mailitem.ReceivedTime;
                             this.SqlHelper.UpdataRecordMail(ThisAddIn.CurrentRecordMailModel);
-                            RemoveThread(mailitem);
                         }
+                        RemoveThread(mailitem);
                     }
                     else
                     {

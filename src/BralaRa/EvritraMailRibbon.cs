@@ -275,7 +275,14 @@ namespace BralaRa
                             case UploadStates.Begin:
                                 // A file still uploading has a live completion subscription. It is
                                 // removed here so the cancelled upload's result is not handled.
-                                ServerApi.BeginGetOneUploadCompleteEvent -= new EventHandler<ServerHelper.Def.AsyncEventWithDataArgs<ServerHelper.Enum.ErrorCode>>(ServerApi_BeginGetOneUploadCompleteEvent);
+                                if (item.AttachmentLength < 25165824L)
+                                {
+                                    ServerApi.BeginGetOneUploadCompleteEvent -= new EventHandler<ServerHelper.Def.AsyncEventWithDataArgs<ServerHelper.Enum.ErrorCode>>(ServerApi_BeginGetOneUploadCompleteEvent);
+                                }
+                                else
+                                {
+                                    ServerApi.BeginGetOneUploadThreadCompleteEvent -= new EventHandler<ServerHelper.Def.AsyncEventWithDataArgs<ServerHelper.Enum.ErrorCode>>(ServerApi_BeginGetOneUploadThreadCompleteEvent);
+                                }
                                 break;
                             case UploadStates.Await:
                                 break;

@@ -79,6 +79,38 @@ namespace BralaRa.Tests
             }
         }
 
+        [Fact]
+        public void AMailWhoseBackupFailedForGoodLetsTheNextMailBeBackedUp()
+        {
+            // A file where the backup folder belongs: the folder cannot be made, so the upload fails before its cache file is written.
+            Directory.CreateDirectory(backup);
+            Directory.Delete(backup, true);
+            File.WriteAllText(backup, "");
+            bool failed = false;
+            ILDServerApi api = (ILDServerApi)typeof(AutoTransferMail).GetProperty("ServerApi", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ThisAddIn.autoTransferMail);
+            EventHandler<AsyncEventWithDataArgs<ErrorCode>> refused = (s, e) => failed |= e.Data != ErrorCode.Success;
+            api.BeginGetOneUploadCompleteEvent += refused;
+            try
+            {
+                WithAutoTransfer(() =>
+                {
+                    DateTime last = ThisAddIn.CurrentRecordMailModel.UploadLastMailTime;
+                    fixture.Outlook.DeliverMail("Fails", "carol@localhost", "One file.", fixture.MakeFile("lost.txt", 700));
+                    AddInFixture.WaitFor(() => failed);
+                    Assert.Equal(last, ThisAddIn.CurrentRecordMailModel.UploadLastMailTime);
+                    File.Delete(backup);
+                    NextSecond();
+                    MailItem next = fixture.Outlook.DeliverMail("Next", "carol@localhost", "One file.", fixture.MakeFile("next.txt", 900));
+                    AddInFixture.WaitFor(() => SQLiteHelper.Instance.LastRecordMail().UploadLastMailTime == next.ReceivedTime);
+                    Assert.True(File.Exists(Path.Combine(backup, "next.txt")));
+                });
+            }
+            finally
+            {
+                api.BeginGetOneUploadCompleteEvent -= refused;
+            }
+        }
+
         /// <summary>Mail received in the second of the last backup counts as backed up: the next one must come later.</summary>
         private static void NextSecond()
         {

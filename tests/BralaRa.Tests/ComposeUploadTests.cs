@@ -94,6 +94,35 @@ namespace BralaRa.Tests
             }
         }
 
+        /// <summary>A file of the chunk size or more is sent in chunks; cancelling it leaves the other file's completion to be handled.</summary>
+        [Fact]
+        public void CancellingAChunkedUploadLeavesTheOtherFileToFinish()
+        {
+            string chunked = fixture.MakeFile("chunked.bin", 25165824), other = fixture.MakeFile("other.bin", 7000000);
+            string[] parts = Directory.GetFiles(Path.Combine(fixture.Root, "drive", "uploads"));
+            TcpListener relay = SlowRelay(new Uri(fixture.Drive.Url).Port);
+            ServerHelper.LDServerApi.HOST = "http://127.0.0.1:" + ((IPEndPoint)relay.LocalEndpoint).Port + "/";
+            MailItem mail = (MailItem)fixture.Outlook.CreateItem(OlItemType.olMailItem);
+            try
+            {
+                mail.Subject = "Compose chunked cancel";
+                mail.Display(false);
+                ClickUpload(mail, chunked, other);
+                EvritraAwaitForm progress = Application.OpenForms.OfType<EvritraAwaitForm>().Single();
+                AddInFixture.WaitFor(() => Receiving(parts));
+                AddInFixture.Click(Find(Row(progress, "chunked.bin"), "\u00d7"));
+                AddInFixture.WaitFor(() => progress.IsDisposed);
+                AddInFixture.WaitFor(Stopped);
+                Assert.Single(Links(mail));
+            }
+            finally
+            {
+                ServerHelper.LDServerApi.HOST = fixture.Drive.Url;
+                relay.Stop();
+                mail.GetInspector.Close(OlInspectorClose.olDiscard);
+            }
+        }
+
         /// <summary>No upload grows on the drive any more (what was under way when it was cancelled has come in).</summary>
         private bool Stopped()
         {

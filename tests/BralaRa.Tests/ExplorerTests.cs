@@ -59,10 +59,10 @@ namespace BralaRa.Tests
             if (failure != null) throw new Exception("while the dialog was open", failure);
         }
 
-        private static T Open<T>() where T : Form
+        private static T Open<T>(Func<T, bool> which = null) where T : Form
         {
-            AddInFixture.WaitFor(() => Application.OpenForms.OfType<T>().Any());
-            return Application.OpenForms.OfType<T>().Last();
+            AddInFixture.WaitFor(() => Application.OpenForms.OfType<T>().Any(which ?? (f => true)));
+            return Application.OpenForms.OfType<T>().Last(which ?? (f => true));
         }
 
         private static TreeNode Expand(TreeNode node, string child)
@@ -98,16 +98,27 @@ namespace BralaRa.Tests
         }
 
         /// <summary>The explorer as the read ribbon opens it (folders only), where New folder and rename are offered.</summary>
-        [Fact]
-        public void NewFolderAndRenameInTheExplorerShowOnTheDrive()
+        private static EvritraExplorerForm SaveExplorer(out TreeView tree, out TreeNode self)
         {
             EvritraExplorerForm.FileType = "dir";
             EvritraExplorerForm form = new EvritraExplorerForm { IsMultSelected = false, IsOpen = false };
             form.Show();
-            TreeView tree = (TreeView)form.Controls["ExplorerTreeView"];
-            TreeNode self = Expand(tree.Nodes[0], LanguageManager.GetString(LD_STRING_TABLE.IDS_PRIVATE_SPACE));
-            AddInFixture.WaitFor(() => self.Nodes.Count == 0 || self.Nodes[0].Tag != null);
-            tree.SelectedNode = self;
+            tree = (TreeView)form.Controls["ExplorerTreeView"];
+            self = Expand(tree.Nodes[0], LanguageManager.GetString(LD_STRING_TABLE.IDS_PRIVATE_SPACE));
+            TreeNode root = self;
+            AddInFixture.WaitFor(() => root.Nodes.Count == 0 || root.Nodes[0].Tag != null);
+            return form;
+        }
+
+        /// <summary>A sub-folder whose name is also part of its parent's: only its own name changes.</summary>
+        [Fact]
+        public void NewFolderAndRenameInTheExplorerShowOnTheDrive()
+        {
+            Directory.CreateDirectory(Space("Team Plans"));
+            TreeView tree;
+            TreeNode self;
+            EvritraExplorerForm form = SaveExplorer(out tree, out self);
+            tree.SelectedNode = Expand(self, "Team Plans");
 
             WhileModal(() => AddInFixture.Click(form.Controls["CreateFolderButton"]), () =>
             {
@@ -115,15 +126,39 @@ namespace BralaRa.Tests
                 dialog.NewFolderNameTB.Text = "Plans";
                 AddInFixture.Click(dialog.Controls["NewFolderButton"]);
             });
-            Assert.True(Directory.Exists(Space("Plans")));
+            Assert.True(Directory.Exists(Space("Team Plans/Plans")));
             AddInFixture.WaitFor(() => tree.SelectedNode != null && tree.SelectedNode.Text == "Plans");
 
             TreeNode plans = tree.SelectedNode;
             plans.BeginEdit();
             Controls(tree).OfType<TextBox>().First().Text = "Plans 2026";
             plans.EndEdit(false);
-            AddInFixture.WaitFor(() => Directory.Exists(Space("Plans 2026")));
-            Assert.False(Directory.Exists(Space("Plans")));
+            AddInFixture.WaitFor(() => Directory.Exists(Space("Team Plans/Plans 2026")));
+            Assert.False(Directory.Exists(Space("Team Plans/Plans")));
+            form.Close();
+            EvritraExplorerForm.FileType = "";
+        }
+
+        /// <summary>A name that exists is refused with a message; the corrected name is made where the form was opened.</summary>
+        [Fact]
+        public void ASecondNewFolderTryIsMadeInTheSelectedFolder()
+        {
+            Directory.CreateDirectory(Space("MailSaves"));
+            TreeView tree;
+            TreeNode self;
+            EvritraExplorerForm form = SaveExplorer(out tree, out self);
+            tree.SelectedNode = self;
+            WhileModal(() => AddInFixture.Click(form.Controls["CreateFolderButton"]), () =>
+            {
+                NewFolderForm dialog = Open<NewFolderForm>();
+                dialog.NewFolderNameTB.Text = "MailSaves";
+                AddInFixture.Click(dialog.Controls["NewFolderButton"]);
+                Form box = Open<Form>(f => f.GetType().Name == "MessageBoxForm");
+                box.Invoke((System.Action)(() => box.DialogResult = DialogResult.OK));
+                dialog.NewFolderNameTB.Text = "Reports2";
+                AddInFixture.Click(dialog.Controls["NewFolderButton"]);
+            });
+            Assert.True(Directory.Exists(Space("Reports2")));
             form.Close();
             EvritraExplorerForm.FileType = "";
         }

@@ -1381,7 +1381,7 @@ namespace BralaRa.Forms
                     {
                         return;
                     }
-                    treeNodeJson.Paths = treeNodeJson.Paths.Replace(e.Node.Text, e.Label);
+                    treeNodeJson.Paths = treeNodeJson.Paths.Substring(0, treeNodeJson.Paths.LastIndexOf('/') + 1) + e.Label;
                     newFolderName = treeNodeJson.Paths;
 
                     LDServer.BeginGetRenameFloderCompleteEvent += LDServer_BeginGetRenameFloderCompleteEvent;

@@ -32,8 +32,8 @@ namespace BralaRa.Forms
         public static extern bool SendMessage(IntPtr hwnd, int wMsg, int wParam, int lParam);
 
         /// <summary>
-        /// Holds the root from InitNewFolderForm until a send, which appends "/" and the typed
-        /// name. For example, "/docs" and "Report" give "/docs/Report".
+        /// Holds the root from InitNewFolderForm; each send appends "/" and the typed name to it.
+        /// For example, "/docs" and "Report" give "/docs/Report".
         /// </summary>
         public string NewFolderPath = "";
         public string FolderName = "";
@@ -134,14 +134,13 @@ namespace BralaRa.Forms
                 }
                 else
                 {
-                    this.NewFolderPath = this.NewFolderPath + "/" + this.NewFolderNameTB.Text;
                     this.FolderName = this.NewFolderNameTB.Text;
                     // Subscribed before sending, so a reply raised during SendCreateFolder still
                     // reaches the handler.
                     ServerApi.BeginGetCreateFolderCompleteEvent += ServerApi_BeginGetCreateFolderCompleteEvent;
                     // NEW_FOLDER comes back as UserState and is how the handler tells its own
                     // reply from others.
-                    ServerApi.SendCreateFolder(this.NewFolderPath,this.PathType, PageCode.NEW_FOLDER);
+                    ServerApi.SendCreateFolder(this.NewFolderPath + "/" + this.NewFolderNameTB.Text,this.PathType, PageCode.NEW_FOLDER);
 
                 }
                 Logger.Debugs("NewFolderButton_Click End...");
