@@ -73,6 +73,8 @@ namespace BralaRa
         public EvritraConfigureForm()
         {
             InitializeComponent();
+            // A sign-in still pending when the dialog closes must not take a later dialog's reply.
+            FormClosed += (sender, e) => ServerApi.BeginGetLoginCompleteEvent -= new EventHandler<AsyncEventWithDataArgs<ErrorCode>>(ServerApi_BeginGetLoginCompleteEvent);
         }
         #endregion
 

@@ -662,7 +662,7 @@ namespace ServerHelper
 
         private static HttpWebRequest CreateRequest(string method, string url)
         {
-            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(url);
+            HttpWebRequest request = WebRequest.Create(url) as HttpWebRequest ?? throw new UriFormatException(url);
             request.Method = method;
             request.Proxy = WinHttpWrapper.Proxy;
             return request;

@@ -112,6 +112,14 @@ namespace BralaRa.Tests
         }
 
         [Fact]
+        public void LoginWithNoServerAddressAnswersWithTheNoAnswerCode()
+        {
+            // With no address set HOST is "/" (InitLDServerAPIHostAddress appends it); Dispose puts the server back.
+            LDServerApi.HOST = "/";
+            Assert.Equal(ErrorCode.ErrorToRefreshFailed, Login("alice", "secret").Data);
+        }
+
+        [Fact]
         public void UploadIntoNewFolderReportsProgressAndItsLinkDownloadsTheFile()
         {
             string source = MakeFile("report.pdf", 300000);

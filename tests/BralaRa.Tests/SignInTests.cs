@@ -1,5 +1,7 @@
 using System;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
 using System.Windows.Forms;
 using BralaRa.Forms;
 using DBHelper;
@@ -107,6 +109,46 @@ namespace BralaRa.Tests
                 ThisAddIn.CurrentUserModel = before;
                 SQLiteHelper.Instance.Updata(before);
                 SQLiteHelper.Instance.UpdataAdvancedSetting(ThisAddIn.CurrentAdvancedSettingsModel);
+            }
+        }
+
+        [Fact]
+        public void ADialogClosedWhileSigningInLeavesTheReplyToTheNextDialog()
+        {
+            UserModel before = ThisAddIn.CurrentUserModel;
+            // A server that takes the connection and never answers keeps the first sign-in pending.
+            TcpListener silent = new TcpListener(IPAddress.Loopback, 0);
+            silent.Start();
+            string state = null;
+            OnForm<EvritraConfigureForm>(form =>
+            {
+                ServerHelper.LDServerApi.HOST = "http://127.0.0.1:" + ((IPEndPoint)silent.LocalEndpoint).Port + "/";
+                form.LoginButton.PerformClick();
+                form.Close();
+            });
+            try
+            {
+                fixture.AddIn.UserSetButton_Click(null, null);
+                ServerHelper.LDServerApi.HOST = fixture.Drive.Url;
+                OnForm<EvritraConfigureForm>(form =>
+                {
+                    form.LoginButton.PerformClick();
+                    AddInFixture.WaitFor(() => form.LoginButton.Enabled);
+                    state = form.LoginStateLB.Text;
+                    form.Close();
+                });
+                fixture.AddIn.UserSetButton_Click(null, null);
+                if (failure != null)
+                {
+                    throw failure;
+                }
+                Assert.Equal("Signed in.", state);
+            }
+            finally
+            {
+                ServerHelper.LDServerApi.HOST = fixture.Drive.Url;
+                silent.Stop();
+                ThisAddIn.CurrentUserModel = before;
             }
         }
     }
