@@ -17,6 +17,8 @@ namespace OutlookHost
             OutlookApplication outlook = new OutlookApplication(store);
             BralaRa.ThisAddIn addIn = new BralaRa.ThisAddIn(new OutlookFactory(outlook), null);
             System.Windows.Forms.Form explorer = outlook.CreateExplorerWindow();
+            // As Outlook does, an exception in a window's handler is reported and the windows stay.
+            System.Windows.Forms.Application.ThreadException += (sender, e) => Console.Error.WriteLine(e.Exception);
             AddInLoader.Load(addIn);
             System.Windows.Forms.Application.Run(explorer);
             AddInLoader.Unload(addIn);
