@@ -269,6 +269,10 @@ namespace BralaRa
                         }
                     }
                 }
+                else
+                {
+                    LoginStateLB.Text = "Signed in.";
+                }
                 Logger.Debugs("LoginComplete End...");
             }
             catch (Exception ex)
