@@ -58,24 +58,14 @@ namespace BralaRa.Tests
         public void CancellingOneFileOrAllStopsTheirUploadsAndLeavesTheOthers()
         {
             string big1 = fixture.MakeFile("big1.bin", 12000000), big2 = fixture.MakeFile("big2.bin", 12000001), small = fixture.MakeFile("small.txt", 2000);
-            TcpListener relay = SlowRelay(new Uri(fixture.Drive.Url).Port);
-            ServerHelper.LDServerApi.HOST = "http://127.0.0.1:" + ((IPEndPoint)relay.LocalEndpoint).Port + "/";
-            MailItem mail = (MailItem)fixture.Outlook.CreateItem(OlItemType.olMailItem);
-            try
+            ThroughSlowRelay("Compose cancel", mail =>
             {
-                mail.Subject = "Compose cancel";
-                mail.Display(false);
-                ClickUpload(mail, big1, small);
-                EvritraAwaitForm progress = Application.OpenForms.OfType<EvritraAwaitForm>().Single();
-                AddInFixture.WaitFor(() => Receiving(new string[0]));
-                AddInFixture.Click(Find(Row(progress, "big1.bin"), "\u00d7"));
-                AddInFixture.WaitFor(() => progress.IsDisposed);
-                AddInFixture.WaitFor(Stopped);
+                CancelWhileUploading(mail, "big1.bin", big1, small);
                 Assert.Single(Links(mail));
 
                 string[] parts = Directory.GetFiles(Path.Combine(fixture.Root, "drive", "uploads"));
                 ClickUpload(mail, big2);
-                progress = Application.OpenForms.OfType<EvritraAwaitForm>().Single();
+                EvritraAwaitForm progress = Application.OpenForms.OfType<EvritraAwaitForm>().Single();
                 AddInFixture.WaitFor(() => Receiving(parts));
                 Answer(null);
                 AddInFixture.Click(Find(progress, "Cancel all"));
@@ -85,6 +75,32 @@ namespace BralaRa.Tests
                 string folder = Path.Combine(fixture.Root, "drive", "users", AddInFixture.UserName) + Globals.Ribbons.EvritraMailRibbon.ShareFolder;
                 Assert.Equal(new[] { "small.txt" }, Directory.GetFiles(folder).Select(Path.GetFileName));
                 Assert.Single(Links(mail));
+            });
+        }
+
+        /// <summary>A file of the chunk size or more is sent in chunks; cancelling it leaves the other file's completion to be handled.</summary>
+        [Fact]
+        public void CancellingAChunkedUploadLeavesTheOtherFileToFinish()
+        {
+            string chunked = fixture.MakeFile("chunked.bin", 25165824), other = fixture.MakeFile("other.bin", 7000000);
+            ThroughSlowRelay("Compose chunked cancel", mail =>
+            {
+                CancelWhileUploading(mail, "chunked.bin", chunked, other);
+                Assert.Single(Links(mail));
+            });
+        }
+
+        /// <summary>Runs the body on a new compose window while the add-in reaches the drive through the slow relay.</summary>
+        private void ThroughSlowRelay(string subject, Action<MailItem> body)
+        {
+            TcpListener relay = SlowRelay(new Uri(fixture.Drive.Url).Port);
+            ServerHelper.LDServerApi.HOST = "http://127.0.0.1:" + ((IPEndPoint)relay.LocalEndpoint).Port + "/";
+            MailItem mail = (MailItem)fixture.Outlook.CreateItem(OlItemType.olMailItem);
+            try
+            {
+                mail.Subject = subject;
+                mail.Display(false);
+                body(mail);
             }
             finally
             {
@@ -94,33 +110,16 @@ namespace BralaRa.Tests
             }
         }
 
-        /// <summary>A file of the chunk size or more is sent in chunks; cancelling it leaves the other file's completion to be handled.</summary>
-        [Fact]
-        public void CancellingAChunkedUploadLeavesTheOtherFileToFinish()
+        /// <summary>Uploads the files, presses × on one row once the drive receives bytes, and waits until the form has closed and no upload grows.</summary>
+        private void CancelWhileUploading(MailItem mail, string cancelled, params string[] paths)
         {
-            string chunked = fixture.MakeFile("chunked.bin", 25165824), other = fixture.MakeFile("other.bin", 7000000);
             string[] parts = Directory.GetFiles(Path.Combine(fixture.Root, "drive", "uploads"));
-            TcpListener relay = SlowRelay(new Uri(fixture.Drive.Url).Port);
-            ServerHelper.LDServerApi.HOST = "http://127.0.0.1:" + ((IPEndPoint)relay.LocalEndpoint).Port + "/";
-            MailItem mail = (MailItem)fixture.Outlook.CreateItem(OlItemType.olMailItem);
-            try
-            {
-                mail.Subject = "Compose chunked cancel";
-                mail.Display(false);
-                ClickUpload(mail, chunked, other);
-                EvritraAwaitForm progress = Application.OpenForms.OfType<EvritraAwaitForm>().Single();
-                AddInFixture.WaitFor(() => Receiving(parts));
-                AddInFixture.Click(Find(Row(progress, "chunked.bin"), "\u00d7"));
-                AddInFixture.WaitFor(() => progress.IsDisposed);
-                AddInFixture.WaitFor(Stopped);
-                Assert.Single(Links(mail));
-            }
-            finally
-            {
-                ServerHelper.LDServerApi.HOST = fixture.Drive.Url;
-                relay.Stop();
-                mail.GetInspector.Close(OlInspectorClose.olDiscard);
-            }
+            ClickUpload(mail, paths);
+            EvritraAwaitForm progress = Application.OpenForms.OfType<EvritraAwaitForm>().Single();
+            AddInFixture.WaitFor(() => Receiving(parts));
+            AddInFixture.Click(Find(Row(progress, cancelled), "\u00d7"));
+            AddInFixture.WaitFor(() => progress.IsDisposed);
+            AddInFixture.WaitFor(Stopped);
         }
 
         /// <summary>No upload grows on the drive any more (what was under way when it was cancelled has come in).</summary>

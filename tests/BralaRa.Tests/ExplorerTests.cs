@@ -97,17 +97,27 @@ namespace BralaRa.Tests
             mail.GetInspector.Close(OlInspectorClose.olDiscard);
         }
 
-        /// <summary>The explorer as the read ribbon opens it (folders only), where New folder and rename are offered.</summary>
-        private static EvritraExplorerForm SaveExplorer(out TreeView tree, out TreeNode self)
+        /// <summary>
+        /// Runs the body on the explorer as the read ribbon opens it (folders only), where New folder and rename are
+        /// offered, with its tree and the loaded Personal space node; the explorer is closed after.
+        /// </summary>
+        private static void InSaveExplorer(Action<EvritraExplorerForm, TreeView, TreeNode> body)
         {
             EvritraExplorerForm.FileType = "dir";
             EvritraExplorerForm form = new EvritraExplorerForm { IsMultSelected = false, IsOpen = false };
             form.Show();
-            tree = (TreeView)form.Controls["ExplorerTreeView"];
-            self = Expand(tree.Nodes[0], LanguageManager.GetString(LD_STRING_TABLE.IDS_PRIVATE_SPACE));
-            TreeNode root = self;
-            AddInFixture.WaitFor(() => root.Nodes.Count == 0 || root.Nodes[0].Tag != null);
-            return form;
+            try
+            {
+                TreeView tree = (TreeView)form.Controls["ExplorerTreeView"];
+                TreeNode self = Expand(tree.Nodes[0], LanguageManager.GetString(LD_STRING_TABLE.IDS_PRIVATE_SPACE));
+                AddInFixture.WaitFor(() => self.Nodes.Count == 0 || self.Nodes[0].Tag != null);
+                body(form, tree, self);
+            }
+            finally
+            {
+                form.Close();
+                EvritraExplorerForm.FileType = "";
+            }
         }
 
         /// <summary>A sub-folder whose name is also part of its parent's: only its own name changes.</summary>
@@ -115,28 +125,25 @@ namespace BralaRa.Tests
         public void NewFolderAndRenameInTheExplorerShowOnTheDrive()
         {
             Directory.CreateDirectory(Space("Team Plans"));
-            TreeView tree;
-            TreeNode self;
-            EvritraExplorerForm form = SaveExplorer(out tree, out self);
-            tree.SelectedNode = Expand(self, "Team Plans");
-
-            WhileModal(() => AddInFixture.Click(form.Controls["CreateFolderButton"]), () =>
+            InSaveExplorer((form, tree, self) =>
             {
-                NewFolderForm dialog = Open<NewFolderForm>();
-                dialog.NewFolderNameTB.Text = "Plans";
-                AddInFixture.Click(dialog.Controls["NewFolderButton"]);
-            });
-            Assert.True(Directory.Exists(Space("Team Plans/Plans")));
-            AddInFixture.WaitFor(() => tree.SelectedNode != null && tree.SelectedNode.Text == "Plans");
+                tree.SelectedNode = Expand(self, "Team Plans");
+                WhileModal(() => AddInFixture.Click(form.Controls["CreateFolderButton"]), () =>
+                {
+                    NewFolderForm dialog = Open<NewFolderForm>();
+                    dialog.NewFolderNameTB.Text = "Plans";
+                    AddInFixture.Click(dialog.Controls["NewFolderButton"]);
+                });
+                Assert.True(Directory.Exists(Space("Team Plans/Plans")));
+                AddInFixture.WaitFor(() => tree.SelectedNode != null && tree.SelectedNode.Text == "Plans");
 
-            TreeNode plans = tree.SelectedNode;
-            plans.BeginEdit();
-            Controls(tree).OfType<TextBox>().First().Text = "Plans 2026";
-            plans.EndEdit(false);
-            AddInFixture.WaitFor(() => Directory.Exists(Space("Team Plans/Plans 2026")));
-            Assert.False(Directory.Exists(Space("Team Plans/Plans")));
-            form.Close();
-            EvritraExplorerForm.FileType = "";
+                TreeNode plans = tree.SelectedNode;
+                plans.BeginEdit();
+                Controls(tree).OfType<TextBox>().First().Text = "Plans 2026";
+                plans.EndEdit(false);
+                AddInFixture.WaitFor(() => Directory.Exists(Space("Team Plans/Plans 2026")));
+                Assert.False(Directory.Exists(Space("Team Plans/Plans")));
+            });
         }
 
         /// <summary>A name that exists is refused with a message; the corrected name is made where the form was opened.</summary>
@@ -144,23 +151,21 @@ namespace BralaRa.Tests
         public void ASecondNewFolderTryIsMadeInTheSelectedFolder()
         {
             Directory.CreateDirectory(Space("MailSaves"));
-            TreeView tree;
-            TreeNode self;
-            EvritraExplorerForm form = SaveExplorer(out tree, out self);
-            tree.SelectedNode = self;
-            WhileModal(() => AddInFixture.Click(form.Controls["CreateFolderButton"]), () =>
+            InSaveExplorer((form, tree, self) =>
             {
-                NewFolderForm dialog = Open<NewFolderForm>();
-                dialog.NewFolderNameTB.Text = "MailSaves";
-                AddInFixture.Click(dialog.Controls["NewFolderButton"]);
-                Form box = Open<Form>(f => f.GetType().Name == "MessageBoxForm");
-                box.Invoke((System.Action)(() => box.DialogResult = DialogResult.OK));
-                dialog.NewFolderNameTB.Text = "Reports2";
-                AddInFixture.Click(dialog.Controls["NewFolderButton"]);
+                tree.SelectedNode = self;
+                WhileModal(() => AddInFixture.Click(form.Controls["CreateFolderButton"]), () =>
+                {
+                    NewFolderForm dialog = Open<NewFolderForm>();
+                    dialog.NewFolderNameTB.Text = "MailSaves";
+                    AddInFixture.Click(dialog.Controls["NewFolderButton"]);
+                    Form box = Open<Form>(f => f.GetType().Name == "MessageBoxForm");
+                    box.Invoke((System.Action)(() => box.DialogResult = DialogResult.OK));
+                    dialog.NewFolderNameTB.Text = "Reports2";
+                    AddInFixture.Click(dialog.Controls["NewFolderButton"]);
+                });
+                Assert.True(Directory.Exists(Space("Reports2")));
             });
-            Assert.True(Directory.Exists(Space("Reports2")));
-            form.Close();
-            EvritraExplorerForm.FileType = "";
         }
 
         /// <summary>The button the compose window shows for the compose ribbon's control of that name.</summary>
