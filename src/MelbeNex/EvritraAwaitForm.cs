@@ -605,6 +605,11 @@ namespace MelbeNex
                 Logger.Debugs(@"CancleOneTaskButton_Click Begin...");
                 var cancledes = LanguageManager.GetString(LD_STRING_TABLE._cancledes);
                 DialogResult dr = MessageBox.Show(cancledes, CommonConfigure.EvritraStr, MessageBoxButtons.OKCancel);
+                // Choosing Cancel leaves the rows, the counts and the uploads as they are.
+                if (dr != DialogResult.OK)
+                {
+                    return;
+                }
                 // Tags are gathered in a first pass, because a row that has been removed no longer
                 // appears in SelectedRows.
                 List<object> attachmentobjlist = new List<object>();
@@ -616,10 +621,10 @@ namespace MelbeNex
                 {
                     dgv.Rows.Remove(row);
                 }
-                // count becomes the number of rows left, so the cancelled attachments drop out of
-                // the total rather than counting as finished.
-                InitEvritraAwaitForm(dgv.Rows.Count);
-                ProgressLb.Text = string.Format(programtext, dgv.Rows.Count, (count - dgv.Rows.Count));
+                // The cancelled attachments drop out of the total rather than counting as finished;
+                // files already finished still count.
+                InitEvritraAwaitForm(count - attachmentobjlist.Count);
+                ProgressLb.Text = string.Format(programtext, count, (count - dgv.Rows.Count));
 
                 if (dr == DialogResult.OK && CancleTaskByNames != null && attachmentobjlist.Count != 0)
                 {
@@ -650,10 +655,10 @@ namespace MelbeNex
                 // The item is removed before the cancel callback runs. If the sender is not a
                 // ListViewItemEx, item is null and reading Tag throws, which the catch only logs.
                 listViewEx1.RemoveItem(item);
-                // count becomes the number of items left, so the cancelled attachment leaves the
-                // total instead of counting as finished.
-                InitEvritraAwaitForm(listViewEx1.GetItemCount());
-                ProgressLb.Text = string.Format(programtext, listViewEx1.GetItemCount(), (count - listViewEx1.GetItemCount()));
+                // The cancelled attachment leaves the total instead of counting as finished; files
+                // already finished still count.
+                InitEvritraAwaitForm(count - 1);
+                ProgressLb.Text = string.Format(programtext, count, (count - listViewEx1.GetItemCount()));
 
                 if (CancleTaskByNames != null && attachmentobjlist.Count != 0)
                 {
@@ -766,8 +771,9 @@ namespace MelbeNex
                 ReleaseCapture();
                 // Releasing the mouse capture taken by the button press lets the system command
                 // sent next take over the drag of this borderless form. Both the form and the
-                // header panel3 send their left-button presses here.
-                SendMessage(Handle, 0x112, 0xF009, 0);
+                // header panel3 send their left-button presses here. 0xF012 is SC_MOVE with
+                // HTCAPTION, a move as from the title bar.
+                SendMessage(Handle, 0x112, 0xF012, 0);
             }
         }
 

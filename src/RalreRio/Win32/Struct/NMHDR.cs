@@ -10,7 +10,8 @@ namespace RalreRio.Win32.Struct
     internal struct NMHDR
     {
         internal IntPtr hwndFrom;
-        internal Int32 idFrom;
+        // UINT_PTR natively, so pointer-sized; code then sits at its native offset in 64-bit processes.
+        internal IntPtr idFrom;
         internal Int32 code;
 
         /// <summary>
@@ -19,7 +20,7 @@ namespace RalreRio.Win32.Struct
         internal NMHDR(int flag)
         {
             this.hwndFrom = new IntPtr();
-            this.idFrom = 0;
+            this.idFrom = IntPtr.Zero;
             this.code = 0;
         }
     }
