@@ -254,10 +254,10 @@ namespace BralaRa
                 foreach (object obj in attachmentList)
                 {
                     EvritraAttachmentItem item = currentEvritraMailItem.FindEvritraAttachmentItemByObjName(obj.ToString());
-                    ServerApi.SendCancleThreadByAttachmentCacheSafePath(item.AttachmentCacheSafePath);
 
                     if (item != null)
                     {
+                        ServerApi.SendCancleThreadByAttachmentCacheSafePath(item.AttachmentCacheSafePath);
                         currentEvritraMailItem.AttachmentAllLength -= item.AttachmentLength;
                         currentEvritraMailItem.PastUploadAttachmentAllLength -= item.PastUploadAttachmentLength;
                         currentEvritraMailItem.UploadAttachmentCount -= 1;
@@ -643,6 +643,9 @@ namespace BralaRa
                         Logger.Debugs("SaveToSkyDrive_Click Run : 开启线程开始上传附件");
 
                         cancleTask = false;
+                        // Whether a batch is already running is read before StartStoryboard sets
+                        // the animation flag; the worker gets it to reset or extend the byte totals.
+                        bool newBatch = !this.isAnimation;
                         StartStoryboard();
 
                         Logger.DebugsUpload(String.Concat("MailItem : ", currentEvritraMailItem.OutlookMailItem.GetHashCode().ToString(), "开始等待动画 ：时间 : ",
@@ -673,6 +676,7 @@ namespace BralaRa
                         obj.Add(blockarray);
                         obj.Add(longarray);
                         obj.Add(currentmailitem);
+                        obj.Add(newBatch);
 
 
                         mainThread = new Thread(CheckAttachmentDisplayToForm);
@@ -860,10 +864,10 @@ namespace BralaRa
                             // The subscription is made before the request is sent so that a fast
                             // reply cannot arrive before there is a handler for it.
                             ServerApi.BeginGetValidateFileSizeCompleteEvent += new EventHandler<ServerHelper.Def.AsyncEventWithDataArgs<ServerHelper.Enum.ErrorCode>>(ServerApi_BeginGetValidateFileSizeCompleteEvent);
-                            // A new batch resets both byte totals. If a batch is already
-                            // animating, the new files' size is added to the running total so the
-                            // overall progress covers both.
-                            if (!this.isAnimation)
+                            // A new batch resets both byte totals. If a batch was already
+                            // animating when the files were picked, the new files' size is added
+                            // to the running total so the overall progress covers both.
+                            if ((bool)param[5])
                             {
                                 currentEvritraMailItem.AttachmentAllLength = size;
                                 currentEvritraMailItem.PastUploadAttachmentAllLength = 0;
@@ -910,7 +914,9 @@ namespace BralaRa
                     return;
                 }
 
-                if ((PageCode)e.UserState == PageCode.EvritraMailRibbon)
+                // Each compose window has its own ribbon, so only the reply for this ribbon's mail is
+                // taken.
+                if ((PageCode)e.UserState == PageCode.EvritraMailRibbon && ((List<object>)e.AppData)[4] == currentmailitem)
                 {
                     CommonConfigure.BefortLoginDateTime = DateTime.Now;
                     e.Handle = true;
@@ -1058,7 +1064,12 @@ namespace BralaRa
                         if (!cancleTask)
                         {
                             Thread thread = new Thread(ThreadUploadOneAttachment);
-                            threadDic.Add(param[2], thread);
+                            // Uploads started earlier in this loop may already finish and remove
+                            // their entries on their own threads.
+                            lock (lockobj)
+                            {
+                                threadDic.Add(param[2], thread);
+                            }
                             thread.Start(param);
                         }
 
@@ -1202,10 +1213,11 @@ namespace BralaRa
                     return;
                 }
 
-                // The server API is a shared instance, so other pages receive the same event. Only
-                // events tagged with this ribbon's PageCode are handled. e.Handle marks the event
-                // consumed so later subscribers skip it.
-                if ((PageCode)e.UserState == PageCode.EvritraMailRibbon)
+                // The server API is a shared instance, so other pages and the ribbons of other
+                // compose windows receive the same event. Only events tagged with this ribbon's
+                // PageCode and carrying its mail are handled. e.Handle marks the event consumed so
+                // later subscribers skip it.
+                if ((PageCode)e.UserState == PageCode.EvritraMailRibbon && ((object[])e.AppData)[0] == currentmailitem)
                 {
                     CommonConfigure.BefortLoginDateTime = DateTime.Now;
                     e.Handle = true;
@@ -1305,7 +1317,10 @@ namespace BralaRa
                             Thread thread1 = new Thread(ThreadUploadOneAttachment);
                             // A retry reuses the original parameter array, so index 2 (the file
                             // path) stays the threadDic key. The retry starts on a new thread.
-                            threadDic.Add(((object[])e.Param)[2], thread1);
+                            lock (lockobj)
+                            {
+                                threadDic.Add(((object[])e.Param)[2], thread1);
+                            }
                             thread1.Start((object[])e.Param);
                             return;
                         }
@@ -1407,7 +1422,10 @@ namespace BralaRa
                         if (!cancleTask)
                         {
                             Thread thread = new Thread(ThreadUploadOneAttachment);
-                            threadDic.Add(param[2], thread);
+                            lock (lockobj)
+                            {
+                                threadDic.Add(param[2], thread);
+                            }
                             thread.Start(param);
                         }
 
@@ -1436,7 +1454,7 @@ namespace BralaRa
                     return;
                 }
 
-                if ((PageCode)e.UserState == PageCode.EvritraMailRibbon)
+                if ((PageCode)e.UserState == PageCode.EvritraMailRibbon && ((object[])e.AppData)[0] == currentmailitem)
                 {
                     CommonConfigure.BefortLoginDateTime = DateTime.Now;
                     e.Handle = true;
@@ -1462,7 +1480,10 @@ namespace BralaRa
                     return;
                 }
 
-                threadDic.Remove(fileobj);
+                lock (lockobj)
+                {
+                    threadDic.Remove(fileobj);
+                }
 
                 Logger.Debugs("ServerApi_BeginGetOneUploadThreadCompleteEvent Run : 删除 UpLoad Complete Event");
 
@@ -1547,7 +1568,10 @@ namespace BralaRa
                             currentEvritraMailItem.UploadFailAttachmentIndex -= 1;
 
                             Thread thread1 = new Thread(ThreadUploadOneAttachment);
-                            threadDic.Add(((object[])e.Param)[2], thread1);
+                            lock (lockobj)
+                            {
+                                threadDic.Add(((object[])e.Param)[2], thread1);
+                            }
                             thread1.Start((object[])e.Param);
                             return;
                         }
@@ -1640,7 +1664,10 @@ namespace BralaRa
                         if (!cancleTask)
                         {
                             Thread thread = new Thread(ThreadUploadOneAttachment);
-                            threadDic.Add(param[2], thread);
+                            lock (lockobj)
+                            {
+                                threadDic.Add(param[2], thread);
+                            }
                             thread.Start(param);
                         }
 
@@ -1675,7 +1702,7 @@ namespace BralaRa
 
                     string tmpblockpath = param.BlockAttachmentCachePath;
 
-                    FileStream fstream = new FileStream(param.AttachmentObj.ToString(), FileMode.Open);
+                    FileStream fstream = new FileStream(param.AttachmentObj.ToString(), FileMode.Open, FileAccess.Read);
 
                     FileStream bstream = new FileStream(tmpblockpath, FileMode.OpenOrCreate, FileAccess.Write);
 
@@ -2124,7 +2151,12 @@ namespace BralaRa
                     item.UploadState = UploadStates.Fail;
                 }
 
-                threadDic.Remove(param.AttachmentObj);
+                // The same lock as the success callbacks, which change threadDic on other upload
+                // threads at the same time.
+                lock (lockobj)
+                {
+                    threadDic.Remove(param.AttachmentObj);
+                }
 
                 Logger.Debugs("UploadFail End : 附件上传失败");
             }

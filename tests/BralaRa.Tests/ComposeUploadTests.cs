@@ -90,6 +90,47 @@ namespace BralaRa.Tests
             });
         }
 
+        /// <summary>A second upload from the same mail shows the overall progress of its own files, not of both uploads.</summary>
+        [Fact]
+        public void ASecondUploadShowsOnlyItsOwnOverallProgress()
+        {
+            string first = fixture.MakeFile("first.txt", 3000000), second = fixture.MakeFile("second.bin", 12000002);
+            ThroughSlowRelay("Compose second upload", mail =>
+            {
+                ClickUpload(mail, first);
+                AddInFixture.WaitFor(() => Links(mail).Length == 1 && !Application.OpenForms.OfType<EvritraAwaitForm>().Any());
+
+                ClickUpload(mail, second);
+                EvritraAwaitForm progress = Application.OpenForms.OfType<EvritraAwaitForm>().Single();
+                ListViewItemEx row = null;
+                AddInFixture.WaitFor(() => (row = Row(progress, "second.bin")) != null && row.ProgressValue > 0);
+                Thread.Sleep(100);
+                Application.DoEvents();
+                Assert.InRange(((ProgressBarEx)progress.Controls.Find("MainProgressBar", true).Single()).Value, 0, row.ProgressValue);
+                AddInFixture.WaitFor(() => Links(mail).Length == 2 && progress.IsDisposed);
+            });
+        }
+
+        /// <summary>A file of the chunk size that another program holds open for reading is uploaded all the same.</summary>
+        [Fact]
+        public void AChunkedFileAnotherProgramHoldsOpenIsUploaded()
+        {
+            string held = fixture.MakeFile("held.bin", 25165824);
+            MailItem mail = (MailItem)fixture.Outlook.CreateItem(OlItemType.olMailItem);
+            mail.Subject = "Compose held file";
+            mail.Display(false);
+            using (new FileStream(held, FileMode.Open, FileAccess.Read, FileShare.Read))
+            {
+                ClickUpload(mail, held);
+                AddInFixture.WaitFor(() => Links(mail).Length == 1 && !Application.OpenForms.OfType<EvritraAwaitForm>().Any());
+            }
+            string stored = Path.Combine(fixture.Root, "drive", "users", AddInFixture.UserName) + Globals.Ribbons.EvritraMailRibbon.ShareFolder + "/held.bin";
+            Assert.Equal(File.ReadAllBytes(held), File.ReadAllBytes(stored));
+            // The big file leaves the drive again, so the account's quota holds the other tests' uploads.
+            File.Delete(stored);
+            mail.GetInspector.Close(OlInspectorClose.olDiscard);
+        }
+
         /// <summary>Runs the body on a new compose window while the add-in reaches the drive through the slow relay.</summary>
         private void ThroughSlowRelay(string subject, Action<MailItem> body)
         {
