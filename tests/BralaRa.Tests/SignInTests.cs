@@ -112,6 +112,48 @@ namespace BralaRa.Tests
             }
         }
 
+        /// <summary>A start that stopped before reading the advanced settings: OK there still stores the server and signs in.</summary>
+        [Fact]
+        public void AdvancedSettingsWithoutASharedModelAreStoredAndSignInOnOk()
+        {
+            UserModel user = ThisAddIn.CurrentUserModel;
+            AdvancedSettingModel before = ThisAddIn.CurrentAdvancedSettingsModel;
+            ThisAddIn.CurrentAdvancedSettingsModel = null;
+            ThisAddIn.IsLogin = false;
+            string state = null;
+            OnForm<EvritraConfigureForm>(form =>
+            {
+                OnForm<EvritraAdvancedSettings>(advanced =>
+                {
+                    Find<TextBox>(advanced, "EvritraServerAddressTB").Text = fixture.Drive.Url.TrimEnd('/');
+                    Find<Button>(advanced, "OKButton").PerformClick();
+                });
+                form.AdvancedButton.PerformClick();
+                AddInFixture.WaitFor(() => form.LoginButton.Enabled);
+                state = form.LoginStateLB.Text;
+                form.Close();
+            });
+            try
+            {
+                fixture.AddIn.UserSetButton_Click(null, null);
+                if (failure != null)
+                {
+                    throw failure;
+                }
+                Assert.Equal(fixture.Drive.Url.TrimEnd('/'), SQLiteHelper.Instance.LastAdvancedSetting().ServerAddress);
+                Assert.Equal("Signed in.", state);
+            }
+            finally
+            {
+                ThisAddIn.CurrentUserModel = user;
+                ThisAddIn.IsLogin = true;
+                before.ID = SQLiteHelper.Instance.LastAdvancedSetting().ID;
+                SQLiteHelper.Instance.UpdataAdvancedSetting(before);
+                ThisAddIn.CurrentAdvancedSettingsModel = before;
+                ServerHelper.LDServerApi.HOST = fixture.Drive.Url;
+            }
+        }
+
         [Fact]
         public void ADialogClosedWhileSigningInLeavesTheReplyToTheNextDialog()
         {

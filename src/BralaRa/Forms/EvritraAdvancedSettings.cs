@@ -572,6 +572,12 @@ namespace BralaRa.Forms
                 ReadAdvancedSettingProxyFromUI();
                 ReadAdvancedSettingServerFromUI();
 
+                // With no shared model yet (as Load allows), an empty one is compared and filled.
+                if (ThisAddIn.CurrentAdvancedSettingsModel == null)
+                {
+                    ThisAddIn.CurrentAdvancedSettingsModel = new AdvancedSettingModel();
+                }
+
                 // This comparison must run before the CopyTo below, since afterwards both sides
                 // would match. Only server and issuer fields count; proxy changes never set
                 // IsReLogin.
