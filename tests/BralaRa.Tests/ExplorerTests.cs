@@ -1,9 +1,11 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Reflection;
 using System.Text.RegularExpressions;
+using System.Threading;
 using System.Windows.Forms;
 using BralaRa.Forms;
 using CommonHelper.Language;
@@ -166,6 +168,29 @@ namespace BralaRa.Tests
                 });
                 Assert.True(Directory.Exists(Space("Reports2")));
             });
+        }
+
+        /// <summary>With English chosen for the add-in and another regional format, the explorer's prompts are English.</summary>
+        [Fact]
+        public void ExplorerPromptsFollowTheAddInsLanguageNotTheRegionalFormat()
+        {
+            CultureInfo language = LanguageManager.GetCultureInfo(), ui = Thread.CurrentThread.CurrentUICulture, format = Thread.CurrentThread.CurrentCulture;
+            LanguageManager.SetLanguage(new CultureInfo("en-US"));
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                InSaveExplorer((form, tree, self) =>
+                {
+                    tree.SelectedNode = tree.Nodes[0];
+                    Assert.Equal("The currently selected folder does not have upload rights", form.Controls["labelPrompt"].Text);
+                });
+            }
+            finally
+            {
+                LanguageManager.SetLanguage(language);
+                Thread.CurrentThread.CurrentUICulture = ui;
+                Thread.CurrentThread.CurrentCulture = format;
+            }
         }
 
         /// <summary>The button the compose window shows for the compose ribbon's control of that name.</summary>

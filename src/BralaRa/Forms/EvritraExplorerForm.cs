@@ -1827,28 +1827,28 @@ namespace BralaRa.Forms
         }
 
         /// <summary>
-        /// These checks read CurrentCulture, while the constructor sets CurrentUICulture.
+        /// These checks read CurrentUICulture, which the constructor sets to the add-in's language.
         /// </summary>
         public static bool IsChineseSimple()
         {
-            return Thread.CurrentThread.CurrentCulture.Name == "zh-CN";
+            return Thread.CurrentThread.CurrentUICulture.Name == "zh-CN";
         }
 
         public static bool IsChineseTW()
         {
-            return Thread.CurrentThread.CurrentCulture.Name == "Zh-TW";
+            return Thread.CurrentThread.CurrentUICulture.Name == "zh-TW";
         }
 
         public static bool IsEnglish()
         {
-            // Exact match on the current culture name. For example, "en-GB" is not English here,
+            // Exact match on the current UI culture name. For example, "en-GB" is not English here,
             // so the Chinese text is shown.
-            return Thread.CurrentThread.CurrentCulture.Name == "en-US";
+            return Thread.CurrentThread.CurrentUICulture.Name == "en-US";
         }
 
         public static bool IsJapan()
         {
-            return Thread.CurrentThread.CurrentCulture.Name == "ja-JP";
+            return Thread.CurrentThread.CurrentUICulture.Name == "ja-JP";
         }
 
         bool isExplorerTreeViewFirstShow_ = true;
