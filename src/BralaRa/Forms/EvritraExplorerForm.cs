@@ -1488,7 +1488,7 @@ namespace BralaRa.Forms
                 // Capture is released first so that the message sent next can take over the mouse
                 // and drag the borderless form.
                 ReleaseCapture();
-                SendMessage(this.Handle, 0x0112, 0xF009, 0);
+                SendMessage(this.Handle, 0x0112, 0xF012, 0);
             }
         }
 

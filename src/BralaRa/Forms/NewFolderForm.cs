@@ -238,7 +238,7 @@ namespace BralaRa.Forms
             if (e.Button == System.Windows.Forms.MouseButtons.Left)
             {
                 ReleaseCapture();
-                SendMessage(this.Handle, 0x0112, 0xF009, 0);
+                SendMessage(this.Handle, 0x0112, 0xF012, 0);
             }
         }
         private void FormCloseButton_MouseDown(object sender, MouseEventArgs e)

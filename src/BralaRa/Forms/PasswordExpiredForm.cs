@@ -63,7 +63,7 @@ namespace BralaRa.Forms
                 // The capture taken by the press is released before the message is sent, so the
                 // window can act on the left press over its own background.
                 ReleaseCapture();
-                SendMessage(this.Handle, 0x0112, 0xF009, 0);
+                SendMessage(this.Handle, 0x0112, 0xF012, 0);
             }
         }
 
