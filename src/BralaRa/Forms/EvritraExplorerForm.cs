@@ -243,7 +243,11 @@ namespace BralaRa.Forms
             // show no image.
             if (File.Exists(file))
             {
-                imageList1.Images.Add(strKey, new Bitmap(file));
+                // The list keeps a copy, so the file and the bitmap read from it are released.
+                using (Bitmap bitmap = new Bitmap(file))
+                {
+                    imageList1.Images.Add(strKey, new Bitmap(bitmap));
+                }
             }
         }
 
@@ -606,8 +610,9 @@ namespace BralaRa.Forms
                     {
                         tnode.TreeView.SelectedNode = tnode;
                         tnode.TreeView.Focus();
+                        newCreateFolderName = "";
                     }
-                    // tnode is reset after each rebuild, so the new folder is selected only once.
+                    // tnode and the name are reset once used, so the new folder is selected only once.
                     tnode = null;
 
                     firsttreenode.Expand();//展开树节点
@@ -1160,11 +1165,11 @@ namespace BralaRa.Forms
                 var dlg = new NewFolderForm();
                 dlg.PathType = node.Path_type;
                 dlg.InitNewFolderForm(paths);
-                // The name is captured whenever the dialog closes, before ShowDialog returns.
-                // InitNode uses it to select the matching child after the reload.
+                // The name is captured when the dialog closes with a created folder, before
+                // ShowDialog returns. InitNode uses it to select the matching child after the reload.
                 dlg.FormClosing += (a, b) =>
                 {
-                    newCreateFolderName = dlg.NewFolderNameTB.Text;   
+                    newCreateFolderName = dlg.DialogResult == System.Windows.Forms.DialogResult.OK ? dlg.NewFolderNameTB.Text : "";
                 };
                 DialogResult dr = dlg.ShowDialog();
                 if (dr == System.Windows.Forms.DialogResult.OK)
@@ -1186,6 +1191,8 @@ namespace BralaRa.Forms
                     // again, so the new folder appears through InitNode.
                     LDServer.SendGetTreeInfo(this.ExplorerTreeView.SelectedNode, "databox" + path, FileType, PageCode.ThisAddIn, node.Path_type);
                 }
+                // A dialog shown modally is not disposed by closing it.
+                dlg.Dispose();
 
                 Logger.Debugs("CreateFolderButton_Click End...");
             }
@@ -1336,14 +1343,14 @@ namespace BralaRa.Forms
                 // renamed.
                 if (!(e.Node.Tag is TreeNodeJson))
                 {
-                    e.Node.TreeView.LabelEdit = false;
+                    e.CancelEdit = true;
                     return;
                 }
-                // The rename right comes from the node's access mode. When it is missing, the
-                // tree's LabelEdit is turned off and the user is told why.
+                // The rename right comes from the node's access mode. When it is missing, this
+                // edit is cancelled and the user is told why.
                 if (!CLDPrivilege.CanRename((LD_PRIVILEGE)(e.Node.Tag as TreeNodeJson).Access_mode))
                 {
-                    e.Node.TreeView.LabelEdit = false;//LabelEdit初始值可以控制是否可以编辑节点label
+                    e.CancelEdit = true;
                     MessageBox.Show(LanguageManager.GetString(LD_STRING_TABLE.IDS_NET_NO_RENAME));
                     return;
                 }
@@ -1740,7 +1747,7 @@ namespace BralaRa.Forms
                     }
                     else
                     {
-                        this.labelPrompt.Text = "当前选择的文件夹没有上传权限";
+                        this.labelPrompt.Text = "请选择上传位置";
                     }
                     
                 }

@@ -100,6 +100,8 @@ namespace BralaRa.Forms
             Thread.CurrentThread.CurrentUICulture = LanguageManager.GetCultureInfo();
 
             InitializeComponent();
+            // A create still pending when the form closes must not reach the closed form.
+            FormClosed += (sender, e) => ServerApi.BeginGetCreateFolderCompleteEvent -= ServerApi_BeginGetCreateFolderCompleteEvent;
         }
 
         private void NewFolderForm_Load(object sender, EventArgs e)

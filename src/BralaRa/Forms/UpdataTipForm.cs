@@ -85,8 +85,8 @@ namespace BralaRa.Forms
                 Logger.Debugs("UpdataTipForm_Load Begin...");
                 // Places the scaled form at the bottom-right of the primary screen's working area,
                 // which excludes the taskbar.
-                Location = new Point(Screen.PrimaryScreen.WorkingArea.Width - CommonConfigure.GetToDPIX(Size.Width, DPIXRate), 
-                Screen.PrimaryScreen.WorkingArea.Height - CommonConfigure.GetToDPIY(Size.Height, DPIYRate));
+                Location = new Point(Screen.PrimaryScreen.WorkingArea.Right - CommonConfigure.GetToDPIX(Size.Width, DPIXRate), 
+                Screen.PrimaryScreen.WorkingArea.Bottom - CommonConfigure.GetToDPIY(Size.Height, DPIYRate));
                 // Details are appended line by line when shown, so they start empty.
                 VersionInfoLB.Text = "";
                 Logger.Debugs("UpdataTipForm_Load End...");
@@ -124,16 +124,14 @@ namespace BralaRa.Forms
                     Logger.Debugs("versionJson != null...");
 
                     System.Diagnostics.Process myProcess = new System.Diagnostics.Process();
-                    string strAddinPath = AppDomain.CurrentDomain.SetupInformation.ApplicationBase + "\\" + "OutlookUpdata.exe";
-                    // Collapses the doubled separator left when ApplicationBase already ends with
-                    // a backslash.
-                    strAddinPath = strAddinPath.Replace(@"\\",@"\");
-                    string tempfileName = AppDomain.CurrentDomain.SetupInformation.ApplicationBase + "\\" + "OutlookUpdate.exe";
-                    tempfileName = tempfileName.Replace(@"\\", @"\");
+                    // Combine adds a separator only where ApplicationBase lacks one, so a network
+                    // share's leading double separator stays.
+                    string strAddinPath = System.IO.Path.Combine(AppDomain.CurrentDomain.SetupInformation.ApplicationBase, "OutlookUpdata.exe");
+                    string tempfileName = System.IO.Path.Combine(AppDomain.CurrentDomain.SetupInformation.ApplicationBase, "OutlookUpdate.exe");
 
                     Logger.Debugs("copy tempfileName...");
                     // The updater is started from the copy, so the file it was copied from is not
-                    // the running image. A failed copy is only logged.
+                    // the running image. When the copy fails, it is started from its own file.
                     try
                     {
                         // File.Copy without overwrite throws if the target exists, so an old copy
@@ -148,6 +146,7 @@ namespace BralaRa.Forms
                     catch (Exception)
                     {
                         Logger.Debugs("try copy Exception...");
+                        tempfileName = strAddinPath;
                     }
                     // Walks backward and closes each form in its own try, so one failure does not
                     // stop the rest.
@@ -171,6 +170,7 @@ namespace BralaRa.Forms
                     System.Diagnostics.ProcessStartInfo myProcessStartInfo = new System.Diagnostics.ProcessStartInfo(tempfileName);
                     myProcess.StartInfo = myProcessStartInfo;
                     myProcess.Start();
+                    myProcess.Dispose();
                 }
 
                 // Hidden rather than closed, so the form stays usable for the next
@@ -214,8 +214,9 @@ namespace BralaRa.Forms
             {
                 Logger.Debugs("InitUpdataTipFormAndShowP Begin...");
                 // A null versionjson or VersionInfoList throws here and is only logged. Detail
-                // lines are appended, so they rely on the earlier clearing.
+                // lines are appended after the ones of an earlier showing are cleared.
                 VersionLB.Text = VersionTip + versionjson.VersionNum;
+                VersionInfoLB.Text = "";
                 foreach (UpdataInfoC updatainfoc in versionjson.VersionInfoList)
                 {
                     VersionInfoLB.Text += updatainfoc.UpdataInfo + "\r\n";
