@@ -100,6 +100,8 @@ namespace BralaRa.Forms
             Thread.CurrentThread.CurrentUICulture = LanguageManager.GetCultureInfo();
 
             InitializeComponent();
+            // A create still pending when the form closes must not reach the closed form.
+            FormClosed += (sender, e) => ServerApi.BeginGetCreateFolderCompleteEvent -= ServerApi_BeginGetCreateFolderCompleteEvent;
         }
 
         private void NewFolderForm_Load(object sender, EventArgs e)
@@ -238,7 +240,7 @@ namespace BralaRa.Forms
             if (e.Button == System.Windows.Forms.MouseButtons.Left)
             {
                 ReleaseCapture();
-                SendMessage(this.Handle, 0x0112, 0xF009, 0);
+                SendMessage(this.Handle, 0x0112, 0xF012, 0);
             }
         }
         private void FormCloseButton_MouseDown(object sender, MouseEventArgs e)
