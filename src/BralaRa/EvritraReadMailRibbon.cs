@@ -212,7 +212,7 @@ namespace BralaRa
             {
                 Logger.Debugs("CancleTask Begin...");
                 // Once set, this flag stops the dispatch points that check it from starting
-                // further upload threads.
+                // further upload threads, until the next run clears it.
                 cancleTask = true;
 
 
@@ -232,6 +232,16 @@ namespace BralaRa
                     // ribbon's thread does not wait for each upload thread to end.
                     Thread t = new Thread(new ParameterizedThreadStart(ClearRemoveCacheThread));
                     t.Start(removeDic);
+                }
+                // The uploads themselves run on the API's threads and are stopped there. A stopped
+                // upload raises no completion, so the subscription its thread added is taken off.
+                foreach (EvritraAttachmentItem laitem in currentEvritraMailItem.EvritraAttachmentItemList.ToArray())
+                {
+                    if (laitem.UploadState == UploadStates.Begin)
+                    {
+                        ServerApi.SendCancleThreadByAttachmentCacheSafePath(laitem.AttachmentCacheSafePath);
+                        ServerApi.BeginGetOneUploadCompleteEvent -= ServerApi_BeginGetOneUploadCompleteEvent;
+                    }
                 }
 
                 //关闭取消task, 进度条窗口
@@ -313,8 +323,10 @@ namespace BralaRa
                                 currentEvritraMailItem.UploadFailAttachmentIndex -= 1;
                                 break;
                             case UploadStates.Begin:
-                                // A file that is still uploading takes one completion subscription
+                                // A file that is still uploading is stopped at the API, which then
+                                // raises no completion for it. One completion subscription is taken
                                 // off, to balance the one its upload thread added.
+                                ServerApi.SendCancleThreadByAttachmentCacheSafePath(laitem.AttachmentCacheSafePath);
                                 ServerApi.BeginGetOneUploadCompleteEvent -= ServerApi_BeginGetOneUploadCompleteEvent;
                                 break;
                             case UploadStates.Await:
@@ -371,7 +383,7 @@ namespace BralaRa
                     int threadCount = threadDic.Count;
                     // Fills the free upload slots from the queue. For example, with MaxThreadCount
                     // 3 and 1 thread still running, up to 2 queued files are started.
-                    for (int i = 0; i < CommonConfigure.MaxThreadCount - threadCount; i++)
+                    for (int i = 0; i < CommonConfigure.MaxThreadCount - threadCount && currentEvritraMailItem.CacheAttachmentList.Count != 0; i++)
                     {
                         //从缓存中获取附件，并将这个附件从等待列表中移除
                         EvritraAttachmentItem currentLen = currentEvritraMailItem.CacheAttachmentList.First();
@@ -592,11 +604,13 @@ namespace BralaRa
                 value = 100;
             }
 
-            // The icon never goes back below the floor held in progressvalue.
+            // The icon never goes back below the floor held in progressvalue, which rises with
+            // each value shown.
             if (value < progressvalue)
             {
                 value = progressvalue;
             }
+            progressvalue = value;
 
             SetImageMapDelegate Method = new SetImageMapDelegate(SetImageMap);
             string imagerPath = Path.Combine(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Assets"), "loading");
@@ -798,6 +812,7 @@ namespace BralaRa
                     return;
                 }
                 //博联开始动画
+                cancleTask = false;
                 StartStoryboard();
                 //添加动画完毕后再开始上传
 
@@ -1117,6 +1132,13 @@ namespace BralaRa
 
                     object attachmentobj = attachmentFilterList[i];
 
+                    // The item keeps its cache name, under which a cancel stops its upload.
+                    EvritraAttachmentItem cacheItem = currentEvritraMailItem.FindEvritraAttachmentItemByObj(attachmentobj);
+                    if (cacheItem != null)
+                    {
+                        cacheItem.AttachmentCacheSafePath = attachmentCacheSafeName;
+                    }
+
                     Outlook.Attachment tmpattachment = attachmentobj as Outlook.Attachment;
 
 
@@ -1160,7 +1182,12 @@ namespace BralaRa
                         if (!cancleTask)
                         {
                             Thread programThread = new Thread(new ParameterizedThreadStart(ThreadUploadOneAttachment));
-                            threadDic.Add(param[2], programThread);
+                            // Taken under the lock of the success and fail callbacks, which remove
+                            // entries while this loop still adds.
+                            lock (lockobj)
+                            {
+                                threadDic.Add(param[2], programThread);
+                            }
                             programThread.Start(param);
                         }
 
@@ -1380,12 +1407,11 @@ namespace BralaRa
 
                             EvritraAttachmentItem tmpLen = currentEvritraMailItem.FindEvritraAttachmentItemByName(attachmentDisplayName);
 
-                            currentEvritraMailItem.PastUploadAttachmentAllLength -= tmpLen.PastUploadAttachmentLength;
-
                             //还原附件状态
 
                             if (tmpLen != null)
                             {
+                                currentEvritraMailItem.PastUploadAttachmentAllLength -= tmpLen.PastUploadAttachmentLength;
                                 tmpLen.UploadState = UploadStates.Begin;
                             }
 
@@ -1749,7 +1775,11 @@ namespace BralaRa
                 // PastUploadLength is the file's running total and replaces the stored value.
                 // NowUploadLength is only the latest chunk, so it is added to the overall total.
                 laitem.PastUploadAttachmentLength = pparam.PastUploadLength;
-                currentEvritraMailItem.PastUploadAttachmentAllLength += pparam.NowUploadLength;
+                // Uploads report from their own threads, so the sum is changed under a lock.
+                lock (currentEvritraMailItem)
+                {
+                    currentEvritraMailItem.PastUploadAttachmentAllLength += pparam.NowUploadLength;
+                }
 
                 int datavalue = (int)((double)currentEvritraMailItem.PastUploadAttachmentAllLength / (double)currentEvritraMailItem.AttachmentAllLength * 100);
 
@@ -1759,7 +1789,7 @@ namespace BralaRa
                 {
 
                     // datagridview对应此文件的值
-                    double speedBytePerSec = (double)currentEvritraMailItem.PastUploadAttachmentAllLength / Convert.ToInt32(pparam.OutTime);
+                    double speedBytePerSec = (double)pparam.PastUploadLength / Convert.ToInt32(pparam.OutTime);
 
                     if (!double.IsInfinity(speedBytePerSec) && pparam.IsDisplaySpeed)
                     {

@@ -146,7 +146,7 @@ namespace BralaRa.Tests
         }
 
         /// <summary>The next modal dialog gets the text in its focused box (unless null) and is closed with its default button.</summary>
-        private static void Answer(string text)
+        internal static void Answer(string text)
         {
             Timer answer = new Timer { Interval = 100 };
             answer.Tick += (s, e) =>
@@ -167,7 +167,7 @@ namespace BralaRa.Tests
         }
 
         /// <summary>A loopback relay to the drive that passes requests on at about 4 MB/s, so big uploads stay in flight a while.</summary>
-        private static TcpListener SlowRelay(int drivePort)
+        internal static TcpListener SlowRelay(int drivePort)
         {
             TcpListener relay = new TcpListener(IPAddress.Loopback, 0);
             relay.Start();
@@ -207,7 +207,7 @@ namespace BralaRa.Tests
             }) { IsBackground = true }.Start();
         }
 
-        private static Button Find(Control parent, string text)
+        internal static Button Find(Control parent, string text)
         {
             return parent.Controls.OfType<Button>().FirstOrDefault(c => c.Text == text)
                 ?? parent.Controls.Cast<Control>().Select(c => Find(c, text)).FirstOrDefault(c => c != null);
