@@ -447,6 +447,7 @@ namespace BralaRa
             {
                 value = progressvalue;
             }
+            progressvalue = value;
             SetImageMapDelegate set = SetImageMap;
 
 
