@@ -77,6 +77,8 @@ namespace BralaRa.Tests
             {
                 AddInFixture.WaitFor(() => File.Exists(Path.Combine(second, "note.txt")) && !ribbon.AwaitButton.Visible);
                 Assert.Equal(File.ReadAllBytes(film), File.ReadAllBytes(Path.Combine(second, "film.bin")));
+                // The big file leaves the drive again, so the account's quota holds the other tests' uploads.
+                File.Delete(Path.Combine(second, "film.bin"));
             }
             finally
             {
