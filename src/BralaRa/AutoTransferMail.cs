@@ -284,12 +284,12 @@ namespace BralaRa
                     if (attachmentitem.AttachmentLength != 0)
                     {
                         bool isInlineFile = false;
-                        foreach (var item in inlineNames)
+                        foreach (var item in inlineNames.DefaultIfEmpty(""))
                         {
                             // An attachment is skipped if its name matches an image referenced in
-                            // the HTML body, or matches the fixed tip image. The fixed-name
-                            // comparison sits inside the loop over inlineNames, so it only takes
-                            // effect when the body references at least one inline name.
+                            // the HTML body, or matches the fixed tip image. The loop runs once
+                            // even when the body references no inline name, so the fixed-name
+                            // comparison always takes effect.
                             if (outlookAttachment.DisplayName == item || outlookAttachment.DisplayName == "提示：请在邮件正文中下载云附件(Tip：please download cloud attachment in the mail).jpg" || outlookAttachment.DisplayName == "提示：请在邮件正文中下载云附件(Tip：please download cloud attachment in the mail).jpg")
                             {
                                 isInlineFile = true;
@@ -505,8 +505,12 @@ namespace BralaRa
                             Thread thread = new Thread(new ParameterizedThreadStart(this.ThreadUploadOneAttachment));
                             // threadDic is keyed by the Outlook attachment object. Adding the same
                             // attachment twice would throw, which is why the success and failure
-                            // callbacks remove the entry.
-                            threadDic.Add(param[2], thread);
+                            // callbacks remove the entry. They do so under lockobj on upload
+                            // threads already started by this loop, so the entry is added under it.
+                            lock (lockobj)
+                            {
+                                threadDic.Add(param[2], thread);
+                            }
                             thread.Start(param);
                         }
                     }
@@ -577,12 +581,13 @@ namespace BralaRa
                     item.UploadState = UploadStates.Begin;
                 }
 
-                // The account's auth status is passed inverted. The "self" and "rp" literals are
-                // forwarded to the server API unchanged.
+                // The account's auth status is passed inverted; with no account info the account
+                // counts as not authenticated. The "self" and "rp" literals are forwarded to the
+                // server API unchanged.
                 ServerApi.SendOneUpLoad(validDisplayName, attachmentDisplayName, outlookattachment,
                     attachmentLength, preUploadCallBack, uploadFailCallBack, uploadSucessCallBack,
                     progressCallBack, mailitemobj, shareFolderId, PageCode.SaveToSkyDrive, validTime, "self",
-                    "rp", !ThisAddIn.CurrentAccountJson.Account_auth_status, false);
+                    "rp", ThisAddIn.CurrentAccountJson == null || !ThisAddIn.CurrentAccountJson.Account_auth_status, false);
 
                 Logger.Debugs("ThreadUploadOneAttachment End...");
             }
@@ -698,7 +703,7 @@ namespace BralaRa
                             failItem = currentEvritraMailItem.FindEvritraAttachmentItemByName(attachmentDisplayName);
                             // The item's partial progress is taken off the mail total so that the
                             // retry does not double-count bytes already reported.
-                            currentEvritraMailItem.PastUploadAttachmentAllLength -= failItem.PastUploadAttachmentLength;
+                            currentEvritraMailItem.PastUploadAttachmentAllLength -= failItem != null ? failItem.PastUploadAttachmentLength : 0;
                             if (failItem != null)
                             {
                                 failItem.UploadState = UploadStates.Begin;
@@ -1034,7 +1039,7 @@ namespace BralaRa
                     if (outlookAttachment.Size != 0)
                     {
                         bool isInlineFile = false;
-                        foreach (var item in inlineNames)
+                        foreach (var item in inlineNames.DefaultIfEmpty(""))
                         {
                             if (outlookAttachment.DisplayName == item || outlookAttachment.DisplayName == "提示：请在邮件正文中下载云附件(Tip：please download cloud attachment in the mail).jpg" || outlookAttachment.DisplayName == "提示：请在邮件正文中下载云附件(Tip：please download cloud attachment in the mail).jpg")
                             {

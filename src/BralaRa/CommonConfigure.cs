@@ -427,6 +427,7 @@ namespace BralaRa
             if (File.Exists(path))
             {
                 System.Drawing.Image image1 = System.Drawing.Image.FromFile(path);
+                image1.Dispose();
                 Microsoft.Office.Interop.Outlook.Attachment emailAttachment = mail.Attachments.Add(path, Microsoft.Office.Interop.Outlook.OlAttachmentType.olEmbeddeditem, null, System.Reflection.Missing.Value);
                 // The content id is built as "filename@guid", for example "title.jpg@<guid>".
                 // Attaching the same file twice therefore still gives two distinct ids.
@@ -722,10 +723,10 @@ namespace BralaRa
                             // position 0. The check passes whenever the text is present.
                             if (iPosCid > 0)
                             {
-                                Int32 iPos3 = sSrc.IndexOf("@");
+                                Int32 iPos3 = sSrc.IndexOf("@", iPosCid);
                                 if (iPos3 > 0)
                                 {
-                                    // Takes the text between "cid:" and the first '@' in the tag,
+                                    // Takes the text between "cid:" and the first '@' after it,
                                     // for example "cid:title.jpg@x" gives "title.jpg".
                                     lstInternalFileNames.Add(sSrc.Substring(iPosCid + 4, iPos3 - iPosCid - 4));
                                 }

@@ -412,6 +412,7 @@ namespace BralaRa
             if (rsg != null)
             {
                 macAddress = rsg.GetValue("mac_addr", "") as string;
+                rsg.Close();
             }
             return macAddress;
         }
@@ -1324,10 +1325,11 @@ namespace BralaRa
                         continue;
                     }
                     bool isInvalid = false;
-                    foreach (string internalName in internalFileNames)
+                    foreach (string internalName in internalFileNames.DefaultIfEmpty(""))
                     {
                         // Parts the add-in put into the body itself (its internal images and the
-                        // tip picture) are not uploaded again. The four layout images are skipped
+                        // tip picture) are not uploaded again, also when the body names no
+                        // internal image. The four layout images are skipped
                         // only when both the name and the exact byte size match. A user file that
                         // merely shares one of these names is still uploaded.
                         if (att.DisplayName.ToLower() == internalName || att.DisplayName == tipPictureName
@@ -2176,8 +2178,12 @@ namespace BralaRa
                         Thread thread = new Thread(new ParameterizedThreadStart(ThreadUploadOneAttachment));
                         // ThreadDic is keyed by the attachment object, and Add throws on a
                         // duplicate key. UploadOneFail removes the key before a retry adds it
-                        // again.
-                        evritraMail.ThreadDic.Add(newEventarg[2], thread);
+                        // again; it does so under lockobj on upload threads already started here,
+                        // so the key is added under it.
+                        lock (lockobj)
+                        {
+                            evritraMail.ThreadDic.Add(newEventarg[2], thread);
+                        }
                         thread.Start(newEventarg);
                     }
                     else
@@ -2229,7 +2235,7 @@ namespace BralaRa
                 {
                     attitem.UploadState = UploadStates.Begin;
                 }
-                ServerApi.SendOneUpLoad(tmpStr, filename, item, attsize, SaveAttachmentHandler, UploadOneFailEventHandler, UploadOneSucessEventHandler, UploadProgressEventHandler, tmpMailItem, votesFolderPath, PageCode.MainPage, validD, "self", "rp", !CurrentAccountJson.Account_auth_status, true);
+                ServerApi.SendOneUpLoad(tmpStr, filename, item, attsize, SaveAttachmentHandler, UploadOneFailEventHandler, UploadOneSucessEventHandler, UploadProgressEventHandler, tmpMailItem, votesFolderPath, PageCode.MainPage, validD, "self", "rp", CurrentAccountJson == null || !CurrentAccountJson.Account_auth_status, true);
             }
             catch (Exception ex)
             {
@@ -2313,7 +2319,7 @@ namespace BralaRa
                         if (dresult == DialogResult.OK && !cancleTask)
                         {
                             EvritraAttachmentItem attitem = EvritraAttachments.Instance.FindAttachmentItem(mailitem.GetHashCode(), item);
-                            evritraMail.PastUploadAttachmentAllLength -= attitem.PastUploadAttachmentLength;
+                            evritraMail.PastUploadAttachmentAllLength -= attitem != null ? attitem.PastUploadAttachmentLength : 0;
                             if(attitem != null)
                             {
                                 attitem.UploadState = UploadStates.Begin;
@@ -2625,7 +2631,7 @@ namespace BralaRa
                         }
                         Logger.Debugs("UploadOneSucess Run : 工具栏的需要上传成功，删除该附件后的个数 Count : " + mailitem.Attachments.Count);
                         EvritraAttachmentItem attItem = EvritraAttachments.Instance.FindAttachmentItem(mailitem.GetHashCode(), att);
-                        string file = attItem.AttachmentSaveToSkyPath;
+                        string file = attItem != null ? attItem.AttachmentSaveToSkyPath : "";
                         EvritraAttachments.Instance.RemoveEvritraAttachmentItem(attItem);
                         if (attItem != null && FireToAttachmentListForm != null)
                         {
@@ -2670,9 +2676,10 @@ namespace BralaRa
                         }
 
                         string downloadhtml = "";
-                        // With Account_auth_status, the direct download link is used. Otherwise
-                        // the download button and the file link both point at the preview link.
-                        if (CurrentAccountJson.Account_auth_status)
+                        // With Account_auth_status, the direct download link is used. Otherwise,
+                        // or with no account info, the download button and the file link both
+                        // point at the preview link.
+                        if (CurrentAccountJson != null && CurrentAccountJson.Account_auth_status)
                         {
                             downloadhtml = string.Format(CommonConfigure.DownloadCA,
                                 sucessparam.DownLoadLink, CommonConfigure.AddPicture(CommonConfigure.DownloadPic, mailitem));
@@ -2686,7 +2693,7 @@ namespace BralaRa
 
                         string shareHtml = string.Format(
                               CommonConfigure.OutlookSendNewShareTable,
-                              CurrentAccountJson.Account_auth_status ? sucessparam.DownLoadLink : previlink,
+                              CurrentAccountJson != null && CurrentAccountJson.Account_auth_status ? sucessparam.DownLoadLink : previlink,
                               CommonConfigure.AddPicture(Path.Combine(CommonConfigure.CenterPic, center), mailitem),                           
                               CommonConfigure.GetSpitChinessString(sucessparam.AttachmentDisplayName, 30),
                               filseSize,

@@ -84,6 +84,30 @@ namespace BralaRa.Tests
         }
 
         [Fact]
+        public void WithoutAccountInfoTheAttachmentIsStillUploadedAndTheMailSentWithAPreviewLink()
+        {
+            // What a failed account request after sign-in leaves behind.
+            Model.AccountJson account = ThisAddIn.CurrentAccountJson;
+            ThisAddIn.CurrentAccountJson = null;
+            try
+            {
+                string file = fixture.MakeFile("noaccount.txt", 900);
+                MailItem mail = Compose("No account", file);
+                mail.Send();
+                AddInFixture.WaitFor(() => IsSent(mail));
+                Assert.DoesNotContain("noaccount.txt", mail.Attachments.Cast<Attachment>().Select(att => att.DisplayName));
+                Assert.Matches("href=['\"][^'\"]*/preview['\"]", mail.HTMLBody);
+                string share = Path.Combine(fixture.Root, "drive", "users", AddInFixture.UserName, ServerHelper.LDServerApi.ShareFolder.Trim('/'));
+                string folder = Assert.Single(Directory.GetDirectories(share, "*No account*"));
+                Assert.Equal(File.ReadAllBytes(file), File.ReadAllBytes(Path.Combine(folder, "noaccount.txt")));
+            }
+            finally
+            {
+                ThisAddIn.CurrentAccountJson = account;
+            }
+        }
+
+        [Fact]
         public void AttachmentsOutsideTheSizeRangeOrMatchingTheFilterStayOrdinary()
         {
             UserModel user = ThisAddIn.CurrentUserModel;
