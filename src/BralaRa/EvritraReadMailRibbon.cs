@@ -155,7 +155,7 @@ namespace BralaRa
                     for (int i = mailitem.Attachments.Count; i > 0; i--)
                     {
                         Outlook.Attachment attachment = mailitem.Attachments[i];
-                        foreach (string cid in cidList)
+                        foreach (string cid in cidList.DefaultIfEmpty(""))
                         {
                             if (attachment.DisplayName == cid || attachment.DisplayName == "提示：请在邮件正文中下载云附件(Tip：please download cloud attachment in the mail).jpg" || attachment.DisplayName == "提示：请在邮件正文中下载云附件(Tip：please download cloud attachment in the mail).jpg")
                             {
@@ -651,7 +651,7 @@ namespace BralaRa
                     if (attachment.Size != 0)
                     {
                         bool isContinue = false;
-                        foreach (string cid in cidList)
+                        foreach (string cid in cidList.DefaultIfEmpty(""))
                         {
                             if (attachment.DisplayName == cid || attachment.DisplayName == "提示：请在邮件正文中下载云附件(Tip：please download cloud attachment in the mail).jpg" || attachment.DisplayName == "提示：请在邮件正文中下载云附件(Tip：please download cloud attachment in the mail).jpg")
                             {
@@ -1286,7 +1286,7 @@ namespace BralaRa
                     validdt,
                     pathtype,
                     accessmode,
-                    !ThisAddIn.CurrentAccountJson.Account_auth_status,
+                    ThisAddIn.CurrentAccountJson == null || !ThisAddIn.CurrentAccountJson.Account_auth_status,
                     false);
 
                 Logger.Debugs("ThreadUploadOneAttachment End...");
