@@ -587,7 +587,7 @@ namespace BralaRa
                 ServerApi.SendOneUpLoad(validDisplayName, attachmentDisplayName, outlookattachment,
                     attachmentLength, preUploadCallBack, uploadFailCallBack, uploadSucessCallBack,
                     progressCallBack, mailitemobj, shareFolderId, PageCode.SaveToSkyDrive, validTime, "self",
-                    "rp", ThisAddIn.CurrentAccountJson == null || !ThisAddIn.CurrentAccountJson.Account_auth_status, false);
+                    "rp", !ThisAddIn.IsAccountAuthenticated, false);
 
                 Logger.Debugs("ThreadUploadOneAttachment End...");
             }

@@ -565,7 +565,7 @@ namespace BralaRa
                 // An account that is not authenticated can go on only by confirming the prompt.
                 // Uploads then send the inverted auth flag and link to the preview URL instead of
                 // the download URL.
-                if (ThisAddIn.CurrentAccountJson == null || !ThisAddIn.CurrentAccountJson.Account_auth_status)
+                if (!ThisAddIn.IsAccountAuthenticated)
                 {
                     string attach = LanguageManager.GetString(LD_STRING_TABLE.AuthenticationMessage);
                     string note = LanguageManager.GetString(LD_STRING_TABLE.TipMessage);
@@ -1145,7 +1145,7 @@ namespace BralaRa
 
                     Logger.DebugsUploadLittle(String.Concat("Attachment : ", att.GetHashCode().ToString()));
 
-                    ServerApi.SendOneUpLoad(cacheFilePath, safeFilename, objname, filelength, copyAttachment, fail, sucess, progress, objmailitem, shareFolder, PageCode.EvritraMailRibbon, validtime, share, upint, ThisAddIn.CurrentAccountJson == null || !ThisAddIn.CurrentAccountJson.Account_auth_status, true);
+                    ServerApi.SendOneUpLoad(cacheFilePath, safeFilename, objname, filelength, copyAttachment, fail, sucess, progress, objmailitem, shareFolder, PageCode.EvritraMailRibbon, validtime, share, upint, !ThisAddIn.IsAccountAuthenticated, true);
                 }
                 else
                 {
@@ -1173,7 +1173,7 @@ namespace BralaRa
 
                     ServerApi.BeginGetOneUploadThreadCompleteEvent += new EventHandler<AsyncEventWithDataArgs<ErrorCode>>(ServerApi_BeginGetOneUploadThreadCompleteEvent);
 
-                    ServerApi.SendOneUploadThread(param, cacheFilePath, chunkcontext, safeFilename, objname, filelength, copythreadAttachment, threadfail, threadsucess, threadprogress, objmailitem, shareFolder, PageCode.EvritraMailRibbon, validtime, share, upint, ThisAddIn.CurrentAccountJson == null || !ThisAddIn.CurrentAccountJson.Account_auth_status);
+                    ServerApi.SendOneUploadThread(param, cacheFilePath, chunkcontext, safeFilename, objname, filelength, copythreadAttachment, threadfail, threadsucess, threadprogress, objmailitem, shareFolder, PageCode.EvritraMailRibbon, validtime, share, upint, !ThisAddIn.IsAccountAuthenticated);
                 }
 
 
@@ -1945,7 +1945,7 @@ namespace BralaRa
                     string download_html = "";
                     // Only authenticated accounts get the direct download link. Otherwise the
                     // preview link is used for both the download button and the table's main link.
-                    if (ThisAddIn.CurrentAccountJson != null && ThisAddIn.CurrentAccountJson.Account_auth_status)
+                    if (ThisAddIn.IsAccountAuthenticated)
                     {
                         download_html = String.Format(CommonConfigure.Download, download, CommonConfigure.DownloadPic);
                     }
@@ -1954,7 +1954,7 @@ namespace BralaRa
                         download_html = String.Format(CommonConfigure.Download, preview, CommonConfigure.DownloadPic);
                     }
 
-                    string subject_html = String.Format(CommonConfigure.NewShareTable, ThisAddIn.CurrentAccountJson != null && ThisAddIn.CurrentAccountJson.Account_auth_status ? download : preview,
+                    string subject_html = String.Format(CommonConfigure.NewShareTable, ThisAddIn.IsAccountAuthenticated ? download : preview,
                         CommonConfigure.CenterPic + "\\" + filepngname,
                         CommonConfigure.GetSpitChinessString(param.AttachmentDisplayName, 30), attsize, CommonConfigure.LeftPic,
                         CommonConfigure.RightPic, preview_html, download_html);
@@ -2241,7 +2241,7 @@ namespace BralaRa
 
                     string download = param.DownLoadLink;
                     string download_html = "";
-                    if (ThisAddIn.CurrentAccountJson != null && ThisAddIn.CurrentAccountJson.Account_auth_status)
+                    if (ThisAddIn.IsAccountAuthenticated)
                     {
                         download_html = String.Format(CommonConfigure.Download, download, CommonConfigure.DownloadPic);
                     }
@@ -2250,7 +2250,7 @@ namespace BralaRa
                         download_html = String.Format(CommonConfigure.Download, preview, CommonConfigure.DownloadPic);
                     }
 
-                    string subject_html = String.Format(CommonConfigure.NewShareTable,  ThisAddIn.CurrentAccountJson != null && ThisAddIn.CurrentAccountJson.Account_auth_status ? download : preview, 
+                    string subject_html = String.Format(CommonConfigure.NewShareTable,  ThisAddIn.IsAccountAuthenticated ? download : preview, 
                                                                                         CommonConfigure.CenterPic + "\\" + filepngname,
                                                                                         CommonConfigure.GetSpitChinessString(param.AttachmentDisplayName, 30), 
                                                                                         attsize, 

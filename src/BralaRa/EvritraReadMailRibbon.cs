@@ -1286,7 +1286,7 @@ namespace BralaRa
                     validdt,
                     pathtype,
                     accessmode,
-                    ThisAddIn.CurrentAccountJson == null || !ThisAddIn.CurrentAccountJson.Account_auth_status,
+                    !ThisAddIn.IsAccountAuthenticated,
                     false);
 
                 Logger.Debugs("ThreadUploadOneAttachment End...");

@@ -75,6 +75,11 @@ namespace BralaRa
         public static bool IsLogin = false;
         public static Outlook.Application CommonApplication = null;
         public static BralaRa.Model.AccountJson CurrentAccountJson = null;
+        /// <summary>
+        /// Whether the account is authenticated; with no account info (its request failed) it
+        /// counts as not authenticated.
+        /// </summary>
+        public static bool IsAccountAuthenticated { get { return CurrentAccountJson != null && CurrentAccountJson.Account_auth_status; } }
         public static BralaRa.Model.UserJson CurrentUserJson = null;
         public static BralaRa.JsonModel.ConfigJson CurrentLinkJson = null;
         public static ServerHelper.JsonModel.ServerFunsJson CurrentServerFunsJson = null;
@@ -2235,7 +2240,7 @@ namespace BralaRa
                 {
                     attitem.UploadState = UploadStates.Begin;
                 }
-                ServerApi.SendOneUpLoad(tmpStr, filename, item, attsize, SaveAttachmentHandler, UploadOneFailEventHandler, UploadOneSucessEventHandler, UploadProgressEventHandler, tmpMailItem, votesFolderPath, PageCode.MainPage, validD, "self", "rp", CurrentAccountJson == null || !CurrentAccountJson.Account_auth_status, true);
+                ServerApi.SendOneUpLoad(tmpStr, filename, item, attsize, SaveAttachmentHandler, UploadOneFailEventHandler, UploadOneSucessEventHandler, UploadProgressEventHandler, tmpMailItem, votesFolderPath, PageCode.MainPage, validD, "self", "rp", !IsAccountAuthenticated, true);
             }
             catch (Exception ex)
             {
@@ -2679,7 +2684,7 @@ namespace BralaRa
                         // With Account_auth_status, the direct download link is used. Otherwise,
                         // or with no account info, the download button and the file link both
                         // point at the preview link.
-                        if (CurrentAccountJson != null && CurrentAccountJson.Account_auth_status)
+                        if (IsAccountAuthenticated)
                         {
                             downloadhtml = string.Format(CommonConfigure.DownloadCA,
                                 sucessparam.DownLoadLink, CommonConfigure.AddPicture(CommonConfigure.DownloadPic, mailitem));
@@ -2693,7 +2698,7 @@ namespace BralaRa
 
                         string shareHtml = string.Format(
                               CommonConfigure.OutlookSendNewShareTable,
-                              CurrentAccountJson != null && CurrentAccountJson.Account_auth_status ? sucessparam.DownLoadLink : previlink,
+                              IsAccountAuthenticated ? sucessparam.DownLoadLink : previlink,
                               CommonConfigure.AddPicture(Path.Combine(CommonConfigure.CenterPic, center), mailitem),                           
                               CommonConfigure.GetSpitChinessString(sucessparam.AttachmentDisplayName, 30),
                               filseSize,

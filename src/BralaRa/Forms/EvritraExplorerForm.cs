@@ -365,7 +365,7 @@ namespace BralaRa.Forms
 
                 // The authentication warning appears only in link mode. Save mode keeps the
                 // designer text.
-                if ((ThisAddIn.CurrentAccountJson == null || !ThisAddIn.CurrentAccountJson.Account_auth_status) && IsMultSelected)
+                if (!ThisAddIn.IsAccountAuthenticated && IsMultSelected)
                 {
                     this.labelPrompt.ForeColor = Color.Red;
                     if (IsJapan())
@@ -821,7 +821,7 @@ namespace BralaRa.Forms
                                     if (node.Is_dir)//如果是文件夹，直接获取目录路径
                                     {
                                         Logger.DebugsNetSelect("IsMultSelected == true Run...  Send 获取文件夹的直链");
-                                        LDServer.SendGetShareInfo(node.Paths, node.Paths, node.Neid, node.Is_dir, PageCode.ThisAddIn, dt, node.Path_type, permission, ThisAddIn.CurrentAccountJson == null || !ThisAddIn.CurrentAccountJson.Account_auth_status, node);
+                                        LDServer.SendGetShareInfo(node.Paths, node.Paths, node.Neid, node.Is_dir, PageCode.ThisAddIn, dt, node.Path_type, permission, !ThisAddIn.IsAccountAuthenticated, node);
                                     }
                                     else//如果是文件，须获取父文件夹的路径
                                     {
@@ -837,7 +837,7 @@ namespace BralaRa.Forms
                                         // parent has no Tag, as for a top-level node, an empty
                                         // string is sent.
                                         string fatherpath = treenodejson == null ? "" : treenodejson.Paths;
-                                        LDServer.SendGetShareInfo(fatherpath, node.Paths, node.Neid, node.Is_dir, PageCode.ThisAddIn, dt, node.Path_type, permission, ThisAddIn.CurrentAccountJson == null || !ThisAddIn.CurrentAccountJson.Account_auth_status, node);
+                                        LDServer.SendGetShareInfo(fatherpath, node.Paths, node.Neid, node.Is_dir, PageCode.ThisAddIn, dt, node.Path_type, permission, !ThisAddIn.IsAccountAuthenticated, node);
                                     }
                                 }
                             }
@@ -1032,7 +1032,7 @@ namespace BralaRa.Forms
                             {
                                 // Authenticated accounts link the download cell to aurl. All
                                 // others get the anonymous shareLink.url.
-                                if (ThisAddIn.CurrentAccountJson != null && ThisAddIn.CurrentAccountJson.Account_auth_status)
+                                if (ThisAddIn.IsAccountAuthenticated)
                                 {
                                     strDown = string.Format(CommonConfigure.Download, aurl, CommonConfigure.DownloadPic);
                                 }
@@ -1053,7 +1053,7 @@ namespace BralaRa.Forms
                         // order must match the placeholders in both NewShareTable and
                         // NewShareTableFolder.
                         string shareLinkLableHtml = string.Format(strTable
-                            , (isDown && ThisAddIn.CurrentAccountJson != null && ThisAddIn.CurrentAccountJson.Account_auth_status) ? aurl : shareLink.url //解决“查看网盘”问题
+                            , (isDown && ThisAddIn.IsAccountAuthenticated) ? aurl : shareLink.url //解决“查看网盘”问题
                             , CommonConfigure.CenterPic + @"\" + strimagekeys
                             , CommonConfigure.GetSpitChinessString(strName, 30)
                             , strSize
