@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CommonHelper.ErrorFix;
-using CommonHelper.Log;
 using Microsoft.Office.Interop.Outlook;
 using System.Threading;
 namespace MelbeNex

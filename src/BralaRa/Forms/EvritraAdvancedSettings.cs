@@ -2,16 +2,13 @@ using System;
 using System.Windows.Forms;
 using System.Threading;
 
-using BralaRa.DBAccess;
 using CommonHelper.Language;
 using CommonHelper.Def;
 using DBHelper.Model;
 using DBHelper;
 using RalreRio;
 using RalreRio.Win32.Const;
-using RalreRio.Win32.Enums;
 using RalreRio.Win32.Struct;
-using RalreRio.Win32.Message;
 using RalreRio.Win32;
 using CommonHelper;
 

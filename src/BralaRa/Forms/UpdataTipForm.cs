@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
-using BralaRa.NetHelper;
 using BralaRa.NetControls.Contols;
 using BralaRa.JsonModel;
 using BralaRa.Properties;
