@@ -964,7 +964,7 @@ namespace BralaRa
                     }
                     else
                     {
-                        string netword = LanguageManager.GetString(LD_STRING_TABLE.NetworkWrong);
+                        string netword = LanguageManager.GetString(LD_STRING_TABLE.NetworkError);
 
                         MessageBox.Show(netword, CommonConfigure.EvritraStr);
 

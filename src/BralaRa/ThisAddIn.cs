@@ -240,7 +240,7 @@ namespace BralaRa
 
                 // Read only after the language is set. The file filter check in ItemSend compares
                 // the user's filter against this localized text.
-                CommonConfigure.FileDemoStr = LanguageManager.GetString(LD_STRING_TABLE.FileDemoStr);
+                CommonConfigure.FileDemoStr = LanguageManager.GetString(LD_STRING_TABLE.IDS_FILE_DEMO);
 
                 updataTipForm = new Forms.UpdataTipForm();
                 CommonThisAddIn = this;

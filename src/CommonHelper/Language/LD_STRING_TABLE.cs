@@ -8,10 +8,8 @@ namespace CommonHelper.Language
         #region 通用
         IDS_MY_ATTACHMENTS,
         IDS_FILE_DEMO,
-        FileDemoStr,
         TipMessage,
         NetworkError,
-        NetworkWrong,
         LoginInfoChange,
         LS_VERSION_TIP_TEXT,
         #endregion

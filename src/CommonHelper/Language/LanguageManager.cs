@@ -23,10 +23,8 @@ namespace CommonHelper.Language
         {
             { LD_STRING_TABLE.IDS_MY_ATTACHMENTS, "Evritra Cloud Attachments" },
             { LD_STRING_TABLE.IDS_FILE_DEMO, FileDemo },
-            { LD_STRING_TABLE.FileDemoStr, FileDemo },
             { LD_STRING_TABLE.TipMessage, "Notice" },
             { LD_STRING_TABLE.NetworkError, NetworkFail },
-            { LD_STRING_TABLE.NetworkWrong, NetworkFail },
             { LD_STRING_TABLE.LoginInfoChange, "The server settings have changed. Sign in again for them to take effect." },
             { LD_STRING_TABLE.LS_VERSION_TIP_TEXT, "New version: " },
 
