@@ -947,7 +947,7 @@ namespace BralaRa
 
                     JavaScriptSerializer js = new JavaScriptSerializer();
                     JsonModel.VersionJson versionJson = js.Deserialize<JsonModel.VersionJson>(e.AppData as string);
-                    Logger.Debugs("获取更新服务器地址返回内容 ：....................... " + e.AppData as string);
+                    Logger.Debugs("获取更新服务器地址返回内容 ：....................... " + e.AppData);
                     if (!versionJson.VersionNum.Trim().Equals(EvritraVersion.Trim()))
                     {
                         Globals.Ribbons.EvritraExplorerRibbon.TipUpdataEvritra(true);
@@ -1987,11 +1987,11 @@ namespace BralaRa
                         if (m < CurrentUserModel.MinAttchmentSize ||
                             m > (CurrentUserModel.MaxAttchmentSize == -1 ? int.MaxValue : CurrentUserModel.MaxAttchmentSize))
                         {
-                            Logger.Debugs("CheckAttachments Run : 附件受到限制不能上传的附件Name = " + (attachment as Outlook.Attachment).DisplayName);
+                            Logger.Debugs("CheckAttachments Run : 附件受到限制不能上传的附件Name = " + att.DisplayName);
                         }
                         else if (att.Position == 2)
                         {
-                            Logger.Debugs("CheckAttachments Run : 附件受到限制能够上传的附件Name = " + (attachment as Outlook.Attachment).DisplayName);
+                            Logger.Debugs("CheckAttachments Run : 附件受到限制能够上传的附件Name = " + att.DisplayName);
                             // MailId is the mail object's hash code. UploadAttachments,
                             // UploadOneFail and ClearEvritraAttachmentItem find this mail's
                             // entries by the same value, so they all rely on the same mail object
@@ -2012,7 +2012,7 @@ namespace BralaRa
                         Logger.Debugs("CheckAttachments Run : 附件大小不需要检查 ");
                         if (att.Position == 2)
                         {
-                            Logger.Debugs("CheckAttachments Run : 附件不受到限制能够上传的附件Name = " + (attachment as Outlook.Attachment).DisplayName);
+                            Logger.Debugs("CheckAttachments Run : 附件不受到限制能够上传的附件Name = " + att.DisplayName);
                             EvritraAttachmentItem one = new EvritraAttachmentItem
                             {
                                 MailId = mailitem.GetHashCode(),
@@ -2303,18 +2303,18 @@ namespace BralaRa
                         }
                         // e.Param is the 12-slot array the upload started with. Only the file name
                         // is needed for the prompt; a retry passes the array on unchanged.
-                        object obj = ((object[])e.Param)[0];
-                        string filename = ((object[])e.Param)[1] as string;
-                        object item = ((object[])e.Param)[2];
-                        long attsize = Convert.ToInt64(((object[])e.Param)[3]);
-                        Func<ParamBase, bool> SaveAttachmentHandler = ((object[])e.Param)[4] as Func<ParamBase, bool>;
-                        Action<ParamBase> UploadOneFailEventHandler = ((object[])e.Param)[5] as Action<ParamBase>;
-                        Action<ParamBase> UploadOneSucessEventHandler = ((object[])e.Param)[6] as Action<ParamBase>;
-                        Action<ParamBase> UploadProgressEventHandler = ((object[])e.Param)[7] as Action<ParamBase>;
-                        object tmpMailItem = ((object[])e.Param)[8];
-                        string votesFolderPath = ((object[])e.Param)[9].ToString();
-                        PageCode m = (PageCode)((object[])e.Param)[10];
-                        DateTime validD = (DateTime)((object[])e.Param)[11];
+                        object obj = e.Param[0];
+                        string filename = e.Param[1] as string;
+                        object item = e.Param[2];
+                        long attsize = Convert.ToInt64(e.Param[3]);
+                        Func<ParamBase, bool> SaveAttachmentHandler = e.Param[4] as Func<ParamBase, bool>;
+                        Action<ParamBase> UploadOneFailEventHandler = e.Param[5] as Action<ParamBase>;
+                        Action<ParamBase> UploadOneSucessEventHandler = e.Param[6] as Action<ParamBase>;
+                        Action<ParamBase> UploadProgressEventHandler = e.Param[7] as Action<ParamBase>;
+                        object tmpMailItem = e.Param[8];
+                        string votesFolderPath = e.Param[9].ToString();
+                        PageCode m = (PageCode)e.Param[10];
+                        DateTime validD = (DateTime)e.Param[11];
 
 
                         DialogResult dresult = MessageBox.Show("文件\"" + filename + "\"上传失败；\r\n原因：" + msg + "；\r\n是否重新上传该文件", CommonConfigure.EvritraStr, MessageBoxButtons.OKCancel);
@@ -2331,8 +2331,8 @@ namespace BralaRa
                             }
                             evritraMail.UploadFailAttachmentIndex -= 1;
                             Thread thread = new Thread(new ParameterizedThreadStart(ThreadUploadOneAttachment));
-                            evritraMail.ThreadDic.Add(((object[])e.Param)[2], thread);
-                            thread.Start((object[])e.Param);
+                            evritraMail.ThreadDic.Add(e.Param[2], thread);
+                            thread.Start(e.Param);
                             return;
                         }
                         #endregion
