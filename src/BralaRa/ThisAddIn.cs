@@ -1003,7 +1003,6 @@ namespace BralaRa
             try
             {
                 Logger.Debugs("GetDraftBoxMail Begin...");
-                List<Outlook._MailItem> mailList = new List<Outlook._MailItem>();
                 List<DraftBoxMailModel> draftBoxMailModelList = SqlHelper.AllDraftBoxMail();
                 if (draftBoxMailModelList == null || draftBoxMailModelList.Count == 0)
                 {
@@ -2636,7 +2635,6 @@ namespace BralaRa
                         }
                         Logger.Debugs("UploadOneSucess Run : 工具栏的需要上传成功，删除该附件后的个数 Count : " + mailitem.Attachments.Count);
                         EvritraAttachmentItem attItem = EvritraAttachments.Instance.FindAttachmentItem(mailitem.GetHashCode(), att);
-                        string file = attItem != null ? attItem.AttachmentSaveToSkyPath : "";
                         EvritraAttachments.Instance.RemoveEvritraAttachmentItem(attItem);
                         if (attItem != null && FireToAttachmentListForm != null)
                         {
@@ -2906,7 +2904,6 @@ namespace BralaRa
             try
             {
                 CommonThisAddIn.Logger.Debugs("InitLDServerAPIHostAddress Begin...");
-                int itemp = CurrentAdvancedSettingsModel.ServerAddress.IndexOf(".cn");
 
                 // HOST always ends with '/', which the update URL code and the login page URL rely
                 // on.
