@@ -413,11 +413,11 @@ namespace BralaRa
             // Returns an empty string when the registry key or its mac_addr value is missing; a
             // non-string value gives null. The result is only passed along with the login request.
             string macAddress = "";
-            Microsoft.Win32.RegistryKey rsg = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\Lenovocfg", false);
-            if (rsg != null)
+            Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.LocalMachine.OpenSubKey("SOFTWARE\\Lenovocfg", false);
+            if (key != null)
             {
-                macAddress = rsg.GetValue("mac_addr", "") as string;
-                rsg.Close();
+                macAddress = key.GetValue("mac_addr", "") as string;
+                key.Close();
             }
             return macAddress;
         }
@@ -2097,7 +2097,7 @@ namespace BralaRa
 
                 // 查找邮件的保存路径，如果没有，则按当前时间生成一个新的目录用于存储当前邮件的附件
                 string saveToSkyPath = "";
-                string spelSj = mailitem.Subject;
+                string subject = mailitem.Subject;
                 // A pick-from-local upload has already made a folder for this mail, and these
                 // files go there too.
                 Model.MailSavePath mailSavePath = Model.MailSavePathManager.Instance.FindMailSavePathByMailItemObj(mailitem);
@@ -2112,26 +2112,26 @@ namespace BralaRa
                     // characters, or a fixed label when the subject is null or blank; and the
                     // first 6 characters of a new GUID. Example: "Quarterly budget review" keeps
                     // "Quarterly ".
-                    if (spelSj == null)
+                    if (subject == null)
                     {
                         saveToSkyPath = ServerHelper.LDServerApi.ShareFolder + "/" + string.Format("{0:F}", System.DateTime.Now).Replace(":", "-") + "_大附件列表_" + Guid.NewGuid().ToString().Remove(6);
                     }
                     else
                     {
-                        if (spelSj.Trim() == "")
+                        if (subject.Trim() == "")
                         {
                             saveToSkyPath = ServerHelper.LDServerApi.ShareFolder + "/" + string.Format("{0:F}", System.DateTime.Now).Replace(":", "-") + "_大附件列表_" + Guid.NewGuid().ToString().Remove(6);
                         }
                         else
                         {
                             int maxLength = 10;
-                            if (spelSj.Count() <= maxLength)
+                            if (subject.Count() <= maxLength)
                             {
-                                saveToSkyPath = ServerHelper.LDServerApi.ShareFolder + "/" + string.Format("{0:F}", System.DateTime.Now).Replace(":", "-") + "_" + CommonConfigure.ExChar(spelSj) + "_" + Guid.NewGuid().ToString().Remove(6);
+                                saveToSkyPath = ServerHelper.LDServerApi.ShareFolder + "/" + string.Format("{0:F}", System.DateTime.Now).Replace(":", "-") + "_" + CommonConfigure.ExChar(subject) + "_" + Guid.NewGuid().ToString().Remove(6);
                             }
                             else
                             {
-                                saveToSkyPath = ServerHelper.LDServerApi.ShareFolder + "/" + string.Format("{0:F}", System.DateTime.Now).Replace(":", "-") + "_" + CommonConfigure.ExChar(spelSj.Remove(maxLength, spelSj.Count() - maxLength)) + "_" + Guid.NewGuid().ToString().Remove(6);
+                                saveToSkyPath = ServerHelper.LDServerApi.ShareFolder + "/" + string.Format("{0:F}", System.DateTime.Now).Replace(":", "-") + "_" + CommonConfigure.ExChar(subject.Remove(maxLength, subject.Count() - maxLength)) + "_" + Guid.NewGuid().ToString().Remove(6);
                             }
                         }
                     }
@@ -2151,7 +2151,7 @@ namespace BralaRa
                     // Cache file name: a new GUID followed directly by the text after the last
                     // dot, with no dot in between. "plan.xlsx" gives the GUID plus "xlsx". A name
                     // without a dot is appended whole.
-                    string tmpStr = Guid.NewGuid().ToString() + stringList[i].Remove(0, stringList[i].LastIndexOf('.') + 1);
+                    string cacheFileName = Guid.NewGuid().ToString() + stringList[i].Remove(0, stringList[i].LastIndexOf('.') + 1);
                     string SaveAttachmentLocation = stringList[i];
 
                     Object item = objectList[i];
@@ -2167,7 +2167,7 @@ namespace BralaRa
                         // the retry path and in the queued start. All of them must change
                         // together.
                         object[] newEventarg = new object[12];
-                        newEventarg[0] = tmpStr;                // 附件缓存文件名
+                        newEventarg[0] = cacheFileName;         // 附件缓存文件名
                         newEventarg[1] = stringList[i];         // 附件名
                         newEventarg[2] = item;                  // 该附件The AttachmentObject object that represents an Outlook item attachment.
                         newEventarg[3] = att.Size;              // 附件的大小
@@ -2193,7 +2193,7 @@ namespace BralaRa
                     else
                     {
                         EvritraAttachmentItem eventarg = new EvritraAttachmentItem();
-                        eventarg.AttachmentCacheSafePath = tmpStr;
+                        eventarg.AttachmentCacheSafePath = cacheFileName;
                         eventarg.OutlookAttachment = item;
                         eventarg.AttachmentDisplayName = SaveAttachmentLocation;
                         eventarg.AttachmentLength = att.Size;
@@ -2219,7 +2219,7 @@ namespace BralaRa
             try
             {
                 object[] para = obj as object[];
-                string tmpStr = para[0] as string;
+                string cacheFileName = para[0] as string;
                 string filename = para[1] as string;
                 Object item = para[2];
                 long attsize = Convert.ToInt64(para[3]);
@@ -2228,7 +2228,7 @@ namespace BralaRa
                 Action<ParamBase> UploadOneSucessEventHandler = para[6] as Action<ParamBase>;
                 Action<ParamBase> UploadProgressEventHandler = para[7] as Action<ParamBase>;
                 Object tmpMailItem = para[8];
-                string votesFolderPath = para[9].ToString();
+                string saveToSkyPath = para[9].ToString();
                 PageCode m = (PageCode)para[10];
                 DateTime validD = (DateTime)para[11];
                 // One subscription per upload. The completion handler removes one subscription
@@ -2239,7 +2239,7 @@ namespace BralaRa
                 {
                     attitem.UploadState = UploadStates.Begin;
                 }
-                ServerApi.SendOneUpLoad(tmpStr, filename, item, attsize, SaveAttachmentHandler, UploadOneFailEventHandler, UploadOneSucessEventHandler, UploadProgressEventHandler, tmpMailItem, votesFolderPath, PageCode.MainPage, validD, "self", "rp", !IsAccountAuthenticated, true);
+                ServerApi.SendOneUpLoad(cacheFileName, filename, item, attsize, SaveAttachmentHandler, UploadOneFailEventHandler, UploadOneSucessEventHandler, UploadProgressEventHandler, tmpMailItem, saveToSkyPath, PageCode.MainPage, validD, "self", "rp", !IsAccountAuthenticated, true);
             }
             catch (Exception ex)
             {
@@ -2311,7 +2311,7 @@ namespace BralaRa
                         Action<ParamBase> UploadOneSucessEventHandler = e.Param[6] as Action<ParamBase>;
                         Action<ParamBase> UploadProgressEventHandler = e.Param[7] as Action<ParamBase>;
                         object tmpMailItem = e.Param[8];
-                        string votesFolderPath = e.Param[9].ToString();
+                        string saveToSkyPath = e.Param[9].ToString();
                         PageCode m = (PageCode)e.Param[10];
                         DateTime validD = (DateTime)e.Param[11];
 
@@ -2642,7 +2642,7 @@ namespace BralaRa
                         }
 
                         JavaScriptSerializer js = new JavaScriptSerializer();
-                        MelbeNex.Model.ShareLinkJson json2 = js.Deserialize<MelbeNex.Model.ShareLinkJson>(outLink);
+                        MelbeNex.Model.ShareLinkJson shareLinkJson = js.Deserialize<MelbeNex.Model.ShareLinkJson>(outLink);
                         // 2013-12-10T16:45:14.977+0800
                         string validstr = "无限期";
                         try
@@ -2650,9 +2650,9 @@ namespace BralaRa
                             // Expiration "-1" means no expiry and keeps the unlimited label.
                             // Otherwise the first 10 characters are the date:
                             // "2013-12-10T16:45:14.977+0800" gives "2013-12-10".
-                            if (json2.Expiration != "-1")
+                            if (shareLinkJson.Expiration != "-1")
                             {
-                                validstr = json2.Expiration.Remove(10);
+                                validstr = shareLinkJson.Expiration.Remove(10);
                             }
                         }
                         catch(Exception ex)
@@ -2705,7 +2705,7 @@ namespace BralaRa
                               previhtml,
                               downloadhtml
                               );
-                        EvritraMailItem up = EvritraMail.Instance.FindEvritraMailItem(mailitem);
+                        EvritraMailItem evritraMail = EvritraMail.Instance.FindEvritraMailItem(mailitem);
 
                         ShareMark sm = ShareMark.Instance.CreateShareMark();
 
@@ -2720,9 +2720,9 @@ namespace BralaRa
                             shareHtml,
                             validstr,
                             false,
-                            up.UploadSucessAttachmentIndex + Globals.Ribbons.EvritraMailRibbon.currentEvritraMailItem.ShareIndex,
+                            evritraMail.UploadSucessAttachmentIndex + Globals.Ribbons.EvritraMailRibbon.currentEvritraMailItem.ShareIndex,
                             mailitem);
-                        up.UploadSucessAttachmentIndex += 1;
+                        evritraMail.UploadSucessAttachmentIndex += 1;
                         Logger.Debugs("UploadOneSucess End : 附件上传成功");
                     }
                 }
@@ -3010,9 +3010,9 @@ namespace BralaRa
             // Only the major version counts: "16.0.4266.1001" gives "16". Office never used 13, so
             // there is no case for it. Later releases that report 16 map to Outlook2016, and any
             // unlisted major version gives Unknown.
-            string str = Application.Version.Split(new char[] { '.' }).First();
+            string majorVersion = Application.Version.Split(new char[] { '.' }).First();
             MelbeNex.OutlookVersion result = MelbeNex.OutlookVersion.Unknown;
-            switch (str)
+            switch (majorVersion)
             {
                 case "7":
                     result = MelbeNex.OutlookVersion.Outlook95;
