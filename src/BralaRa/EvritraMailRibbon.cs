@@ -940,7 +940,7 @@ namespace BralaRa
                 {
                     if (e.Data == ErrorCode.OverLimit)
                     {
-                        object[] objs = e.Param as object[];
+                        object[] objs = e.Param;
 
 
                         string mes = objs[0].ToString();
@@ -1271,7 +1271,7 @@ namespace BralaRa
                         mes = netword;
                     }
 
-                    object[] param = (object[])e.Param;
+                    object[] param = e.Param;
 
                     object[] param1 = param[0] as object[];
 
@@ -1320,9 +1320,9 @@ namespace BralaRa
                             // path) stays the threadDic key. The retry starts on a new thread.
                             lock (lockobj)
                             {
-                                threadDic.Add(((object[])e.Param)[2], thread1);
+                                threadDic.Add(e.Param[2], thread1);
                             }
-                            thread1.Start((object[])e.Param);
+                            thread1.Start(e.Param);
                             return;
                         }
                     }
@@ -1471,7 +1471,7 @@ namespace BralaRa
 
                 Microsoft.Office.Interop.Outlook._MailItem item = objs[0] as Microsoft.Office.Interop.Outlook._MailItem;
 
-                object fileobj = ((object[])e.Param)[2];
+                object fileobj = e.Param[2];
 
                 // Completion events for files no longer tracked in threadDic are ignored. This
                 // covers files already cancelled by the user, so a late result does not touch the
@@ -1527,7 +1527,7 @@ namespace BralaRa
                         mes = netword;
                     }
 
-                    object[] param = (object[])e.Param;
+                    object[] param = e.Param;
 
                     object[] param1 = param[0] as object[];
 
@@ -1571,9 +1571,9 @@ namespace BralaRa
                             Thread thread1 = new Thread(ThreadUploadOneAttachment);
                             lock (lockobj)
                             {
-                                threadDic.Add(((object[])e.Param)[2], thread1);
+                                threadDic.Add(e.Param[2], thread1);
                             }
-                            thread1.Start((object[])e.Param);
+                            thread1.Start(e.Param);
                             return;
                         }
                     }
