@@ -1258,8 +1258,7 @@ namespace BralaRa
                             }
                             catch (Exception ex)
                             {
-                                string error = LanguageManager.GetString(LD_STRING_TABLE.NetworkError);
-                                mes = error;
+                                mes = LanguageManager.GetString(LD_STRING_TABLE.NetworkError);
                                 Logger.Debugs("JavaScriptSerializer Ex...");
                                 Logger.Debugs(ex);
                             }
@@ -1267,8 +1266,7 @@ namespace BralaRa
                     }
                     else
                     {
-                        string netword = LanguageManager.GetString(LD_STRING_TABLE.NetworkError);
-                        mes = netword;
+                        mes = LanguageManager.GetString(LD_STRING_TABLE.NetworkError);
                     }
 
                     object[] param = e.Param;
@@ -1516,15 +1514,13 @@ namespace BralaRa
                             }
                             catch (Exception)
                             {
-                                string error = LanguageManager.GetString(LD_STRING_TABLE.FailUpload);
-                                mes = error;
+                                mes = LanguageManager.GetString(LD_STRING_TABLE.FailUpload);
                             }
                         }
                     }
                     else
                     {
-                        string netword = LanguageManager.GetString(LD_STRING_TABLE.NetworkError);
-                        mes = netword;
+                        mes = LanguageManager.GetString(LD_STRING_TABLE.NetworkError);
                     }
 
                     object[] param = e.Param;
@@ -1898,7 +1894,6 @@ namespace BralaRa
                     ShareLinkJson fileItem = json.Deserialize<ShareLinkJson>(value);
 
                     string validTime = LanguageManager.GetString(LD_STRING_TABLE.NoResetValidTime);
-                    string validTime1 = validTime;
 
                     try
                     {
@@ -1906,7 +1901,7 @@ namespace BralaRa
                         // value is cut to its first 10 characters.
                         if (fileItem.Expiration != "-1")
                         {
-                            validTime1 = fileItem.Expiration.Remove(10);
+                            validTime = fileItem.Expiration.Remove(10);
 
                         }
                     }
@@ -1965,7 +1960,7 @@ namespace BralaRa
                     ShareMark tmps = ShareMark.Instance.FindShareMarkByMailItem(mailitem);
                     // The mark is found again after inserting, so the body is updated with
                     // whatever mark is stored for this mail.
-                    mailitem.HTMLBody = CommonConfigure.ShareLinkAddToHTMLBody(mailitem.HTMLBody, tmps, subject_html, validTime1, true, currentEvritraMailItem.ShareIndex);
+                    mailitem.HTMLBody = CommonConfigure.ShareLinkAddToHTMLBody(mailitem.HTMLBody, tmps, subject_html, validTime, true, currentEvritraMailItem.ShareIndex);
 
 
 
@@ -2201,13 +2196,12 @@ namespace BralaRa
                     ShareLinkJson mailitemobj = json.Deserialize<ShareLinkJson>(value);
 
                     string validTime = LanguageManager.GetString(LD_STRING_TABLE.NoResetValidTime);
-                    string validTime1 = validTime;
 
                     try
                     {
                         if (mailitemobj.Expiration != "-1")
                         {
-                            validTime1 = mailitemobj.Expiration.Remove(10);
+                            validTime = mailitemobj.Expiration.Remove(10);
                         }
                     }
                     catch (Exception ex)
@@ -2265,7 +2259,7 @@ namespace BralaRa
                     ShareMark.Instance.InsertMailItemShareMark(mailitem, shareMark);
                     ShareMark tmps = ShareMark.Instance.FindShareMarkByMailItem(mailitem);
 
-                    mailitem.HTMLBody = CommonConfigure.ShareLinkAddToHTMLBody(mailitem.HTMLBody, tmps, subject_html, validTime1, true, currentEvritraMailItem.ShareIndex);
+                    mailitem.HTMLBody = CommonConfigure.ShareLinkAddToHTMLBody(mailitem.HTMLBody, tmps, subject_html, validTime, true, currentEvritraMailItem.ShareIndex);
                     
                     currentEvritraMailItem.ShareIndex += 1;
 
