@@ -502,18 +502,18 @@ namespace BralaRa
                 {
                     String savepath = "";
 
-                    String sub = LanguageManager.GetString(LD_STRING_TABLE.UploadAttachment_NoteMailMessageFormat);
+                    String label = LanguageManager.GetString(LD_STRING_TABLE.UploadAttachment_NoteMailMessageFormat);
 
                     if (subject == null)
                     {
                         // The cloud folder name is the share root, the long date-time with ":"
                         // replaced by "-", a label, and the first 6 characters of a Guid. An empty
                         // or blank subject uses the localized label instead.
-                        savepath = LDServerApi.ShareFolder + "/" + string.Format("{0:F}", DateTime.Now).Replace(":", "-") + "_" + sub + "_" + Guid.NewGuid().ToString().Remove(6);
+                        savepath = LDServerApi.ShareFolder + "/" + string.Format("{0:F}", DateTime.Now).Replace(":", "-") + "_" + label + "_" + Guid.NewGuid().ToString().Remove(6);
                     }
                     else if (subject.Trim() == "")
                     {
-                        savepath = LDServerApi.ShareFolder + "/" + string.Format("{0:F}", DateTime.Now).Replace(":", "-") + "_" + sub + "_" + Guid.NewGuid().ToString().Remove(6);
+                        savepath = LDServerApi.ShareFolder + "/" + string.Format("{0:F}", DateTime.Now).Replace(":", "-") + "_" + label + "_" + Guid.NewGuid().ToString().Remove(6);
                     }
                     else
                     {
@@ -567,9 +567,9 @@ namespace BralaRa
                 // the download URL.
                 if (!ThisAddIn.IsAccountAuthenticated)
                 {
-                    string attach = LanguageManager.GetString(LD_STRING_TABLE.AuthenticationMessage);
+                    string prompt = LanguageManager.GetString(LD_STRING_TABLE.AuthenticationMessage);
                     string note = LanguageManager.GetString(LD_STRING_TABLE.TipMessage);
-                    switch (MessageBox.Show(attach, note, MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk))
+                    switch (MessageBox.Show(prompt, note, MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk))
                     {
                         case DialogResult.OK:
                         case DialogResult.Yes:
@@ -1292,11 +1292,11 @@ namespace BralaRa
 
                     string attachment = LanguageManager.GetString(LD_STRING_TABLE.Attachment);
                     string note = LanguageManager.GetString(LD_STRING_TABLE.FailUpload);
-                    string attachmentFilter = LanguageManager.GetString(LD_STRING_TABLE.UploadAttachmentFailMessage);
+                    string reason = LanguageManager.GetString(LD_STRING_TABLE.UploadAttachmentFailMessage);
                     string uploadFormat = LanguageManager.GetString(LD_STRING_TABLE.UploadAttachmentFailMessage_NoteMessageFormat);
 
 
-                    DialogResult result2 = MessageBox.Show(attachment + '\"' + safeFileName + '\"' + note + "; \r\n" + attachmentFilter + mes + "；\r\n" + uploadFormat, CommonConfigure.EvritraStr,
+                    DialogResult result2 = MessageBox.Show(attachment + '\"' + safeFileName + '\"' + note + "; \r\n" + reason + mes + "；\r\n" + uploadFormat, CommonConfigure.EvritraStr,
                         MessageBoxButtons.OKCancel);
 
                     if (result2 == DialogResult.OK)
@@ -1546,11 +1546,11 @@ namespace BralaRa
 
                     string attachment = LanguageManager.GetString(LD_STRING_TABLE.Attachment);
                     string note = LanguageManager.GetString(LD_STRING_TABLE.FailUpload);
-                    string attachmentFilter = LanguageManager.GetString(LD_STRING_TABLE.UploadAttachmentFailMessage);
+                    string reason = LanguageManager.GetString(LD_STRING_TABLE.UploadAttachmentFailMessage);
                     string uploadFormat = LanguageManager.GetString(LD_STRING_TABLE.UploadAttachmentFailMessage_NoteMessageFormat);
 
 
-                    DialogResult result2 = MessageBox.Show(attachment + '\"' + safeFileName + '\"' + note + "; \r\n" + attachmentFilter + mes + "；\r\n" + uploadFormat, CommonConfigure.EvritraStr, MessageBoxButtons.OKCancel);
+                    DialogResult result2 = MessageBox.Show(attachment + '\"' + safeFileName + '\"' + note + "; \r\n" + reason + mes + "；\r\n" + uploadFormat, CommonConfigure.EvritraStr, MessageBoxButtons.OKCancel);
 
                     if (result2 == DialogResult.OK)
                     {
@@ -2193,15 +2193,15 @@ namespace BralaRa
                     }
 
                     JavaScriptSerializer json = new JavaScriptSerializer();
-                    ShareLinkJson mailitemobj = json.Deserialize<ShareLinkJson>(value);
+                    ShareLinkJson fileItem = json.Deserialize<ShareLinkJson>(value);
 
                     string validTime = LanguageManager.GetString(LD_STRING_TABLE.NoResetValidTime);
 
                     try
                     {
-                        if (mailitemobj.Expiration != "-1")
+                        if (fileItem.Expiration != "-1")
                         {
-                            validTime = mailitemobj.Expiration.Remove(10);
+                            validTime = fileItem.Expiration.Remove(10);
                         }
                     }
                     catch (Exception ex)
@@ -2216,9 +2216,9 @@ namespace BralaRa
                     string attsize = CommonConfigure.ToSizeString(param.AttachmentSize);
 
 
-                    string pngname = param.AttachmentDisplayName.Substring(param.AttachmentDisplayName.LastIndexOf(".") + 1);
+                    string typename = param.AttachmentDisplayName.Substring(param.AttachmentDisplayName.LastIndexOf(".") + 1);
 
-                    string filepngname = CommonConfigure.GetFolderIcon_16(pngname);
+                    string filepngname = CommonConfigure.GetFolderIcon_16(typename);
 
 
                     string preview = param.PreviewLink;
@@ -2487,15 +2487,15 @@ namespace BralaRa
                         {
                             String savepath = "";
 
-                            String sub1 = LanguageManager.GetString(LD_STRING_TABLE.UploadAttachment_NoteMailMessageFormat);
+                            String label = LanguageManager.GetString(LD_STRING_TABLE.UploadAttachment_NoteMailMessageFormat);
 
                             if (sub == null)
                             {
-                                savepath = LDServerApi.ShareFolder + "/" + string.Format("{0:F}", DateTime.Now).Replace(":", "-") + "_" + sub1 + "_" + Guid.NewGuid().ToString().Remove(6);
+                                savepath = LDServerApi.ShareFolder + "/" + string.Format("{0:F}", DateTime.Now).Replace(":", "-") + "_" + label + "_" + Guid.NewGuid().ToString().Remove(6);
                             }
                             else if (sub.Trim() == "")
                             {
-                                savepath = LDServerApi.ShareFolder + "/" + string.Format("{0:F}", DateTime.Now).Replace(":", "-") + "_" + sub1 + "_" + Guid.NewGuid().ToString().Remove(6);
+                                savepath = LDServerApi.ShareFolder + "/" + string.Format("{0:F}", DateTime.Now).Replace(":", "-") + "_" + label + "_" + Guid.NewGuid().ToString().Remove(6);
                             }
                             else
                             {
