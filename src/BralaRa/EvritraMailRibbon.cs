@@ -657,7 +657,7 @@ namespace BralaRa
                         string[] safenamearray = safename.ToArray();
 
                         string[] blockarray = new string[safenamearray.Count()];
-                        long[] longarray = new long[safenamearray.Count()];
+                        long[] lengtharray = new long[safenamearray.Count()];
 
                         for (int i = 0; i < blockarray.Count(); i++)
                         {
@@ -675,7 +675,7 @@ namespace BralaRa
                         obj.Add(fnamearray);
                         obj.Add(safenamearray);
                         obj.Add(blockarray);
-                        obj.Add(longarray);
+                        obj.Add(lengtharray);
                         obj.Add(currentmailitem);
                         obj.Add(newBatch);
 
@@ -726,7 +726,7 @@ namespace BralaRa
 
                 string[] safenamecollection = param[1] as string[];
                 string[] blockcollection = param[2] as string[];
-                long[] longcollection = param[3] as long[];
+                long[] lengthcollection = param[3] as long[];
 
                 long size = 0;
 
@@ -746,7 +746,7 @@ namespace BralaRa
 
                             FileInfo info = new FileInfo(filename);
                             long length = info.Length;
-                            longcollection[i] = length;
+                            lengthcollection[i] = length;
 
                             if (!cancleTask)
                             {
@@ -803,7 +803,7 @@ namespace BralaRa
 
                         FileInfo info = new FileInfo(filename);
                         long length = info.Length;
-                        longcollection[i] = length;
+                        lengthcollection[i] = length;
 
                         if (!cancleTask)
                         {
@@ -1021,7 +1021,7 @@ namespace BralaRa
 
                 string[] safenamecollection = list[1] as string[];
                 string[] blockcollection = list[2] as string[];
-                long[] longcollection = list[3] as long[];
+                long[] lengthcollection = list[3] as long[];
                 _MailItem mailItem = list[4] as _MailItem;
 
                 // A share mark is attached to the mail before any upload starts.
@@ -1050,7 +1050,7 @@ namespace BralaRa
                                 blockcollection[j],
                                 safenamecollection[j],
                                 filenamecollection[j],
-                                longcollection[j],
+                                lengthcollection[j],
                                 saveblock,
                                 fail,
                                 sucess,
@@ -1083,7 +1083,7 @@ namespace BralaRa
                             AttachmentCacheSafePath = blockcollection[j],
                             OutlookAttachment = filenamecollection[j],
                             AttachmentDisplayName = safenamecollection[j],
-                            AttachmentLength = longcollection[j],
+                            AttachmentLength = lengthcollection[j],
                             ValidDateTime = valiTime,
                         };
                         currentEvritraMailItem.CacheAttachmentList.Add(attachmentitem);
@@ -1246,14 +1246,14 @@ namespace BralaRa
                     string mes = "";
                     if (e.Data == ErrorCode.OverLimit)
                     {
-                        string sa = objs[1].ToString();
+                        string errorJson = objs[1].ToString();
 
-                        if (!String.IsNullOrEmpty(sa))
+                        if (!String.IsNullOrEmpty(errorJson))
                         {
                             try
                             {
                                 JavaScriptSerializer serializer = new JavaScriptSerializer();
-                                ErrorJson result = serializer.Deserialize<ErrorJson>(sa);
+                                ErrorJson result = serializer.Deserialize<ErrorJson>(errorJson);
                                 mes = result.Message;
                             }
                             catch (Exception ex)
@@ -1502,14 +1502,14 @@ namespace BralaRa
                     string mes = "";
                     if (e.Data == ErrorCode.OverLimit)
                     {
-                        string sa = objs[1].ToString();
+                        string errorJson = objs[1].ToString();
 
-                        if (!String.IsNullOrEmpty(sa))
+                        if (!String.IsNullOrEmpty(errorJson))
                         {
                             try
                             {
                                 JavaScriptSerializer serializer = new JavaScriptSerializer();
-                                ErrorJson result = serializer.Deserialize<ErrorJson>(sa);
+                                ErrorJson result = serializer.Deserialize<ErrorJson>(errorJson);
                                 mes = result.Message;
                             }
                             catch (Exception)
@@ -1682,7 +1682,7 @@ namespace BralaRa
 
         bool SaveThreadAttachment(ParamBase parambase)
         {
-            bool b = false;
+            bool saved = false;
 
             // Chunk copies for every file share one static lock, so only one block is read into
             // the 25165824-byte buffer at a time across all upload threads.
@@ -1719,7 +1719,7 @@ namespace BralaRa
                         bstream.Write(bytes, 0, hasRead);
                         fstream.Close();
                         bstream.Close();
-                        b = true;
+                        saved = true;
 
                         Logger.DebugsUpload(String.Concat("MailItem : ", currentEvritraMailItem.OutlookMailItem.GetHashCode().ToString(), "拷贝附件结束 ：时间 : ",
                                           DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss.fff")));
@@ -1729,7 +1729,7 @@ namespace BralaRa
                         fstream.Close();
                         bstream.Close();
                         Logger.Debugs(ex);
-                        b = false;
+                        saved = false;
                     }
                     finally
                     {
@@ -1746,7 +1746,7 @@ namespace BralaRa
                     Logger.Debugs(ex);
                 }
             }
-            return b;
+            return saved;
         }
 
         void UploadThreadProgress(ParamBase parambase)
@@ -1957,10 +1957,10 @@ namespace BralaRa
 
                     ShareMark shareMark = ShareMark.Instance.CreateShareMark();
                     ShareMark.Instance.InsertMailItemShareMark(mailitem, shareMark);
-                    ShareMark tmps = ShareMark.Instance.FindShareMarkByMailItem(mailitem);
+                    ShareMark storedMark = ShareMark.Instance.FindShareMarkByMailItem(mailitem);
                     // The mark is found again after inserting, so the body is updated with
                     // whatever mark is stored for this mail.
-                    mailitem.HTMLBody = CommonConfigure.ShareLinkAddToHTMLBody(mailitem.HTMLBody, tmps, subject_html, validTime, true, currentEvritraMailItem.ShareIndex);
+                    mailitem.HTMLBody = CommonConfigure.ShareLinkAddToHTMLBody(mailitem.HTMLBody, storedMark, subject_html, validTime, true, currentEvritraMailItem.ShareIndex);
 
 
 
@@ -2044,7 +2044,7 @@ namespace BralaRa
 
         bool SaveAttachment(ParamBase parambase)
         {
-            bool b = false;
+            bool saved = false;
             try
             {
                 Logger.Debugs("SaveAttachment Begin...");
@@ -2057,12 +2057,12 @@ namespace BralaRa
                     // The source file is copied to the cache path, overwriting any earlier copy.
                     // On failure false is returned and the error is logged.
                     info.CopyTo(param.AttachmentCachePath, true);
-                    b = true;
+                    saved = true;
                 }
                 catch (Exception ex)
                 {
                     Logger.Debugs(ex);
-                    b = false;
+                    saved = false;
                 }
 
                 Logger.Debugs("SaveAttachment End...");
@@ -2072,7 +2072,7 @@ namespace BralaRa
                 Logger.Debugs("SaveAttachment Ex...");
                 Logger.Debugs(ex);
             }
-            return b;
+            return saved;
         }
 
         void UploadProgress(ParamBase parambase)
@@ -2257,9 +2257,9 @@ namespace BralaRa
 
                     ShareMark shareMark = ShareMark.Instance.CreateShareMark();
                     ShareMark.Instance.InsertMailItemShareMark(mailitem, shareMark);
-                    ShareMark tmps = ShareMark.Instance.FindShareMarkByMailItem(mailitem);
+                    ShareMark storedMark = ShareMark.Instance.FindShareMarkByMailItem(mailitem);
 
-                    mailitem.HTMLBody = CommonConfigure.ShareLinkAddToHTMLBody(mailitem.HTMLBody, tmps, subject_html, validTime, true, currentEvritraMailItem.ShareIndex);
+                    mailitem.HTMLBody = CommonConfigure.ShareLinkAddToHTMLBody(mailitem.HTMLBody, storedMark, subject_html, validTime, true, currentEvritraMailItem.ShareIndex);
                     
                     currentEvritraMailItem.ShareIndex += 1;
 
@@ -2434,7 +2434,7 @@ namespace BralaRa
                         ShareMark shareMark = ShareMark.Instance.CreateShareMark();
                         ShareMark.Instance.InsertMailItemShareMark(currentmailitem, shareMark);
 
-                        ShareMark tmps = ShareMark.Instance.FindShareMarkByMailItem(currentmailitem);
+                        ShareMark storedMark = ShareMark.Instance.FindShareMarkByMailItem(currentmailitem);
 
 
                         // Links from the cloud are also recorded per mail in CacheMailShareObj.
@@ -2535,7 +2535,7 @@ namespace BralaRa
 
                         // Links picked from the cloud explorer have no expiry text. Each one is
                         // inserted at the next ShareIndex.
-                        currentmailitem.HTMLBody = CommonConfigure.ShareLinkAddToHTMLBody(currentmailitem.HTMLBody, tmps, item, "", true, currentEvritraMailItem.ShareIndex);
+                        currentmailitem.HTMLBody = CommonConfigure.ShareLinkAddToHTMLBody(currentmailitem.HTMLBody, storedMark, item, "", true, currentEvritraMailItem.ShareIndex);
                         currentEvritraMailItem.ShareIndex += 1;
                     }
                 }
