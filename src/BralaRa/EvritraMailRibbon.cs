@@ -1951,7 +1951,7 @@ namespace BralaRa
 
                     string subject_html = String.Format(CommonConfigure.NewShareTable, ThisAddIn.IsAccountAuthenticated ? download : preview,
                         CommonConfigure.CenterPic + "\\" + filepngname,
-                        CommonConfigure.GetSpitChinessString(param.AttachmentDisplayName, 30), attsize, CommonConfigure.LeftPic,
+                        CommonConfigure.GetSpitChinessString(param.AttachmentDisplayName, CommonConfigure.ShareListMaxChar), attsize, CommonConfigure.LeftPic,
                         CommonConfigure.RightPic, preview_html, download_html);
 
 
@@ -2246,7 +2246,7 @@ namespace BralaRa
 
                     string subject_html = String.Format(CommonConfigure.NewShareTable,  ThisAddIn.IsAccountAuthenticated ? download : preview, 
                                                                                         CommonConfigure.CenterPic + "\\" + filepngname,
-                                                                                        CommonConfigure.GetSpitChinessString(param.AttachmentDisplayName, 30), 
+                                                                                        CommonConfigure.GetSpitChinessString(param.AttachmentDisplayName, CommonConfigure.ShareListMaxChar), 
                                                                                         attsize, 
                                                                                         CommonConfigure.LeftPic,
                                                                                         CommonConfigure.RightPic, 
