@@ -502,18 +502,18 @@ namespace BralaRa
                 {
                     String savepath = "";
 
-                    String sub = LanguageManager.GetString(LD_STRING_TABLE.UploadAttachment_NoteMailMessageFormat);
+                    String label = LanguageManager.GetString(LD_STRING_TABLE.UploadAttachment_NoteMailMessageFormat);
 
                     if (subject == null)
                     {
                         // The cloud folder name is the share root, the long date-time with ":"
                         // replaced by "-", a label, and the first 6 characters of a Guid. An empty
                         // or blank subject uses the localized label instead.
-                        savepath = LDServerApi.ShareFolder + "/" + string.Format("{0:F}", DateTime.Now).Replace(":", "-") + "_" + sub + "_" + Guid.NewGuid().ToString().Remove(6);
+                        savepath = LDServerApi.ShareFolder + "/" + string.Format("{0:F}", DateTime.Now).Replace(":", "-") + "_" + label + "_" + Guid.NewGuid().ToString().Remove(6);
                     }
                     else if (subject.Trim() == "")
                     {
-                        savepath = LDServerApi.ShareFolder + "/" + string.Format("{0:F}", DateTime.Now).Replace(":", "-") + "_" + sub + "_" + Guid.NewGuid().ToString().Remove(6);
+                        savepath = LDServerApi.ShareFolder + "/" + string.Format("{0:F}", DateTime.Now).Replace(":", "-") + "_" + label + "_" + Guid.NewGuid().ToString().Remove(6);
                     }
                     else
                     {
@@ -567,9 +567,9 @@ namespace BralaRa
                 // the download URL.
                 if (!ThisAddIn.IsAccountAuthenticated)
                 {
-                    string attach = LanguageManager.GetString(LD_STRING_TABLE.AuthenticationMessage);
+                    string prompt = LanguageManager.GetString(LD_STRING_TABLE.AuthenticationMessage);
                     string note = LanguageManager.GetString(LD_STRING_TABLE.TipMessage);
-                    switch (MessageBox.Show(attach, note, MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk))
+                    switch (MessageBox.Show(prompt, note, MessageBoxButtons.YesNo, MessageBoxIcon.Asterisk))
                     {
                         case DialogResult.OK:
                         case DialogResult.Yes:
@@ -657,7 +657,7 @@ namespace BralaRa
                         string[] safenamearray = safename.ToArray();
 
                         string[] blockarray = new string[safenamearray.Count()];
-                        long[] longarray = new long[safenamearray.Count()];
+                        long[] lengtharray = new long[safenamearray.Count()];
 
                         for (int i = 0; i < blockarray.Count(); i++)
                         {
@@ -675,7 +675,7 @@ namespace BralaRa
                         obj.Add(fnamearray);
                         obj.Add(safenamearray);
                         obj.Add(blockarray);
-                        obj.Add(longarray);
+                        obj.Add(lengtharray);
                         obj.Add(currentmailitem);
                         obj.Add(newBatch);
 
@@ -726,7 +726,7 @@ namespace BralaRa
 
                 string[] safenamecollection = param[1] as string[];
                 string[] blockcollection = param[2] as string[];
-                long[] longcollection = param[3] as long[];
+                long[] lengthcollection = param[3] as long[];
 
                 long size = 0;
 
@@ -746,7 +746,7 @@ namespace BralaRa
 
                             FileInfo info = new FileInfo(filename);
                             long length = info.Length;
-                            longcollection[i] = length;
+                            lengthcollection[i] = length;
 
                             if (!cancleTask)
                             {
@@ -803,7 +803,7 @@ namespace BralaRa
 
                         FileInfo info = new FileInfo(filename);
                         long length = info.Length;
-                        longcollection[i] = length;
+                        lengthcollection[i] = length;
 
                         if (!cancleTask)
                         {
@@ -940,7 +940,7 @@ namespace BralaRa
                 {
                     if (e.Data == ErrorCode.OverLimit)
                     {
-                        object[] objs = e.Param as object[];
+                        object[] objs = e.Param;
 
 
                         string mes = objs[0].ToString();
@@ -1021,7 +1021,7 @@ namespace BralaRa
 
                 string[] safenamecollection = list[1] as string[];
                 string[] blockcollection = list[2] as string[];
-                long[] longcollection = list[3] as long[];
+                long[] lengthcollection = list[3] as long[];
                 _MailItem mailItem = list[4] as _MailItem;
 
                 // A share mark is attached to the mail before any upload starts.
@@ -1050,7 +1050,7 @@ namespace BralaRa
                                 blockcollection[j],
                                 safenamecollection[j],
                                 filenamecollection[j],
-                                longcollection[j],
+                                lengthcollection[j],
                                 saveblock,
                                 fail,
                                 sucess,
@@ -1083,7 +1083,7 @@ namespace BralaRa
                             AttachmentCacheSafePath = blockcollection[j],
                             OutlookAttachment = filenamecollection[j],
                             AttachmentDisplayName = safenamecollection[j],
-                            AttachmentLength = longcollection[j],
+                            AttachmentLength = lengthcollection[j],
                             ValidDateTime = valiTime,
                         };
                         currentEvritraMailItem.CacheAttachmentList.Add(attachmentitem);
@@ -1246,20 +1246,19 @@ namespace BralaRa
                     string mes = "";
                     if (e.Data == ErrorCode.OverLimit)
                     {
-                        string sa = objs[1].ToString();
+                        string errorJson = objs[1].ToString();
 
-                        if (!String.IsNullOrEmpty(sa))
+                        if (!String.IsNullOrEmpty(errorJson))
                         {
                             try
                             {
                                 JavaScriptSerializer serializer = new JavaScriptSerializer();
-                                ErrorJson result = serializer.Deserialize<ErrorJson>(sa);
+                                ErrorJson result = serializer.Deserialize<ErrorJson>(errorJson);
                                 mes = result.Message;
                             }
                             catch (Exception ex)
                             {
-                                string error = LanguageManager.GetString(LD_STRING_TABLE.NetworkError);
-                                mes = error;
+                                mes = LanguageManager.GetString(LD_STRING_TABLE.NetworkError);
                                 Logger.Debugs("JavaScriptSerializer Ex...");
                                 Logger.Debugs(ex);
                             }
@@ -1267,11 +1266,10 @@ namespace BralaRa
                     }
                     else
                     {
-                        string netword = LanguageManager.GetString(LD_STRING_TABLE.NetworkError);
-                        mes = netword;
+                        mes = LanguageManager.GetString(LD_STRING_TABLE.NetworkError);
                     }
 
-                    object[] param = (object[])e.Param;
+                    object[] param = e.Param;
 
                     object[] param1 = param[0] as object[];
 
@@ -1294,11 +1292,11 @@ namespace BralaRa
 
                     string attachment = LanguageManager.GetString(LD_STRING_TABLE.Attachment);
                     string note = LanguageManager.GetString(LD_STRING_TABLE.FailUpload);
-                    string attachmentFilter = LanguageManager.GetString(LD_STRING_TABLE.UploadAttachmentFailMessage);
+                    string reason = LanguageManager.GetString(LD_STRING_TABLE.UploadAttachmentFailMessage);
                     string uploadFormat = LanguageManager.GetString(LD_STRING_TABLE.UploadAttachmentFailMessage_NoteMessageFormat);
 
 
-                    DialogResult result2 = MessageBox.Show(attachment + '\"' + safeFileName + '\"' + note + "; \r\n" + attachmentFilter + mes + "；\r\n" + uploadFormat, CommonConfigure.EvritraStr,
+                    DialogResult result2 = MessageBox.Show(attachment + '\"' + safeFileName + '\"' + note + "; \r\n" + reason + mes + "；\r\n" + uploadFormat, CommonConfigure.EvritraStr,
                         MessageBoxButtons.OKCancel);
 
                     if (result2 == DialogResult.OK)
@@ -1320,9 +1318,9 @@ namespace BralaRa
                             // path) stays the threadDic key. The retry starts on a new thread.
                             lock (lockobj)
                             {
-                                threadDic.Add(((object[])e.Param)[2], thread1);
+                                threadDic.Add(e.Param[2], thread1);
                             }
-                            thread1.Start((object[])e.Param);
+                            thread1.Start(e.Param);
                             return;
                         }
                     }
@@ -1471,7 +1469,7 @@ namespace BralaRa
 
                 Microsoft.Office.Interop.Outlook._MailItem item = objs[0] as Microsoft.Office.Interop.Outlook._MailItem;
 
-                object fileobj = ((object[])e.Param)[2];
+                object fileobj = e.Param[2];
 
                 // Completion events for files no longer tracked in threadDic are ignored. This
                 // covers files already cancelled by the user, so a late result does not touch the
@@ -1504,30 +1502,28 @@ namespace BralaRa
                     string mes = "";
                     if (e.Data == ErrorCode.OverLimit)
                     {
-                        string sa = objs[1].ToString();
+                        string errorJson = objs[1].ToString();
 
-                        if (!String.IsNullOrEmpty(sa))
+                        if (!String.IsNullOrEmpty(errorJson))
                         {
                             try
                             {
                                 JavaScriptSerializer serializer = new JavaScriptSerializer();
-                                ErrorJson result = serializer.Deserialize<ErrorJson>(sa);
+                                ErrorJson result = serializer.Deserialize<ErrorJson>(errorJson);
                                 mes = result.Message;
                             }
                             catch (Exception)
                             {
-                                string error = LanguageManager.GetString(LD_STRING_TABLE.FailUpload);
-                                mes = error;
+                                mes = LanguageManager.GetString(LD_STRING_TABLE.FailUpload);
                             }
                         }
                     }
                     else
                     {
-                        string netword = LanguageManager.GetString(LD_STRING_TABLE.NetworkError);
-                        mes = netword;
+                        mes = LanguageManager.GetString(LD_STRING_TABLE.NetworkError);
                     }
 
-                    object[] param = (object[])e.Param;
+                    object[] param = e.Param;
 
                     object[] param1 = param[0] as object[];
 
@@ -1550,11 +1546,11 @@ namespace BralaRa
 
                     string attachment = LanguageManager.GetString(LD_STRING_TABLE.Attachment);
                     string note = LanguageManager.GetString(LD_STRING_TABLE.FailUpload);
-                    string attachmentFilter = LanguageManager.GetString(LD_STRING_TABLE.UploadAttachmentFailMessage);
+                    string reason = LanguageManager.GetString(LD_STRING_TABLE.UploadAttachmentFailMessage);
                     string uploadFormat = LanguageManager.GetString(LD_STRING_TABLE.UploadAttachmentFailMessage_NoteMessageFormat);
 
 
-                    DialogResult result2 = MessageBox.Show(attachment + '\"' + safeFileName + '\"' + note + "; \r\n" + attachmentFilter + mes + "；\r\n" + uploadFormat, CommonConfigure.EvritraStr, MessageBoxButtons.OKCancel);
+                    DialogResult result2 = MessageBox.Show(attachment + '\"' + safeFileName + '\"' + note + "; \r\n" + reason + mes + "；\r\n" + uploadFormat, CommonConfigure.EvritraStr, MessageBoxButtons.OKCancel);
 
                     if (result2 == DialogResult.OK)
                     {
@@ -1571,9 +1567,9 @@ namespace BralaRa
                             Thread thread1 = new Thread(ThreadUploadOneAttachment);
                             lock (lockobj)
                             {
-                                threadDic.Add(((object[])e.Param)[2], thread1);
+                                threadDic.Add(e.Param[2], thread1);
                             }
-                            thread1.Start((object[])e.Param);
+                            thread1.Start(e.Param);
                             return;
                         }
                     }
@@ -1686,7 +1682,7 @@ namespace BralaRa
 
         bool SaveThreadAttachment(ParamBase parambase)
         {
-            bool b = false;
+            bool saved = false;
 
             // Chunk copies for every file share one static lock, so only one block is read into
             // the 25165824-byte buffer at a time across all upload threads.
@@ -1723,7 +1719,7 @@ namespace BralaRa
                         bstream.Write(bytes, 0, hasRead);
                         fstream.Close();
                         bstream.Close();
-                        b = true;
+                        saved = true;
 
                         Logger.DebugsUpload(String.Concat("MailItem : ", currentEvritraMailItem.OutlookMailItem.GetHashCode().ToString(), "拷贝附件结束 ：时间 : ",
                                           DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss.fff")));
@@ -1733,7 +1729,7 @@ namespace BralaRa
                         fstream.Close();
                         bstream.Close();
                         Logger.Debugs(ex);
-                        b = false;
+                        saved = false;
                     }
                     finally
                     {
@@ -1750,7 +1746,7 @@ namespace BralaRa
                     Logger.Debugs(ex);
                 }
             }
-            return b;
+            return saved;
         }
 
         void UploadThreadProgress(ParamBase parambase)
@@ -1898,7 +1894,6 @@ namespace BralaRa
                     ShareLinkJson fileItem = json.Deserialize<ShareLinkJson>(value);
 
                     string validTime = LanguageManager.GetString(LD_STRING_TABLE.NoResetValidTime);
-                    string validTime1 = validTime;
 
                     try
                     {
@@ -1906,7 +1901,7 @@ namespace BralaRa
                         // value is cut to its first 10 characters.
                         if (fileItem.Expiration != "-1")
                         {
-                            validTime1 = fileItem.Expiration.Remove(10);
+                            validTime = fileItem.Expiration.Remove(10);
 
                         }
                     }
@@ -1956,16 +1951,16 @@ namespace BralaRa
 
                     string subject_html = String.Format(CommonConfigure.NewShareTable, ThisAddIn.IsAccountAuthenticated ? download : preview,
                         CommonConfigure.CenterPic + "\\" + filepngname,
-                        CommonConfigure.GetSpitChinessString(param.AttachmentDisplayName, 30), attsize, CommonConfigure.LeftPic,
+                        CommonConfigure.GetSpitChinessString(param.AttachmentDisplayName, CommonConfigure.ShareListMaxChar), attsize, CommonConfigure.LeftPic,
                         CommonConfigure.RightPic, preview_html, download_html);
 
 
                     ShareMark shareMark = ShareMark.Instance.CreateShareMark();
                     ShareMark.Instance.InsertMailItemShareMark(mailitem, shareMark);
-                    ShareMark tmps = ShareMark.Instance.FindShareMarkByMailItem(mailitem);
+                    ShareMark storedMark = ShareMark.Instance.FindShareMarkByMailItem(mailitem);
                     // The mark is found again after inserting, so the body is updated with
                     // whatever mark is stored for this mail.
-                    mailitem.HTMLBody = CommonConfigure.ShareLinkAddToHTMLBody(mailitem.HTMLBody, tmps, subject_html, validTime1, true, currentEvritraMailItem.ShareIndex);
+                    mailitem.HTMLBody = CommonConfigure.ShareLinkAddToHTMLBody(mailitem.HTMLBody, storedMark, subject_html, validTime, true, currentEvritraMailItem.ShareIndex);
 
 
 
@@ -2049,7 +2044,7 @@ namespace BralaRa
 
         bool SaveAttachment(ParamBase parambase)
         {
-            bool b = false;
+            bool saved = false;
             try
             {
                 Logger.Debugs("SaveAttachment Begin...");
@@ -2062,12 +2057,12 @@ namespace BralaRa
                     // The source file is copied to the cache path, overwriting any earlier copy.
                     // On failure false is returned and the error is logged.
                     info.CopyTo(param.AttachmentCachePath, true);
-                    b = true;
+                    saved = true;
                 }
                 catch (Exception ex)
                 {
                     Logger.Debugs(ex);
-                    b = false;
+                    saved = false;
                 }
 
                 Logger.Debugs("SaveAttachment End...");
@@ -2077,7 +2072,7 @@ namespace BralaRa
                 Logger.Debugs("SaveAttachment Ex...");
                 Logger.Debugs(ex);
             }
-            return b;
+            return saved;
         }
 
         void UploadProgress(ParamBase parambase)
@@ -2198,16 +2193,15 @@ namespace BralaRa
                     }
 
                     JavaScriptSerializer json = new JavaScriptSerializer();
-                    ShareLinkJson mailitemobj = json.Deserialize<ShareLinkJson>(value);
+                    ShareLinkJson fileItem = json.Deserialize<ShareLinkJson>(value);
 
                     string validTime = LanguageManager.GetString(LD_STRING_TABLE.NoResetValidTime);
-                    string validTime1 = validTime;
 
                     try
                     {
-                        if (mailitemobj.Expiration != "-1")
+                        if (fileItem.Expiration != "-1")
                         {
-                            validTime1 = mailitemobj.Expiration.Remove(10);
+                            validTime = fileItem.Expiration.Remove(10);
                         }
                     }
                     catch (Exception ex)
@@ -2222,9 +2216,9 @@ namespace BralaRa
                     string attsize = CommonConfigure.ToSizeString(param.AttachmentSize);
 
 
-                    string pngname = param.AttachmentDisplayName.Substring(param.AttachmentDisplayName.LastIndexOf(".") + 1);
+                    string typename = param.AttachmentDisplayName.Substring(param.AttachmentDisplayName.LastIndexOf(".") + 1);
 
-                    string filepngname = CommonConfigure.GetFolderIcon_16(pngname);
+                    string filepngname = CommonConfigure.GetFolderIcon_16(typename);
 
 
                     string preview = param.PreviewLink;
@@ -2252,7 +2246,7 @@ namespace BralaRa
 
                     string subject_html = String.Format(CommonConfigure.NewShareTable,  ThisAddIn.IsAccountAuthenticated ? download : preview, 
                                                                                         CommonConfigure.CenterPic + "\\" + filepngname,
-                                                                                        CommonConfigure.GetSpitChinessString(param.AttachmentDisplayName, 30), 
+                                                                                        CommonConfigure.GetSpitChinessString(param.AttachmentDisplayName, CommonConfigure.ShareListMaxChar), 
                                                                                         attsize, 
                                                                                         CommonConfigure.LeftPic,
                                                                                         CommonConfigure.RightPic, 
@@ -2263,9 +2257,9 @@ namespace BralaRa
 
                     ShareMark shareMark = ShareMark.Instance.CreateShareMark();
                     ShareMark.Instance.InsertMailItemShareMark(mailitem, shareMark);
-                    ShareMark tmps = ShareMark.Instance.FindShareMarkByMailItem(mailitem);
+                    ShareMark storedMark = ShareMark.Instance.FindShareMarkByMailItem(mailitem);
 
-                    mailitem.HTMLBody = CommonConfigure.ShareLinkAddToHTMLBody(mailitem.HTMLBody, tmps, subject_html, validTime1, true, currentEvritraMailItem.ShareIndex);
+                    mailitem.HTMLBody = CommonConfigure.ShareLinkAddToHTMLBody(mailitem.HTMLBody, storedMark, subject_html, validTime, true, currentEvritraMailItem.ShareIndex);
                     
                     currentEvritraMailItem.ShareIndex += 1;
 
@@ -2440,7 +2434,7 @@ namespace BralaRa
                         ShareMark shareMark = ShareMark.Instance.CreateShareMark();
                         ShareMark.Instance.InsertMailItemShareMark(currentmailitem, shareMark);
 
-                        ShareMark tmps = ShareMark.Instance.FindShareMarkByMailItem(currentmailitem);
+                        ShareMark storedMark = ShareMark.Instance.FindShareMarkByMailItem(currentmailitem);
 
 
                         // Links from the cloud are also recorded per mail in CacheMailShareObj.
@@ -2493,15 +2487,15 @@ namespace BralaRa
                         {
                             String savepath = "";
 
-                            String sub1 = LanguageManager.GetString(LD_STRING_TABLE.UploadAttachment_NoteMailMessageFormat);
+                            String label = LanguageManager.GetString(LD_STRING_TABLE.UploadAttachment_NoteMailMessageFormat);
 
                             if (sub == null)
                             {
-                                savepath = LDServerApi.ShareFolder + "/" + string.Format("{0:F}", DateTime.Now).Replace(":", "-") + "_" + sub1 + "_" + Guid.NewGuid().ToString().Remove(6);
+                                savepath = LDServerApi.ShareFolder + "/" + string.Format("{0:F}", DateTime.Now).Replace(":", "-") + "_" + label + "_" + Guid.NewGuid().ToString().Remove(6);
                             }
                             else if (sub.Trim() == "")
                             {
-                                savepath = LDServerApi.ShareFolder + "/" + string.Format("{0:F}", DateTime.Now).Replace(":", "-") + "_" + sub1 + "_" + Guid.NewGuid().ToString().Remove(6);
+                                savepath = LDServerApi.ShareFolder + "/" + string.Format("{0:F}", DateTime.Now).Replace(":", "-") + "_" + label + "_" + Guid.NewGuid().ToString().Remove(6);
                             }
                             else
                             {
@@ -2541,7 +2535,7 @@ namespace BralaRa
 
                         // Links picked from the cloud explorer have no expiry text. Each one is
                         // inserted at the next ShareIndex.
-                        currentmailitem.HTMLBody = CommonConfigure.ShareLinkAddToHTMLBody(currentmailitem.HTMLBody, tmps, item, "", true, currentEvritraMailItem.ShareIndex);
+                        currentmailitem.HTMLBody = CommonConfigure.ShareLinkAddToHTMLBody(currentmailitem.HTMLBody, storedMark, item, "", true, currentEvritraMailItem.ShareIndex);
                         currentEvritraMailItem.ShareIndex += 1;
                     }
                 }
