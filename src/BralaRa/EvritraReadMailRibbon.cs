@@ -978,7 +978,7 @@ namespace BralaRa
                     return;
                 }
 
-                if ((PageCode)(((System.ComponentModel.AsyncCompletedEventArgs)(e)).UserState) == PageCode.Middle)
+                if ((PageCode)(e.UserState) == PageCode.Middle)
                 {
                     // 批量记录上次登录时间
                     CommonConfigure.BefortLoginDateTime = DateTime.Now;
@@ -1003,7 +1003,7 @@ namespace BralaRa
                     {
                         // On ExceedSingle, the first parameter holds a JSON error body. Its
                         // Message is shown to the user. An empty body shows nothing.
-                        object[] param = e.Param as object[];
+                        object[] param = e.Param;
                         string errorMsg = param[0].ToString();
                         if (errorMsg != "")
                         {
@@ -1322,7 +1322,7 @@ namespace BralaRa
 
                     // Only replies tagged Middle belong to this ribbon's uploads. Taking one marks
                     // it handled and drops one subscription.
-                    if ((PageCode)(((System.ComponentModel.AsyncCompletedEventArgs)(e)).UserState) == PageCode.Middle)
+                    if ((PageCode)(e.UserState) == PageCode.Middle)
                     {
                         // 批量记录上次登录时间
                         CommonConfigure.BefortLoginDateTime = DateTime.Now;
@@ -1364,7 +1364,7 @@ namespace BralaRa
 
 
 
-                        object[] param1 = e.Param as object[];
+                        object[] param1 = e.Param;
                         String attachmentDisplayName = param1[1] as String;
 
                         object attachmentObj = param1[2];
