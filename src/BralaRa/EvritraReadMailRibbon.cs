@@ -400,7 +400,6 @@ namespace BralaRa
                         Action<ParamBase> sucessAction = UploadOneSucess;
                         Func<ParamBase, bool> saveAttachment = SaveAttachment;
                         Action<ParamBase> uploadProgress = UploadProgress;
-                        object obj = mailItemObj;
 
 
 
@@ -417,7 +416,7 @@ namespace BralaRa
                         param[5] = failAction;
                         param[6] = sucessAction;
                         param[7] = uploadProgress;
-                        param[8] = obj;
+                        param[8] = mailItemObj;
                         param[9] = tempShareFolder;
                         param[10] = ServerHelper.Enum.PageCode.Write;
                         param[11] = currentLen.ValidDateTime;
@@ -1115,7 +1114,6 @@ namespace BralaRa
                 Action<ParamBase> sucessAction = UploadOneSucess;
                 Func<ParamBase, bool> saveAttachment = SaveAttachment;
                 Action<ParamBase> uploadProgress = UploadProgress;
-                object obj1 = mailItem;
                 //有效期为永久有效
 
                 DateTime validatedt = DateTime.MaxValue;
@@ -1155,7 +1153,7 @@ namespace BralaRa
                         param[5] = failAction;
                         param[6] = sucessAction;
                         param[7] = uploadProgress;
-                        param[8] = obj1;
+                        param[8] = mailItem;
                         param[9] = tempShareFolder;
                         param[10] = PageCode.Middle;
                         param[11] = validatedt;
@@ -1358,8 +1356,7 @@ namespace BralaRa
                         }
                         else
                         {
-                            string changeErrorText = Language.LanguageManager.GetString(Language.LD_STRING_TABLE.READMAIL_CHANGE_ERROR_TEXT);
-                            errorText = changeErrorText;
+                            errorText = Language.LanguageManager.GetString(Language.LD_STRING_TABLE.READMAIL_CHANGE_ERROR_TEXT);
                         }
 
 
