@@ -410,7 +410,7 @@ namespace BralaRa
                     // On FileSizeOver the first element of Param holds a JSON error body. It is
                     // parsed here, but the result does not change what happens next: the mail is
                     // released either way.
-                    object[] param = (object[])e.Param;
+                    object[] param = e.Param;
                     string error = param[0].ToString();
                     if (error != "")
                     {
@@ -684,7 +684,7 @@ namespace BralaRa
                     // the completion check, where the failure counted by UploadOneFail stands.
                     if (e.Data != ErrorCode.Success)
                     {
-                        param = (object[])e.Param;
+                        param = e.Param;
                         filePath = param[0] as String;
                         attachmentDisplayName = param[1] as String;
                         obJect = param[2];
@@ -714,8 +714,8 @@ namespace BralaRa
                             failThread = new Thread(new ParameterizedThreadStart(ThreadUploadOneAttachment));
                             // Retries reuse the original parameter array unchanged, with the same
                             // cache path, names and callbacks.
-                            threadDic.Add(((object[])e.Param)[2], failThread);
-                            failThread.Start((object[])e.Param);
+                            threadDic.Add(e.Param[2], failThread);
+                            failThread.Start(e.Param);
                             return;
                         }
                     }
