@@ -487,8 +487,8 @@ namespace BralaRa
                     string validDisplayName = Guid.NewGuid().ToString()
                         + attachmentDisplayNameList[i].Remove(0, attachmentDisplayNameList[i].LastIndexOf('.') + 1);
                     string orginalAttachmentDisplayName = attachmentDisplayNameList[i];
-                    object obJect = outlookAttachmentObjList[i];
-                    Attachment attachment = obJect as Attachment;
+                    object attachmentObj = outlookAttachmentObjList[i];
+                    Attachment attachment = attachmentObj as Attachment;
                     // At most MaxThreadCount uploads start at once. The rest wait in
                     // CacheAttachmentList, and each completion event starts one of them.
                     if (i < CommonConfigure.MaxThreadCount)
@@ -520,7 +520,7 @@ namespace BralaRa
                         EvritraAttachmentItem aitem = new EvritraAttachmentItem()
                         {
                             AttachmentCacheSafePath = validDisplayName,
-                            OutlookAttachment = obJect,
+                            OutlookAttachment = attachmentObj,
                             AttachmentDisplayName = orginalAttachmentDisplayName,
                             AttachmentLength = attachment.Size,
                             ValidDateTime = validTime,
@@ -638,12 +638,12 @@ namespace BralaRa
         /// <param name="e"></param>
         private void ServerApi_BeginGetOneUploadCompleteEvent(object sender, AsyncEventWithDataArgs<ErrorCode> e)
         {
-            object[] param1;
+            object[] appData;
             _MailItem mailitem;
             object[] param;
             string filePath;
             string attachmentDisplayName;
-            object obJect;
+            object attachmentObj;
             EvritraAttachmentItem failItem;
             Thread failThread;
             EvritraAttachmentItem cacheAttachmentItem;
@@ -677,8 +677,8 @@ namespace BralaRa
                     {
                         return;
                     }
-                    param1 = e.AppData as object[];
-                    mailitem = param1[0] as _MailItem;
+                    appData = e.AppData as object[];
+                    mailitem = appData[0] as _MailItem;
                     // A failed upload is retried only while the task is not cancelled and the
                     // cached file still exists. If the file is gone, execution falls through to
                     // the completion check, where the failure counted by UploadOneFail stands.
@@ -687,7 +687,7 @@ namespace BralaRa
                         param = e.Param;
                         filePath = param[0] as String;
                         attachmentDisplayName = param[1] as String;
-                        obJect = param[2];
+                        attachmentObj = param[2];
                         long attachmentLength = Convert.ToInt64(param[3]);
                         preUploadCallBack = param[4] as Func<ParamBase, bool>;
                         uploadFailCallBack = param[5] as Action<ParamBase>;
@@ -1025,10 +1025,10 @@ namespace BralaRa
             try
             {
                 Logger.Debugs("CheckIsUploadAttachments Begin...");
-                bool flag = true;
+                bool isSizeChecked = true;
                 // The size-range check is always off here, as in CheckAttachmentDisplayToForm, so
                 // any attachment that passes the filters qualifies.
-                flag = false;
+                isSizeChecked = false;
                 string mailHtmlBody = mailitem.HTMLBody;
                 List<string> inlineNames = CommonConfigure.GetInternalFileNames(mailHtmlBody);
                 // Attachments are 1-based, so the index runs from Count down to 1. The loop stops
@@ -1066,7 +1066,7 @@ namespace BralaRa
                         }
                         if (!isInlineFile)
                         {
-                            if (flag)
+                            if (isSizeChecked)
                             {
                                 double length = outlookAttachment.Size / 1024.0 / 1024.0;
                                 if (length < ThisAddIn.CurrentUserModel.MinAttchmentSize || length > (ThisAddIn.CurrentUserModel.MaxAttchmentSize == -1 ? Int32.MaxValue : ThisAddIn.CurrentUserModel.MaxAttchmentSize))
