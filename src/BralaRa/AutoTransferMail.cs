@@ -273,8 +273,7 @@ namespace BralaRa
                     currentEvritraMailItem.EvritraAttachmentItemList.Add(item);
                 }
 
-                string mailHtmlBody = mailitem.HTMLBody;
-                List<string> inlineNames = CommonConfigure.GetInternalFileNames(mailHtmlBody);
+                List<string> inlineNames = CommonConfigure.GetInternalFileNames(mailitem.HTMLBody);
                 // Walks backwards so that RemoveAt(j) does not shift the items not yet visited.
                 for (int j = currentEvritraMailItem.EvritraAttachmentItemList.Count - 1; j > -1; j--)
                 {
@@ -1029,8 +1028,7 @@ namespace BralaRa
                 // The size-range check is always off here, as in CheckAttachmentDisplayToForm, so
                 // any attachment that passes the filters qualifies.
                 isSizeChecked = false;
-                string mailHtmlBody = mailitem.HTMLBody;
-                List<string> inlineNames = CommonConfigure.GetInternalFileNames(mailHtmlBody);
+                List<string> inlineNames = CommonConfigure.GetInternalFileNames(mailitem.HTMLBody);
                 // Attachments are 1-based, so the index runs from Count down to 1. The loop stops
                 // at the first attachment that qualifies and returns true.
                 for (int i = mailitem.Attachments.Count; i > 0; i--)
