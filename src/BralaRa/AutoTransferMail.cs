@@ -406,7 +406,7 @@ namespace BralaRa
                 }
                 else if (e.Data == ErrorCode.OverLimit)
                 {
-                    // On FileSizeOver the first element of Param holds a JSON error body. It is
+                    // On OverLimit the first element of Param holds a JSON error body. It is
                     // parsed here, but the result does not change what happens next: the mail is
                     // released either way.
                     object[] param = e.Param;
@@ -416,7 +416,7 @@ namespace BralaRa
                         JavaScriptSerializer serializer = new JavaScriptSerializer();
                         ErrorJson json = serializer.Deserialize<ErrorJson>(error);
                     }
-                    // Any outcome other than noerror ends the mail through RemoveThread, so the
+                    // Any outcome other than Success ends the mail through RemoveThread, so the
                     // queue moves on without recording the mail as done.
                     RemoveThread(mailitem);
                 }

@@ -1000,7 +1000,7 @@ namespace BralaRa
                     // 网盘空间不足，其他问题提供不同的提示信息！
                     if (ServerHelper.Enum.ErrorCode.OverLimit == e.Data)
                     {
-                        // On ExceedSingle, the first parameter holds a JSON error body. Its
+                        // On OverLimit, the first parameter holds a JSON error body. Its
                         // Message is shown to the user. An empty body shows nothing.
                         object[] param = e.Param;
                         string errorMsg = param[0].ToString();
@@ -1343,7 +1343,7 @@ namespace BralaRa
 
                         if (ServerHelper.Enum.ErrorCode.OverLimit == e.Data)
                         {
-                            // For ExceedSingle, the second app-data entry holds a JSON error body
+                            // For OverLimit, the second app-data entry holds a JSON error body
                             // whose Message becomes the reason shown. Other errors use the
                             // localized generic reason.
                             string content = appData[1].ToString();
