@@ -273,8 +273,7 @@ namespace BralaRa
                     currentEvritraMailItem.EvritraAttachmentItemList.Add(item);
                 }
 
-                string mailHtmlBody = mailitem.HTMLBody;
-                List<string> inlineNames = CommonConfigure.GetInternalFileNames(mailHtmlBody);
+                List<string> inlineNames = CommonConfigure.GetInternalFileNames(mailitem.HTMLBody);
                 // Walks backwards so that RemoveAt(j) does not shift the items not yet visited.
                 for (int j = currentEvritraMailItem.EvritraAttachmentItemList.Count - 1; j > -1; j--)
                 {
@@ -407,17 +406,17 @@ namespace BralaRa
                 }
                 else if (e.Data == ErrorCode.OverLimit)
                 {
-                    // On FileSizeOver the first element of Param holds a JSON error body. It is
+                    // On OverLimit the first element of Param holds a JSON error body. It is
                     // parsed here, but the result does not change what happens next: the mail is
                     // released either way.
-                    object[] param = (object[])e.Param;
+                    object[] param = e.Param;
                     string error = param[0].ToString();
                     if (error != "")
                     {
                         JavaScriptSerializer serializer = new JavaScriptSerializer();
                         ErrorJson json = serializer.Deserialize<ErrorJson>(error);
                     }
-                    // Any outcome other than noerror ends the mail through RemoveThread, so the
+                    // Any outcome other than Success ends the mail through RemoveThread, so the
                     // queue moves on without recording the mail as done.
                     RemoveThread(mailitem);
                 }
@@ -487,8 +486,8 @@ namespace BralaRa
                     string validDisplayName = Guid.NewGuid().ToString()
                         + attachmentDisplayNameList[i].Remove(0, attachmentDisplayNameList[i].LastIndexOf('.') + 1);
                     string orginalAttachmentDisplayName = attachmentDisplayNameList[i];
-                    object obJect = outlookAttachmentObjList[i];
-                    Attachment attachment = obJect as Attachment;
+                    object attachmentObj = outlookAttachmentObjList[i];
+                    Attachment attachment = attachmentObj as Attachment;
                     // At most MaxThreadCount uploads start at once. The rest wait in
                     // CacheAttachmentList, and each completion event starts one of them.
                     if (i < CommonConfigure.MaxThreadCount)
@@ -520,7 +519,7 @@ namespace BralaRa
                         EvritraAttachmentItem aitem = new EvritraAttachmentItem()
                         {
                             AttachmentCacheSafePath = validDisplayName,
-                            OutlookAttachment = obJect,
+                            OutlookAttachment = attachmentObj,
                             AttachmentDisplayName = orginalAttachmentDisplayName,
                             AttachmentLength = attachment.Size,
                             ValidDateTime = validTime,
@@ -638,12 +637,12 @@ namespace BralaRa
         /// <param name="e"></param>
         private void ServerApi_BeginGetOneUploadCompleteEvent(object sender, AsyncEventWithDataArgs<ErrorCode> e)
         {
-            object[] param1;
+            object[] appData;
             _MailItem mailitem;
             object[] param;
             string filePath;
             string attachmentDisplayName;
-            object obJect;
+            object attachmentObj;
             EvritraAttachmentItem failItem;
             Thread failThread;
             EvritraAttachmentItem cacheAttachmentItem;
@@ -677,17 +676,17 @@ namespace BralaRa
                     {
                         return;
                     }
-                    param1 = e.AppData as object[];
-                    mailitem = param1[0] as _MailItem;
+                    appData = e.AppData as object[];
+                    mailitem = appData[0] as _MailItem;
                     // A failed upload is retried only while the task is not cancelled and the
                     // cached file still exists. If the file is gone, execution falls through to
                     // the completion check, where the failure counted by UploadOneFail stands.
                     if (e.Data != ErrorCode.Success)
                     {
-                        param = (object[])e.Param;
+                        param = e.Param;
                         filePath = param[0] as String;
                         attachmentDisplayName = param[1] as String;
-                        obJect = param[2];
+                        attachmentObj = param[2];
                         long attachmentLength = Convert.ToInt64(param[3]);
                         preUploadCallBack = param[4] as Func<ParamBase, bool>;
                         uploadFailCallBack = param[5] as Action<ParamBase>;
@@ -714,8 +713,8 @@ namespace BralaRa
                             failThread = new Thread(new ParameterizedThreadStart(ThreadUploadOneAttachment));
                             // Retries reuse the original parameter array unchanged, with the same
                             // cache path, names and callbacks.
-                            threadDic.Add(((object[])e.Param)[2], failThread);
-                            failThread.Start((object[])e.Param);
+                            threadDic.Add(e.Param[2], failThread);
+                            failThread.Start(e.Param);
                             return;
                         }
                     }
@@ -1025,12 +1024,11 @@ namespace BralaRa
             try
             {
                 Logger.Debugs("CheckIsUploadAttachments Begin...");
-                bool flag = true;
+                bool isSizeChecked = true;
                 // The size-range check is always off here, as in CheckAttachmentDisplayToForm, so
                 // any attachment that passes the filters qualifies.
-                flag = false;
-                string mailHtmlBody = mailitem.HTMLBody;
-                List<string> inlineNames = CommonConfigure.GetInternalFileNames(mailHtmlBody);
+                isSizeChecked = false;
+                List<string> inlineNames = CommonConfigure.GetInternalFileNames(mailitem.HTMLBody);
                 // Attachments are 1-based, so the index runs from Count down to 1. The loop stops
                 // at the first attachment that qualifies and returns true.
                 for (int i = mailitem.Attachments.Count; i > 0; i--)
@@ -1066,7 +1064,7 @@ namespace BralaRa
                         }
                         if (!isInlineFile)
                         {
-                            if (flag)
+                            if (isSizeChecked)
                             {
                                 double length = outlookAttachment.Size / 1024.0 / 1024.0;
                                 if (length < ThisAddIn.CurrentUserModel.MinAttchmentSize || length > (ThisAddIn.CurrentUserModel.MaxAttchmentSize == -1 ? Int32.MaxValue : ThisAddIn.CurrentUserModel.MaxAttchmentSize))

@@ -400,7 +400,6 @@ namespace BralaRa
                         Action<ParamBase> sucessAction = UploadOneSucess;
                         Func<ParamBase, bool> saveAttachment = SaveAttachment;
                         Action<ParamBase> uploadProgress = UploadProgress;
-                        object obj = mailItemObj;
 
 
 
@@ -417,7 +416,7 @@ namespace BralaRa
                         param[5] = failAction;
                         param[6] = sucessAction;
                         param[7] = uploadProgress;
-                        param[8] = obj;
+                        param[8] = mailItemObj;
                         param[9] = tempShareFolder;
                         param[10] = ServerHelper.Enum.PageCode.Write;
                         param[11] = currentLen.ValidDateTime;
@@ -978,7 +977,7 @@ namespace BralaRa
                     return;
                 }
 
-                if ((PageCode)(((System.ComponentModel.AsyncCompletedEventArgs)(e)).UserState) == PageCode.Middle)
+                if ((PageCode)(e.UserState) == PageCode.Middle)
                 {
                     // 批量记录上次登录时间
                     CommonConfigure.BefortLoginDateTime = DateTime.Now;
@@ -1001,9 +1000,9 @@ namespace BralaRa
                     // 网盘空间不足，其他问题提供不同的提示信息！
                     if (ServerHelper.Enum.ErrorCode.OverLimit == e.Data)
                     {
-                        // On ExceedSingle, the first parameter holds a JSON error body. Its
+                        // On OverLimit, the first parameter holds a JSON error body. Its
                         // Message is shown to the user. An empty body shows nothing.
-                        object[] param = e.Param as object[];
+                        object[] param = e.Param;
                         string errorMsg = param[0].ToString();
                         if (errorMsg != "")
                         {
@@ -1115,7 +1114,6 @@ namespace BralaRa
                 Action<ParamBase> sucessAction = UploadOneSucess;
                 Func<ParamBase, bool> saveAttachment = SaveAttachment;
                 Action<ParamBase> uploadProgress = UploadProgress;
-                object obj1 = mailItem;
                 //有效期为永久有效
 
                 DateTime validatedt = DateTime.MaxValue;
@@ -1155,7 +1153,7 @@ namespace BralaRa
                         param[5] = failAction;
                         param[6] = sucessAction;
                         param[7] = uploadProgress;
-                        param[8] = obj1;
+                        param[8] = mailItem;
                         param[9] = tempShareFolder;
                         param[10] = PageCode.Middle;
                         param[11] = validatedt;
@@ -1322,7 +1320,7 @@ namespace BralaRa
 
                     // Only replies tagged Middle belong to this ribbon's uploads. Taking one marks
                     // it handled and drops one subscription.
-                    if ((PageCode)(((System.ComponentModel.AsyncCompletedEventArgs)(e)).UserState) == PageCode.Middle)
+                    if ((PageCode)(e.UserState) == PageCode.Middle)
                     {
                         // 批量记录上次登录时间
                         CommonConfigure.BefortLoginDateTime = DateTime.Now;
@@ -1345,7 +1343,7 @@ namespace BralaRa
 
                         if (ServerHelper.Enum.ErrorCode.OverLimit == e.Data)
                         {
-                            // For ExceedSingle, the second app-data entry holds a JSON error body
+                            // For OverLimit, the second app-data entry holds a JSON error body
                             // whose Message becomes the reason shown. Other errors use the
                             // localized generic reason.
                             string content = appData[1].ToString();
@@ -1358,13 +1356,12 @@ namespace BralaRa
                         }
                         else
                         {
-                            string changeErrorText = Language.LanguageManager.GetString(Language.LD_STRING_TABLE.READMAIL_CHANGE_ERROR_TEXT);
-                            errorText = changeErrorText;
+                            errorText = Language.LanguageManager.GetString(Language.LD_STRING_TABLE.READMAIL_CHANGE_ERROR_TEXT);
                         }
 
 
 
-                        object[] param1 = e.Param as object[];
+                        object[] param1 = e.Param;
                         String attachmentDisplayName = param1[1] as String;
 
                         object attachmentObj = param1[2];
