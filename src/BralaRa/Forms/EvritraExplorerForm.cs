@@ -37,7 +37,7 @@ namespace BralaRa.Forms
 
         private ImageList imageList1;
 
-        public string ssss;
+        public string LastShareLinkHtml;
 
         private TreeNode tnode;
 
@@ -1064,7 +1064,7 @@ namespace BralaRa.Forms
 
                         // This holds only the HTML of the most recent reply. shareLinkList
                         // collects every reply.
-                        ssss = shareLinkLableHtml;
+                        LastShareLinkHtml = shareLinkLableHtml;
                         shareLinkList.Add(shareLinkLableHtml);
 
                         AttachmentDiaplayName = node.Paths.Remove(0, node.Paths.LastIndexOf('/') + 1);
