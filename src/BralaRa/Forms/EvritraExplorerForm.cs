@@ -954,17 +954,17 @@ namespace BralaRa.Forms
                 // authenticated accounts on success, or the error text on failure. [2] is the
                 // TreeNodeJson passed to SendGetShareInfo. [3] is the preview tips. [4] is the
                 // permission text checked below for 'p'.
-                object[] pra = e.AppData as object[];
-                TreeNodeJson node = pra[2] as TreeNodeJson;
+                object[] appData = e.AppData as object[];
+                TreeNodeJson node = appData[2] as TreeNodeJson;
                 if (e.Data == ErrorCode.Success)
                 {
                     try
                     {
-                        string result = pra[0].ToString();
-                        string aurl = pra[1].ToString();
-                        string strTips = pra[3].ToString();
-                        string reporm = pra[4].ToString();
-                        string strRepom = reporm.ToLower();
+                        string result = appData[0].ToString();
+                        string aurl = appData[1].ToString();
+                        string strTips = appData[3].ToString();
+                        string permission = appData[4].ToString();
+                        string lowerPermission = permission.ToLower();
 
                         #region 
                         JavaScriptSerializer jss = new JavaScriptSerializer();
@@ -1006,7 +1006,7 @@ namespace BralaRa.Forms
                         // The preview cell is left empty when there are no tips, when the item is
                         // a folder, or when the permission has no 'p' in either case. For example,
                         // "rw" gives PreviewNone.
-                        if (strTips == "" || node.Is_dir || strRepom.IndexOf('p') < 0) //无预览地址
+                        if (strTips == "" || node.Is_dir || lowerPermission.IndexOf('p') < 0) //无预览地址
                         {
                             strPre = CommonConfigure.PreviewNone;
                         }
@@ -1020,7 +1020,7 @@ namespace BralaRa.Forms
                         // For a file, the download cell is dropped only when the permission is
                         // exactly "p", ignoring case. Folders always get a view cell. For example,
                         // "rp" keeps the download cell, and "p" alone gives DownloadNone.
-                        if (string.Compare(reporm, "p", true) != 0 || node.Is_dir) //有下载地址
+                        if (string.Compare(permission, "p", true) != 0 || node.Is_dir) //有下载地址
                         {
                             isDown = true;
 
@@ -1088,7 +1088,7 @@ namespace BralaRa.Forms
                 else
                 {
                     //当情况与通用文件夹（这里是检索服务）的查看网盘情况一样时，说明直链超过限制不能继续申请，由异步形成用户体验的差异修改为提示文件夹超过直链申请次数业务功能
-                    string sErr = pra[1] as string;
+                    string sErr = appData[1] as string;
                     MessageBox.Show(sErr, CommonConfigure.EvritraStr);
 
                     // A failed reply shows its message. If it is the last outstanding one, it also
