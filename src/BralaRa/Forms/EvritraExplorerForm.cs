@@ -1088,8 +1088,7 @@ namespace BralaRa.Forms
                 else
                 {
                     //当情况与通用文件夹（这里是检索服务）的查看网盘情况一样时，说明直链超过限制不能继续申请，由异步形成用户体验的差异修改为提示文件夹超过直链申请次数业务功能
-                    string sErr = appData[1] as string;
-                    MessageBox.Show(sErr, CommonConfigure.EvritraStr);
+                    MessageBox.Show(appData[1] as string, CommonConfigure.EvritraStr);
 
                     // A failed reply shows its message. If it is the last outstanding one, it also
                     // closes the dialog with Cancel, and any links built from earlier successful
