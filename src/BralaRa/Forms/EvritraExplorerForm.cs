@@ -1055,7 +1055,7 @@ namespace BralaRa.Forms
                         string shareLinkLableHtml = string.Format(strTable
                             , (isDown && ThisAddIn.IsAccountAuthenticated) ? aurl : shareLink.url //解决“查看网盘”问题
                             , CommonConfigure.CenterPic + @"\" + strimagekeys
-                            , CommonConfigure.GetSpitChinessString(strName, 30)
+                            , CommonConfigure.GetSpitChinessString(strName, CommonConfigure.ShareListMaxChar)
                             , strSize
                             , CommonConfigure.LeftPic
                             , CommonConfigure.RightPic
