@@ -660,10 +660,10 @@ namespace BralaRa.Forms
 
                 if (e.Data == ErrorCode.Success)
                 {
-                    object[] arry = e.AppData as object[];
+                    object[] appData = e.AppData as object[];
                     // AppData holds the reply JSON at [0] and the node that requested it at [1].
-                    string json = Convert.ToString(arry[0]);
-                    TreeNode oldtreenode = arry[1] as TreeNode;
+                    string json = Convert.ToString(appData[0]);
+                    TreeNode oldtreenode = appData[1] as TreeNode;
 
                     Logger.Debugs("LDServer_BeginGetTreeInfoCompleteEvent Run : 当前用户不为空，示例云盘的账号登录成功，设置登录标记为false，设置Ribbon的等待按钮和保存上传按钮可以使用，更新当前用户的最后登录时间到数据库中");
                     JavaScriptSerializer jss = null;
