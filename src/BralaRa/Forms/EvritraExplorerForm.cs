@@ -484,12 +484,12 @@ namespace BralaRa.Forms
         }
 
 
-        public delegate void InitnodeDelegate(TreeNode firsttreenode, TreeJson secondtreejson);
+        public delegate void InitnodeDelegate(TreeNode parentnode, TreeJson treejson);
         /// <summary>
-        /// Replaces the children of firsttreenode with the items in a tree reply. It runs on the
+        /// Replaces the children of parentnode with the items in a tree reply. It runs on the
         /// tree view's thread through Invoke from the tree-info handler.
         /// </summary>
-        private void InitNode(TreeNode firsttreenode, TreeJson secondtreejson)
+        private void InitNode(TreeNode parentnode, TreeJson treejson)
         {
             try
             {
@@ -500,39 +500,39 @@ namespace BralaRa.Forms
                 List<string> newstr = new List<string>();
                 // The loop walks backwards so that RemoveAt does not shift the indices still to be
                 // visited.
-                for (int nIndex = firsttreenode.Nodes.Count - 1; nIndex > -1; nIndex--)
+                for (int nIndex = parentnode.Nodes.Count - 1; nIndex > -1; nIndex--)
                 {
-                    TreeNode firsttreenode_SubNode = firsttreenode.Nodes[nIndex];
+                    TreeNode subnode = parentnode.Nodes[nIndex];
                     // Children with a null Tag are the loading placeholders added when a node was
                     // created. They are dropped here so they never sit beside real entries.
-                    if (firsttreenode_SubNode.Tag == null)
+                    if (subnode.Tag == null)
                     {
-                        firsttreenode.Nodes.RemoveAt(nIndex);
+                        parentnode.Nodes.RemoveAt(nIndex);
                     }
                     else
                     {
-                        oldstr.Add((firsttreenode_SubNode.Tag as TreeNodeJson).Paths);
+                        oldstr.Add((subnode.Tag as TreeNodeJson).Paths);
                     }
                 }
                 oldstr.Reverse();
 
                 // When the reply has no Content, existing children are kept, the placeholder is
                 // already gone, and the node is not re-expanded.
-                if (secondtreejson.Content != null)
+                if (treejson.Content != null)
                 {
-                    for (int index = 0; index < secondtreejson.Content.Count; index++)
+                    for (int index = 0; index < treejson.Content.Count; index++)
                     {
-                        newstr.Add(secondtreejson.Content[index].Paths);
+                        newstr.Add(treejson.Content[index].Paths);
                     }
 
                     List<string> bodystr = oldstr.Concat(newstr.Where(n => !oldstr.Contains(n))).ToList();
 
                     // Clearing first means loading the same folder twice replaces its children
                     // instead of duplicating them.
-                    firsttreenode.Nodes.Clear();//清空树节点 
+                    parentnode.Nodes.Clear();//清空树节点 
 
                     //循环添加树节点
-                    foreach (TreeNodeJson item in secondtreejson.Content)
+                    foreach (TreeNodeJson item in treejson.Content)
                     {
                         if (item.Access_restriction == 0)//帐户停用状态下，所有操作不可用
                         {
@@ -595,7 +595,7 @@ namespace BralaRa.Forms
                                     temp.ImageKey = strimagekey;
                                     temp.SelectedImageKey = strimagekey;
                                 }
-                                firsttreenode.Nodes.Add(temp);
+                                parentnode.Nodes.Add(temp);
 
                                 //新创建了文件夹
                                 if ((newCreateFolderName.Equals(temp.Text)) && newCreateFolderName != "")
@@ -615,7 +615,7 @@ namespace BralaRa.Forms
                     // tnode and the name are reset once used, so the new folder is selected only once.
                     tnode = null;
 
-                    firsttreenode.Expand();//展开树节点
+                    parentnode.Expand();//展开树节点
                 }
 
                 Logger.Debugs("InitNode End...");
