@@ -542,49 +542,49 @@ namespace BralaRa.Forms
                             // hidden.
                             if ((item.Path_type == "self") || !IsOpen || item.Is_dir || CLDPrivilege.CanCreateDownloadLink((LD_PRIVILEGE)item.Access_mode) || CLDPrivilege.CanCreateUploadLink((LD_PRIVILEGE)item.Access_mode))
                             {
-                                TreeNode temp = new TreeNode();
+                                TreeNode childnode = new TreeNode();
                                 // Text is the last path segment and Name is the full path. For
                                 // example, "/a/b.txt" shows "b.txt".
-                                string[] strarry = item.Paths.Split('/');
-                                temp.Text = strarry.Last();
-                                temp.Name = item.Paths;
-                                temp.Tag = item;
+                                string[] pathParts = item.Paths.Split('/');
+                                childnode.Text = pathParts.Last();
+                                childnode.Name = item.Paths;
+                                childnode.Tag = item;
                                 //文件夹项
                                 if (item.Is_dir)
                                 {
-                                    bool flage1 = true;
+                                    bool isPlainFolder = true;
                                     //共享文件 
                                     if (item.Is_shared)
                                     {
-                                        temp.ImageKey = "share_folder_50.jpg";
-                                        temp.SelectedImageKey = "share_folder_50.jpg";
-                                        flage1 = false;
+                                        childnode.ImageKey = "share_folder_50.jpg";
+                                        childnode.SelectedImageKey = "share_folder_50.jpg";
+                                        isPlainFolder = false;
                                     }
                                     // The team check comes after the shared check, so a folder
                                     // that is both gets the team icon.
                                     if (item.Team_id != null)
                                     {
-                                        temp.ImageKey = "team_folder_50.jpg";
-                                        temp.SelectedImageKey = "team_folder_50.jpg";
-                                        flage1 = false;
+                                        childnode.ImageKey = "team_folder_50.jpg";
+                                        childnode.SelectedImageKey = "team_folder_50.jpg";
+                                        isPlainFolder = false;
                                     }
-                                    if (flage1)
+                                    if (isPlainFolder)
                                     {
-                                        temp.ImageKey = "file_50.jpg";
-                                        temp.SelectedImageKey = "file_50.jpg";
+                                        childnode.ImageKey = "file_50.jpg";
+                                        childnode.SelectedImageKey = "file_50.jpg";
                                     }
                                     // The placeholder child gives the folder an expand arrow. Its
                                     // null Tag marks it for removal when the folder's real
                                     // contents arrive.
-                                    TreeNode temp2 = new TreeNode();
-                                    temp2.Text = LoadingStr;
-                                    temp2.Tag = null;
+                                    TreeNode loadingnode = new TreeNode();
+                                    loadingnode.Text = LoadingStr;
+                                    loadingnode.Tag = null;
                                     if (item.Is_dir)
                                     {
-                                        temp2.ImageKey = "loading_50.png";
-                                        temp2.SelectedImageKey = "loading_50.png";
+                                        loadingnode.ImageKey = "loading_50.png";
+                                        loadingnode.SelectedImageKey = "loading_50.png";
                                     }
-                                    temp.Nodes.Add(temp2);
+                                    childnode.Nodes.Add(loadingnode);
                                 }
                                 else//文件项
                                 {
@@ -592,15 +592,15 @@ namespace BralaRa.Forms
                                     string originalExtension = item.Paths.Substring(item.Paths.LastIndexOf(".") + 1);
                                     string strimagekey = CommonConfigure.GetFolderIcon(originalExtension);
 
-                                    temp.ImageKey = strimagekey;
-                                    temp.SelectedImageKey = strimagekey;
+                                    childnode.ImageKey = strimagekey;
+                                    childnode.SelectedImageKey = strimagekey;
                                 }
-                                parentnode.Nodes.Add(temp);
+                                parentnode.Nodes.Add(childnode);
 
                                 //新创建了文件夹
-                                if ((newCreateFolderName.Equals(temp.Text)) && newCreateFolderName != "")
+                                if ((newCreateFolderName.Equals(childnode.Text)) && newCreateFolderName != "")
                                 {
-                                    tnode = temp;
+                                    tnode = childnode;
                                 }
                             }
                         }
