@@ -39,7 +39,7 @@ namespace BralaRa.Forms
 
         public string LastShareLinkHtml;
 
-        private TreeNode tnode;
+        private TreeNode newFolderNode;
 
         /// <summary>
         /// FileType and FileName are static, so every instance of the form shares them. An empty
@@ -600,20 +600,20 @@ namespace BralaRa.Forms
                                 //新创建了文件夹
                                 if ((newCreateFolderName.Equals(childnode.Text)) && newCreateFolderName != "")
                                 {
-                                    tnode = childnode;
+                                    newFolderNode = childnode;
                                 }
                             }
                         }
                     }
 
-                    if (tnode != null)
+                    if (newFolderNode != null)
                     {
-                        tnode.TreeView.SelectedNode = tnode;
-                        tnode.TreeView.Focus();
+                        newFolderNode.TreeView.SelectedNode = newFolderNode;
+                        newFolderNode.TreeView.Focus();
                         newCreateFolderName = "";
                     }
-                    // tnode and the name are reset once used, so the new folder is selected only once.
-                    tnode = null;
+                    // newFolderNode and the name are reset once used, so the new folder is selected only once.
+                    newFolderNode = null;
 
                     parentnode.Expand();//展开树节点
                 }
