@@ -1173,8 +1173,6 @@ namespace BralaRa.Forms
                 DialogResult dr = dlg.ShowDialog();
                 if (dr == System.Windows.Forms.DialogResult.OK)
                 {                    
-                    string name = dlg.stringResponse;
-                    TreeNode currenttreenode = this.ExplorerTreeView.SelectedNode;
 
                     LDServer.BeginGetTreeInfoCompleteEvent += LDServer_BeginGetTreeInfoCompleteEvent;
                     string path = "";
