@@ -37,9 +37,9 @@ namespace BralaRa.Forms
 
         private ImageList imageList1;
 
-        public string ssss;
+        public string LastShareLinkHtml;
 
-        private TreeNode tnode;
+        private TreeNode newFolderNode;
 
         /// <summary>
         /// FileType and FileName are static, so every instance of the form shares them. An empty
@@ -484,12 +484,12 @@ namespace BralaRa.Forms
         }
 
 
-        public delegate void InitnodeDelegate(TreeNode firsttreenode, TreeJson secondtreejson);
+        public delegate void InitnodeDelegate(TreeNode parentnode, TreeJson treejson);
         /// <summary>
-        /// Replaces the children of firsttreenode with the items in a tree reply. It runs on the
+        /// Replaces the children of parentnode with the items in a tree reply. It runs on the
         /// tree view's thread through Invoke from the tree-info handler.
         /// </summary>
-        private void InitNode(TreeNode firsttreenode, TreeJson secondtreejson)
+        private void InitNode(TreeNode parentnode, TreeJson treejson)
         {
             try
             {
@@ -500,39 +500,39 @@ namespace BralaRa.Forms
                 List<string> newstr = new List<string>();
                 // The loop walks backwards so that RemoveAt does not shift the indices still to be
                 // visited.
-                for (int nIndex = firsttreenode.Nodes.Count - 1; nIndex > -1; nIndex--)
+                for (int nIndex = parentnode.Nodes.Count - 1; nIndex > -1; nIndex--)
                 {
-                    TreeNode firsttreenode_SubNode = firsttreenode.Nodes[nIndex];
+                    TreeNode subnode = parentnode.Nodes[nIndex];
                     // Children with a null Tag are the loading placeholders added when a node was
                     // created. They are dropped here so they never sit beside real entries.
-                    if (firsttreenode_SubNode.Tag == null)
+                    if (subnode.Tag == null)
                     {
-                        firsttreenode.Nodes.RemoveAt(nIndex);
+                        parentnode.Nodes.RemoveAt(nIndex);
                     }
                     else
                     {
-                        oldstr.Add((firsttreenode_SubNode.Tag as TreeNodeJson).Paths);
+                        oldstr.Add((subnode.Tag as TreeNodeJson).Paths);
                     }
                 }
                 oldstr.Reverse();
 
                 // When the reply has no Content, existing children are kept, the placeholder is
                 // already gone, and the node is not re-expanded.
-                if (secondtreejson.Content != null)
+                if (treejson.Content != null)
                 {
-                    for (int index = 0; index < secondtreejson.Content.Count; index++)
+                    for (int index = 0; index < treejson.Content.Count; index++)
                     {
-                        newstr.Add(secondtreejson.Content[index].Paths);
+                        newstr.Add(treejson.Content[index].Paths);
                     }
 
                     List<string> bodystr = oldstr.Concat(newstr.Where(n => !oldstr.Contains(n))).ToList();
 
                     // Clearing first means loading the same folder twice replaces its children
                     // instead of duplicating them.
-                    firsttreenode.Nodes.Clear();//清空树节点 
+                    parentnode.Nodes.Clear();//清空树节点 
 
                     //循环添加树节点
-                    foreach (TreeNodeJson item in secondtreejson.Content)
+                    foreach (TreeNodeJson item in treejson.Content)
                     {
                         if (item.Access_restriction == 0)//帐户停用状态下，所有操作不可用
                         {
@@ -542,49 +542,49 @@ namespace BralaRa.Forms
                             // hidden.
                             if ((item.Path_type == "self") || !IsOpen || item.Is_dir || CLDPrivilege.CanCreateDownloadLink((LD_PRIVILEGE)item.Access_mode) || CLDPrivilege.CanCreateUploadLink((LD_PRIVILEGE)item.Access_mode))
                             {
-                                TreeNode temp = new TreeNode();
+                                TreeNode childnode = new TreeNode();
                                 // Text is the last path segment and Name is the full path. For
                                 // example, "/a/b.txt" shows "b.txt".
-                                string[] strarry = item.Paths.Split('/');
-                                temp.Text = strarry.Last();
-                                temp.Name = item.Paths;
-                                temp.Tag = item;
+                                string[] pathParts = item.Paths.Split('/');
+                                childnode.Text = pathParts.Last();
+                                childnode.Name = item.Paths;
+                                childnode.Tag = item;
                                 //文件夹项
                                 if (item.Is_dir)
                                 {
-                                    bool flage1 = true;
+                                    bool isPlainFolder = true;
                                     //共享文件 
                                     if (item.Is_shared)
                                     {
-                                        temp.ImageKey = "share_folder_50.jpg";
-                                        temp.SelectedImageKey = "share_folder_50.jpg";
-                                        flage1 = false;
+                                        childnode.ImageKey = "share_folder_50.jpg";
+                                        childnode.SelectedImageKey = "share_folder_50.jpg";
+                                        isPlainFolder = false;
                                     }
                                     // The team check comes after the shared check, so a folder
                                     // that is both gets the team icon.
                                     if (item.Team_id != null)
                                     {
-                                        temp.ImageKey = "team_folder_50.jpg";
-                                        temp.SelectedImageKey = "team_folder_50.jpg";
-                                        flage1 = false;
+                                        childnode.ImageKey = "team_folder_50.jpg";
+                                        childnode.SelectedImageKey = "team_folder_50.jpg";
+                                        isPlainFolder = false;
                                     }
-                                    if (flage1)
+                                    if (isPlainFolder)
                                     {
-                                        temp.ImageKey = "file_50.jpg";
-                                        temp.SelectedImageKey = "file_50.jpg";
+                                        childnode.ImageKey = "file_50.jpg";
+                                        childnode.SelectedImageKey = "file_50.jpg";
                                     }
                                     // The placeholder child gives the folder an expand arrow. Its
                                     // null Tag marks it for removal when the folder's real
                                     // contents arrive.
-                                    TreeNode temp2 = new TreeNode();
-                                    temp2.Text = LoadingStr;
-                                    temp2.Tag = null;
+                                    TreeNode loadingnode = new TreeNode();
+                                    loadingnode.Text = LoadingStr;
+                                    loadingnode.Tag = null;
                                     if (item.Is_dir)
                                     {
-                                        temp2.ImageKey = "loading_50.png";
-                                        temp2.SelectedImageKey = "loading_50.png";
+                                        loadingnode.ImageKey = "loading_50.png";
+                                        loadingnode.SelectedImageKey = "loading_50.png";
                                     }
-                                    temp.Nodes.Add(temp2);
+                                    childnode.Nodes.Add(loadingnode);
                                 }
                                 else//文件项
                                 {
@@ -592,30 +592,30 @@ namespace BralaRa.Forms
                                     string originalExtension = item.Paths.Substring(item.Paths.LastIndexOf(".") + 1);
                                     string strimagekey = CommonConfigure.GetFolderIcon(originalExtension);
 
-                                    temp.ImageKey = strimagekey;
-                                    temp.SelectedImageKey = strimagekey;
+                                    childnode.ImageKey = strimagekey;
+                                    childnode.SelectedImageKey = strimagekey;
                                 }
-                                firsttreenode.Nodes.Add(temp);
+                                parentnode.Nodes.Add(childnode);
 
                                 //新创建了文件夹
-                                if ((newCreateFolderName.Equals(temp.Text)) && newCreateFolderName != "")
+                                if ((newCreateFolderName.Equals(childnode.Text)) && newCreateFolderName != "")
                                 {
-                                    tnode = temp;
+                                    newFolderNode = childnode;
                                 }
                             }
                         }
                     }
 
-                    if (tnode != null)
+                    if (newFolderNode != null)
                     {
-                        tnode.TreeView.SelectedNode = tnode;
-                        tnode.TreeView.Focus();
+                        newFolderNode.TreeView.SelectedNode = newFolderNode;
+                        newFolderNode.TreeView.Focus();
                         newCreateFolderName = "";
                     }
-                    // tnode and the name are reset once used, so the new folder is selected only once.
-                    tnode = null;
+                    // newFolderNode and the name are reset once used, so the new folder is selected only once.
+                    newFolderNode = null;
 
-                    firsttreenode.Expand();//展开树节点
+                    parentnode.Expand();//展开树节点
                 }
 
                 Logger.Debugs("InitNode End...");
@@ -660,10 +660,10 @@ namespace BralaRa.Forms
 
                 if (e.Data == ErrorCode.Success)
                 {
-                    object[] arry = e.AppData as object[];
+                    object[] appData = e.AppData as object[];
                     // AppData holds the reply JSON at [0] and the node that requested it at [1].
-                    string json = Convert.ToString(arry[0]);
-                    TreeNode oldtreenode = arry[1] as TreeNode;
+                    string json = Convert.ToString(appData[0]);
+                    TreeNode oldtreenode = appData[1] as TreeNode;
 
                     Logger.Debugs("LDServer_BeginGetTreeInfoCompleteEvent Run : 当前用户不为空，示例云盘的账号登录成功，设置登录标记为false，设置Ribbon的等待按钮和保存上传按钮可以使用，更新当前用户的最后登录时间到数据库中");
                     JavaScriptSerializer jss = null;
@@ -954,17 +954,17 @@ namespace BralaRa.Forms
                 // authenticated accounts on success, or the error text on failure. [2] is the
                 // TreeNodeJson passed to SendGetShareInfo. [3] is the preview tips. [4] is the
                 // permission text checked below for 'p'.
-                object[] pra = e.AppData as object[];
-                TreeNodeJson node = pra[2] as TreeNodeJson;
+                object[] appData = e.AppData as object[];
+                TreeNodeJson node = appData[2] as TreeNodeJson;
                 if (e.Data == ErrorCode.Success)
                 {
                     try
                     {
-                        string result = pra[0].ToString();
-                        string aurl = pra[1].ToString();
-                        string strTips = pra[3].ToString();
-                        string reporm = pra[4].ToString();
-                        string strRepom = reporm.ToLower();
+                        string result = appData[0].ToString();
+                        string aurl = appData[1].ToString();
+                        string strTips = appData[3].ToString();
+                        string permission = appData[4].ToString();
+                        string lowerPermission = permission.ToLower();
 
                         #region 
                         JavaScriptSerializer jss = new JavaScriptSerializer();
@@ -1006,7 +1006,7 @@ namespace BralaRa.Forms
                         // The preview cell is left empty when there are no tips, when the item is
                         // a folder, or when the permission has no 'p' in either case. For example,
                         // "rw" gives PreviewNone.
-                        if (strTips == "" || node.Is_dir || strRepom.IndexOf('p') < 0) //无预览地址
+                        if (strTips == "" || node.Is_dir || lowerPermission.IndexOf('p') < 0) //无预览地址
                         {
                             strPre = CommonConfigure.PreviewNone;
                         }
@@ -1020,7 +1020,7 @@ namespace BralaRa.Forms
                         // For a file, the download cell is dropped only when the permission is
                         // exactly "p", ignoring case. Folders always get a view cell. For example,
                         // "rp" keeps the download cell, and "p" alone gives DownloadNone.
-                        if (string.Compare(reporm, "p", true) != 0 || node.Is_dir) //有下载地址
+                        if (string.Compare(permission, "p", true) != 0 || node.Is_dir) //有下载地址
                         {
                             isDown = true;
 
@@ -1055,7 +1055,7 @@ namespace BralaRa.Forms
                         string shareLinkLableHtml = string.Format(strTable
                             , (isDown && ThisAddIn.IsAccountAuthenticated) ? aurl : shareLink.url //解决“查看网盘”问题
                             , CommonConfigure.CenterPic + @"\" + strimagekeys
-                            , CommonConfigure.GetSpitChinessString(strName, 30)
+                            , CommonConfigure.GetSpitChinessString(strName, CommonConfigure.ShareListMaxChar)
                             , strSize
                             , CommonConfigure.LeftPic
                             , CommonConfigure.RightPic
@@ -1064,7 +1064,7 @@ namespace BralaRa.Forms
 
                         // This holds only the HTML of the most recent reply. shareLinkList
                         // collects every reply.
-                        ssss = shareLinkLableHtml;
+                        LastShareLinkHtml = shareLinkLableHtml;
                         shareLinkList.Add(shareLinkLableHtml);
 
                         AttachmentDiaplayName = node.Paths.Remove(0, node.Paths.LastIndexOf('/') + 1);
@@ -1088,8 +1088,7 @@ namespace BralaRa.Forms
                 else
                 {
                     //当情况与通用文件夹（这里是检索服务）的查看网盘情况一样时，说明直链超过限制不能继续申请，由异步形成用户体验的差异修改为提示文件夹超过直链申请次数业务功能
-                    string sErr = pra[1] as string;
-                    MessageBox.Show(sErr, CommonConfigure.EvritraStr);
+                    MessageBox.Show(appData[1] as string, CommonConfigure.EvritraStr);
 
                     // A failed reply shows its message. If it is the last outstanding one, it also
                     // closes the dialog with Cancel, and any links built from earlier successful
@@ -1174,8 +1173,6 @@ namespace BralaRa.Forms
                 DialogResult dr = dlg.ShowDialog();
                 if (dr == System.Windows.Forms.DialogResult.OK)
                 {                    
-                    string name = dlg.stringResponse;
-                    TreeNode currenttreenode = this.ExplorerTreeView.SelectedNode;
 
                     LDServer.BeginGetTreeInfoCompleteEvent += LDServer_BeginGetTreeInfoCompleteEvent;
                     string path = "";
