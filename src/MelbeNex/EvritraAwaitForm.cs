@@ -180,8 +180,8 @@ namespace MelbeNex
                 // Invoke runs SetText on the UI thread and blocks the caller until it returns. It
                 // throws if the label's handle is not yet created, and the catch below only logs
                 // that.
-                var digetpro = new SetTextDelegate(SetText);
-                ProgressLb.Invoke(digetpro,
+                var setTextDelegate = new SetTextDelegate(SetText);
+                ProgressLb.Invoke(setTextDelegate,
                                   new object[] { ProgressLb, string.Format(programtext, count, sucesscounts) });
                 Logger.Debugs(@"InitEvritraAwaitForm End...");
             }
@@ -379,8 +379,8 @@ namespace MelbeNex
                 //更新进度条
                 value = value < 0 ? 0 : value;
                 value = value > 100 ? 100 : value;
-                ChangeValueDelegate digetpro = ChangeValue;
-                MainProgressBar.Invoke(digetpro, value);
+                ChangeValueDelegate changeValueDelegate = ChangeValue;
+                MainProgressBar.Invoke(changeValueDelegate, value);
             }
             catch (Exception ex)
             {
