@@ -633,7 +633,7 @@ namespace BralaRa
                 case 2:
                     return 14;
                 case 3:
-                    return CommonConfigure.ShareListMaxChar;
+                    return 30;
                 case 4:
                     return 60;
                 default:
