@@ -426,8 +426,7 @@ namespace BralaRa
         {
             if (File.Exists(path))
             {
-                System.Drawing.Image image1 = System.Drawing.Image.FromFile(path);
-                image1.Dispose();
+                System.Drawing.Image.FromFile(path).Dispose();
                 Microsoft.Office.Interop.Outlook.Attachment emailAttachment = mail.Attachments.Add(path, Microsoft.Office.Interop.Outlook.OlAttachmentType.olEmbeddeditem, null, System.Reflection.Missing.Value);
                 // The content id is built as "filename@guid", for example "title.jpg@<guid>".
                 // Attaching the same file twice therefore still gives two distinct ids.
@@ -465,9 +464,7 @@ namespace BralaRa
 
         public static string GetUid()
         {
-            Guid myGuid = Guid.NewGuid();
-            string uid = Guid.NewGuid().ToString();
-            return uid;
+            return Guid.NewGuid().ToString();
         }
 
         /// <summary>
@@ -558,10 +555,8 @@ namespace BralaRa
         /// </summary>
         public static string ExChar(string str)
         {
-            string s = str.Replace('\\', ' ').Replace('/', ' ').Replace(':', ' ').Replace('*', ' ').Replace('?', ' ')
+            return str.Replace('\\', ' ').Replace('/', ' ').Replace(':', ' ').Replace('*', ' ').Replace('?', ' ')
                 .Replace('"', ' ').Replace('<', ' ').Replace('>', ' ').Replace('|', ' ');
-
-            return s;
         }
 
         public static string GetFolderExplorerIcon(string folder)
