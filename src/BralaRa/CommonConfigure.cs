@@ -602,13 +602,13 @@ namespace BralaRa
             {
                 return "0 B/s";
             }
-            double tb = (double)speed / 1024.0 / 1024.0 / 1024.0 / 1024.0;
+            double tb = speed / 1024.0 / 1024.0 / 1024.0 / 1024.0;
             if ((int)tb > 0) { return tb.ToString("0.00") + " TB/s"; }
-            double gb = (double)speed / 1024.0 / 1024.0 / 1024.0;
+            double gb = speed / 1024.0 / 1024.0 / 1024.0;
             if ((int)gb > 0) { return gb.ToString("0.00") + " GB/s"; }
-            double mb = (double)speed / 1024.0 / 1024.0;
+            double mb = speed / 1024.0 / 1024.0;
             if ((int)mb > 0) { return mb.ToString("0.00") + " MB/s"; }
-            double kb = (double)speed / 1024.0;
+            double kb = speed / 1024.0;
             if ((int)kb > 0) { return kb.ToString("0.00") + " KB/s"; }
             return speed.ToString("0.00") + " B/s";
         }
