@@ -434,26 +434,26 @@ namespace BralaRa
                 string cidExt = string.Format("{0}@{1}", Path.GetFileName(path), GetUid());
                 // The MAPI property 0x3712001E is the attachment content id. Setting it lets
                 // "cid:" references in the body resolve to this attachment.
-                emailAttachment.PropertyAccessor.SetProperty("http://schemas.microsoft.com/mapi/proptag/0x3712001E", @cidExt);
+                emailAttachment.PropertyAccessor.SetProperty("http://schemas.microsoft.com/mapi/proptag/0x3712001E", cidExt);
 
                 string bodyStr = "";
                 // Every branch produces the same <img> tag, except that the right-hand image is
                 // wrapped in a right-aligned paragraph.
                 if (path == RightPic)
                 {
-                    bodyStr = String.Format("<p class='MsoNormal' align='right' style='text-align:right;'><img src='cid:{0}'></img></p>", @cidExt);
+                    bodyStr = String.Format("<p class='MsoNormal' align='right' style='text-align:right;'><img src='cid:{0}'></img></p>", cidExt);
                 }
                 else if (path == LeftPic)
                 {
-                    bodyStr = String.Format("<img src='cid:{0}'></img>", @cidExt);
+                    bodyStr = String.Format("<img src='cid:{0}'></img>", cidExt);
                 }
                 else if (path == TopPic || path == BottomPic)
                 {
-                    bodyStr = String.Format("<img src='cid:{0}'></img>", @cidExt);
+                    bodyStr = String.Format("<img src='cid:{0}'></img>", cidExt);
                 }
                 else
                 {
-                    bodyStr = String.Format("<img src='cid:{0}'></img>", @cidExt);
+                    bodyStr = String.Format("<img src='cid:{0}'></img>", cidExt);
                 }
 
                 return bodyStr;
