@@ -426,8 +426,7 @@ namespace BralaRa
         {
             if (File.Exists(path))
             {
-                System.Drawing.Image image1 = System.Drawing.Image.FromFile(path);
-                image1.Dispose();
+                System.Drawing.Image.FromFile(path).Dispose();
                 Microsoft.Office.Interop.Outlook.Attachment emailAttachment = mail.Attachments.Add(path, Microsoft.Office.Interop.Outlook.OlAttachmentType.olEmbeddeditem, null, System.Reflection.Missing.Value);
                 // The content id is built as "filename@guid", for example "title.jpg@<guid>".
                 // Attaching the same file twice therefore still gives two distinct ids.
@@ -435,26 +434,26 @@ namespace BralaRa
                 string cidExt = string.Format("{0}@{1}", Path.GetFileName(path), GetUid());
                 // The MAPI property 0x3712001E is the attachment content id. Setting it lets
                 // "cid:" references in the body resolve to this attachment.
-                emailAttachment.PropertyAccessor.SetProperty("http://schemas.microsoft.com/mapi/proptag/0x3712001E", @cidExt);
+                emailAttachment.PropertyAccessor.SetProperty("http://schemas.microsoft.com/mapi/proptag/0x3712001E", cidExt);
 
                 string bodyStr = "";
                 // Every branch produces the same <img> tag, except that the right-hand image is
                 // wrapped in a right-aligned paragraph.
                 if (path == RightPic)
                 {
-                    bodyStr = String.Format("<p class='MsoNormal' align='right' style='text-align:right;'><img src='cid:{0}'></img></p>", @cidExt);
+                    bodyStr = String.Format("<p class='MsoNormal' align='right' style='text-align:right;'><img src='cid:{0}'></img></p>", cidExt);
                 }
                 else if (path == LeftPic)
                 {
-                    bodyStr = String.Format("<img src='cid:{0}'></img>", @cidExt);
+                    bodyStr = String.Format("<img src='cid:{0}'></img>", cidExt);
                 }
                 else if (path == TopPic || path == BottomPic)
                 {
-                    bodyStr = String.Format("<img src='cid:{0}'></img>", @cidExt);
+                    bodyStr = String.Format("<img src='cid:{0}'></img>", cidExt);
                 }
                 else
                 {
-                    bodyStr = String.Format("<img src='cid:{0}'></img>", @cidExt);
+                    bodyStr = String.Format("<img src='cid:{0}'></img>", cidExt);
                 }
 
                 return bodyStr;
@@ -465,9 +464,7 @@ namespace BralaRa
 
         public static string GetUid()
         {
-            Guid myGuid = Guid.NewGuid();
-            string uid = Guid.NewGuid().ToString();
-            return uid;
+            return Guid.NewGuid().ToString();
         }
 
         /// <summary>
@@ -558,10 +555,8 @@ namespace BralaRa
         /// </summary>
         public static string ExChar(string str)
         {
-            string s = str.Replace('\\', ' ').Replace('/', ' ').Replace(':', ' ').Replace('*', ' ').Replace('?', ' ')
+            return str.Replace('\\', ' ').Replace('/', ' ').Replace(':', ' ').Replace('*', ' ').Replace('?', ' ')
                 .Replace('"', ' ').Replace('<', ' ').Replace('>', ' ').Replace('|', ' ');
-
-            return s;
         }
 
         public static string GetFolderExplorerIcon(string folder)
@@ -607,13 +602,13 @@ namespace BralaRa
             {
                 return "0 B/s";
             }
-            double tb = (double)speed / 1024.0 / 1024.0 / 1024.0 / 1024.0;
+            double tb = speed / 1024.0 / 1024.0 / 1024.0 / 1024.0;
             if ((int)tb > 0) { return tb.ToString("0.00") + " TB/s"; }
-            double gb = (double)speed / 1024.0 / 1024.0 / 1024.0;
+            double gb = speed / 1024.0 / 1024.0 / 1024.0;
             if ((int)gb > 0) { return gb.ToString("0.00") + " GB/s"; }
-            double mb = (double)speed / 1024.0 / 1024.0;
+            double mb = speed / 1024.0 / 1024.0;
             if ((int)mb > 0) { return mb.ToString("0.00") + " MB/s"; }
-            double kb = (double)speed / 1024.0;
+            double kb = speed / 1024.0;
             if ((int)kb > 0) { return kb.ToString("0.00") + " KB/s"; }
             return speed.ToString("0.00") + " B/s";
         }
@@ -633,7 +628,7 @@ namespace BralaRa
                 case 2:
                     return 14;
                 case 3:
-                    return CommonConfigure.ShareListMaxChar;
+                    return 30;
                 case 4:
                     return 60;
                 default:
