@@ -197,8 +197,8 @@ namespace BralaRa.Forms
             {
                 Logger.Debugs("InitUpdataTipForm Begin...");
                 this.versionJson = versionjson;
-                InitUpdataTipFormAndShowDelegate iverifyOldPasswordHandler = new InitUpdataTipFormAndShowDelegate(InitUpdataTipFormAndShowP);
-                this.Invoke(iverifyOldPasswordHandler, new Object[] { versionjson });
+                InitUpdataTipFormAndShowDelegate initUpdataTipFormAndShowHandler = new InitUpdataTipFormAndShowDelegate(InitUpdataTipFormAndShowP);
+                this.Invoke(initUpdataTipFormAndShowHandler, new Object[] { versionjson });
                 Logger.Debugs("InitUpdataTipForm End...");
             }
             catch (Exception ex)
