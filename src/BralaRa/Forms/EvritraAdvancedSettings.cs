@@ -478,10 +478,8 @@ namespace BralaRa.Forms
 
                 advancedsettingmodel.ProxyMethod = AdvancedSettingModel.ProxyMethodType.ManualProxy;
 
-                Int32 selectedindex = ProxyTypeCB.SelectedIndex;
-
                 // Every index maps to HTTP, the only type offered.
-                switch (selectedindex)
+                switch (ProxyTypeCB.SelectedIndex)
                 {
                     case 0:
                         advancedsettingmodel.ProxyInternet = AdvancedSettingModel.ProxyInternetType.HTTP;

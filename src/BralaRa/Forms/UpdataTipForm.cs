@@ -167,8 +167,7 @@ namespace BralaRa.Forms
                     }
                     // If the copy is missing, Start throws into the outer catch, and the hide
                     // steps below are then skipped.
-                    System.Diagnostics.ProcessStartInfo myProcessStartInfo = new System.Diagnostics.ProcessStartInfo(tempfileName);
-                    myProcess.StartInfo = myProcessStartInfo;
+                    myProcess.StartInfo = new System.Diagnostics.ProcessStartInfo(tempfileName);
                     myProcess.Start();
                     myProcess.Dispose();
                 }
