@@ -166,8 +166,7 @@ namespace BralaRa.Forms
                     }
                     // If the copy is missing, Start throws into the outer catch, and the hide
                     // steps below are then skipped.
-                    System.Diagnostics.ProcessStartInfo myProcessStartInfo = new System.Diagnostics.ProcessStartInfo(tempfileName);
-                    myProcess.StartInfo = myProcessStartInfo;
+                    myProcess.StartInfo = new System.Diagnostics.ProcessStartInfo(tempfileName);
                     myProcess.Start();
                     myProcess.Dispose();
                 }
@@ -196,8 +195,8 @@ namespace BralaRa.Forms
             {
                 Logger.Debugs("InitUpdataTipForm Begin...");
                 this.versionJson = versionjson;
-                InitUpdataTipFormAndShowDelegate iverifyOldPasswordHandler = new InitUpdataTipFormAndShowDelegate(InitUpdataTipFormAndShowP);
-                this.Invoke(iverifyOldPasswordHandler, new Object[] { versionjson });
+                InitUpdataTipFormAndShowDelegate initUpdataTipFormAndShowHandler = new InitUpdataTipFormAndShowDelegate(InitUpdataTipFormAndShowP);
+                this.Invoke(initUpdataTipFormAndShowHandler, new Object[] { versionjson });
                 Logger.Debugs("InitUpdataTipForm End...");
             }
             catch (Exception ex)
