@@ -11,7 +11,7 @@ using Xunit;
 namespace BralaRa.Tests
 {
     /// <summary>
-    /// Job 5: a mail sent with attachments goes through Application_ItemSend as the stand-in raises it on Send.
+    /// A mail sent with attachments goes through Application_ItemSend as the stand-in raises it on Send.
     /// </summary>
     [Collection("AddIn")]
     public class SendMailTests
