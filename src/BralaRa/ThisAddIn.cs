@@ -2698,7 +2698,7 @@ namespace BralaRa
                               CommonConfigure.OutlookSendNewShareTable,
                               IsAccountAuthenticated ? sucessparam.DownLoadLink : previlink,
                               CommonConfigure.AddPicture(Path.Combine(CommonConfigure.CenterPic, center), mailitem),                           
-                              CommonConfigure.GetSpitChinessString(sucessparam.AttachmentDisplayName, 30),
+                              CommonConfigure.GetSpitChinessString(sucessparam.AttachmentDisplayName, CommonConfigure.ShareListMaxChar),
                               filseSize,
                               CommonConfigure.AddPicture(CommonConfigure.LeftPic, mailitem),
                               CommonConfigure.AddPicture(CommonConfigure.RightPic, mailitem),
