@@ -17,14 +17,12 @@ namespace CommonHelper.Language
         /// </summary>
         private const string FileDemo = "Example: .exe,.bat";
 
-        private const string NetworkFail = "Network error. Check the connection and try again.";
-
         private static readonly Dictionary<LD_STRING_TABLE, string> strings = new Dictionary<LD_STRING_TABLE, string>
         {
             { LD_STRING_TABLE.IDS_MY_ATTACHMENTS, "Evritra Cloud Attachments" },
             { LD_STRING_TABLE.IDS_FILE_DEMO, FileDemo },
             { LD_STRING_TABLE.TipMessage, "Notice" },
-            { LD_STRING_TABLE.NetworkError, NetworkFail },
+            { LD_STRING_TABLE.NetworkError, "Network error. Check the connection and try again." },
             { LD_STRING_TABLE.LoginInfoChange, "The server settings have changed. Sign in again for them to take effect." },
             { LD_STRING_TABLE.LS_VERSION_TIP_TEXT, "New version: " },
 
