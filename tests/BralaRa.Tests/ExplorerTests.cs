@@ -148,6 +148,32 @@ namespace BralaRa.Tests
             });
         }
 
+        /// <summary>
+        /// New folder on a folder never opened: opening it to show the new folder loads it a second time, and the new
+        /// folder is still selected after that second load.
+        /// </summary>
+        [Fact]
+        public void AFolderMadeInAFolderNotYetOpenedStaysSelected()
+        {
+            Directory.CreateDirectory(Space("Unopened"));
+            InSaveExplorer((form, tree, self) =>
+            {
+                AddInFixture.WaitFor(() => self.Nodes.Cast<TreeNode>().Any(n => n.Text == "Unopened"));
+                TreeNode unopened = self.Nodes.Cast<TreeNode>().First(n => n.Text == "Unopened");
+                tree.SelectedNode = unopened;
+                TreeNode firstLoad = null;
+                tree.BeforeExpand += (s, e) => firstLoad = e.Node == unopened ? unopened.Nodes.Cast<TreeNode>().FirstOrDefault(n => n.Text == "Ren") : firstLoad;
+                WhileModal(() => AddInFixture.Click(form.Controls["CreateFolderButton"]), () =>
+                {
+                    NewFolderForm dialog = Open<NewFolderForm>();
+                    dialog.NewFolderNameTB.Text = "Ren";
+                    AddInFixture.Click(dialog.Controls["NewFolderButton"]);
+                });
+                AddInFixture.WaitFor(() => firstLoad != null && unopened.Nodes.Cast<TreeNode>().Any(n => n.Text == "Ren" && n != firstLoad));
+                Assert.Equal("Ren", tree.SelectedNode?.Text);
+            });
+        }
+
         /// <summary>A name that exists is refused with a message; the corrected name is made where the form was opened.</summary>
         [Fact]
         public void ASecondNewFolderTryIsMadeInTheSelectedFolder()

@@ -608,11 +608,13 @@ namespace BralaRa.Forms
 
                     if (newFolderNode != null)
                     {
+                        if (parentnode.IsExpanded) newCreateFolderName = "";
                         newFolderNode.TreeView.SelectedNode = newFolderNode;
                         newFolderNode.TreeView.Focus();
-                        newCreateFolderName = "";
                     }
-                    // newFolderNode and the name are reset once used, so the new folder is selected only once.
+                    // The name is reset once used, so the new folder is selected only once. While the parent is
+                    // closed it is kept: opening the parent to show the selection loads it again, and that load
+                    // selects the folder anew.
                     newFolderNode = null;
 
                     parentnode.Expand();//展开树节点
