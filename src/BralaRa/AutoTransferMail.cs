@@ -702,9 +702,9 @@ namespace BralaRa
                             failItem = currentEvritraMailItem.FindEvritraAttachmentItemByName(attachmentDisplayName);
                             // The item's partial progress is taken off the mail total so that the
                             // retry does not double-count bytes already reported.
-                            currentEvritraMailItem.PastUploadAttachmentAllLength -= failItem != null ? failItem.PastUploadAttachmentLength : 0;
                             if (failItem != null)
                             {
+                                currentEvritraMailItem.PastUploadAttachmentAllLength -= failItem.PastUploadAttachmentLength;
                                 failItem.UploadState = UploadStates.Begin;
                             }
                             // Undoes the failure counted in UploadOneFail, so a retried attachment

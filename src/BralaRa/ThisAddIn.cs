@@ -2323,9 +2323,9 @@ namespace BralaRa
                         if (dresult == DialogResult.OK && !cancleTask)
                         {
                             EvritraAttachmentItem attitem = EvritraAttachments.Instance.FindAttachmentItem(mailitem.GetHashCode(), item);
-                            evritraMail.PastUploadAttachmentAllLength -= attitem != null ? attitem.PastUploadAttachmentLength : 0;
                             if(attitem != null)
                             {
+                                evritraMail.PastUploadAttachmentAllLength -= attitem.PastUploadAttachmentLength;
                                 attitem.UploadState = UploadStates.Begin;
                             }
                             evritraMail.UploadFailAttachmentIndex -= 1;

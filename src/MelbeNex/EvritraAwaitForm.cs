@@ -626,7 +626,7 @@ namespace MelbeNex
                 InitEvritraAwaitForm(count - attachmentobjlist.Count);
                 ProgressLb.Text = string.Format(programtext, count, (count - dgv.Rows.Count));
 
-                if (dr == DialogResult.OK && CancleTaskByNames != null && attachmentobjlist.Count != 0)
+                if (CancleTaskByNames != null && attachmentobjlist.Count != 0)
                 {
                     CancleTaskByNames(attachmentobjlist, mailItemObj);
                 }
